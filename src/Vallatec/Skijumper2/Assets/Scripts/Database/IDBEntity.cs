@@ -1,5 +1,5 @@
 using System;
-using SQLite4Unity3d;
+using SQLite;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.Database
 {

@@ -6,7 +6,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Database
 {
     using System;
     using Entities;
-    using SQLite4Unity3d;
+    using SQLite;
     using System.IO;
 
     /// <summary>

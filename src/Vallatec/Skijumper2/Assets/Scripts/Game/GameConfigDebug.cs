@@ -1,10 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.implicitBind.impl;
-using Vallatec.Skijumper2.Assets.Scripts.Game.UI;
-using Vallatec.Skijumper2.Assets.Scripts.Game.Managers;
-using Vallatec.Skijumper2.Assets.Scripts.Game.Analytics;
-using Vallatec.Skijumper2.Assets.Scripts.Game.Logger;
-using Vallatec.Skijumper2.Services;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.Game
 {

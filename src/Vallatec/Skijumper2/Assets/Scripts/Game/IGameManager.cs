@@ -1,6 +1,5 @@
 using Vallatec.Skijumper2.Assets.Scripts.Database;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
-using Vallatec.Skijumper2.Assets.Scripts.Entities.Primitives;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Replay;
 using Vallatec.Skijumper2.Assets.Scripts.GameEvents;
 using Vallatec.Skijumper2.Assets.Scripts.Services.Interfaces;

@@ -2,7 +2,6 @@ using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using System;
 using System.Collections.Generic;
-using Vallatec.Skijumper2.Assets.Scripts.Entities.Achievements;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Events;
 using Vallatec.Skijumper2.Assets.Scripts.Services.Interfaces;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Vallatec.Skijumper2.Assets.Scripts.Database;
 using Vallatec.Skijumper2.Assets.Scripts.Database.Repositories;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
-using Vallatec.Skijumper2.Assets.Scripts.Entities.Interfaces;
 using Vallatec.Skijumper2.Assets.Scripts.Services.Interfaces;
 using System;
 using System.Collections.Generic;
