@@ -1,0 +1,127 @@
+// Stand-in for the Unity engine API: Time on simulated time, and Input whose state the host sets through
+// PlayerLoop (keys, mouse buttons, touches, axes).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal static float frameTime, frameDelta, unscaled, unscaledDelta, fixedStepTime;
+        internal static bool inFixedStep;
+        private static float scale = 1;
+
+        public static float timeScale
+        {
+            get { return scale; }
+            set { scale = value < 0 ? 0 : value; }
+        }
+
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
+        public static float time => inFixedStep ? fixedStepTime : frameTime;
+        public static float fixedTime => fixedStepTime;
+        public static float unscaledDeltaTime => unscaledDelta;
+        public static float unscaledTime => unscaled;
+        public static float realtimeSinceStartup => unscaled;
+        public static int frameCount { get; internal set; }
+
+        internal static void Reset()
+        {
+            frameTime = frameDelta = unscaled = unscaledDelta = fixedStepTime = 0;
+            inFixedStep = false;
+            scale = 1;
+            fixedDeltaTime = 0.02f;
+            frameCount = 0;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276
+    }
+
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+        public int tapCount { get; set; }
+    }
+
+    public static class Input
+    {
+        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        internal static Touch[] touchList = new Touch[0];
+
+        public static Vector3 mousePosition { get; internal set; }
+        public static bool mousePresent { get; internal set; }
+        public static bool touchSupported { get; internal set; } = true;
+        public static bool multiTouchEnabled { get; set; } = true;
+
+        public static int touchCount => touchList.Length;
+        public static Touch[] touches => (Touch[])touchList.Clone();
+
+        public static Touch GetTouch(int index)
+        {
+            return touchList[index];
+        }
+
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+        public static bool GetMouseButton(int button) => mouseHeld[button];
+        public static bool GetMouseButtonDown(int button) => mouseDown[button];
+        public static bool GetMouseButtonUp(int button) => mouseUp[button];
+
+        public static float GetAxis(string axisName)
+        {
+            return axes.TryGetValue(axisName, out var v) ? v : 0;
+        }
+
+        public static float GetAxisRaw(string axisName)
+        {
+            var v = GetAxis(axisName);
+            return v > 0 ? 1 : v < 0 ? -1 : 0;
+        }
+
+        internal static void EndFrame()
+        {
+            down.Clear();
+            up.Clear();
+            for (int i = 0; i < 3; i++) mouseDown[i] = mouseUp[i] = false;
+        }
+
+        internal static void Reset()
+        {
+            EndFrame();
+            held.Clear();
+            axes.Clear();
+            for (int i = 0; i < 3; i++) mouseHeld[i] = false;
+            touchList = new Touch[0];
+            mousePosition = Vector3.zero;
+            mousePresent = false;
+            touchSupported = multiTouchEnabled = true;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the Unity engine API: UnityEngine.SceneManagement. Scenes are not files here: loading one
+// destroys the current scene's objects (not DontDestroyOnLoad ones) and runs the builder that the host
+// registered for its name (PlayerLoop.RegisterScene). During a frame the load happens at the frame's end.
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+    }
+
+    public static class SceneManager
+    {
+        public static Scene GetActiveScene()
+        {
+            return new Scene { name = PlayerLoop.ActiveScene };
+        }
+
+        public static void LoadScene(string sceneName)
+        {
+            PlayerLoop.RequestScene(sceneName);
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            PlayerLoop.RequestScene(sceneName);
+            return new AsyncOperation();
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+    }
+}

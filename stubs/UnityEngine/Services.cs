@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine API: UnityEngine.Analytics (events are printed), UnityEngine.Advertisements
+// (a plain ad service: supported, and a shown ad finishes), and the UnityEngine.Serialization namespace.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult
+    {
+        Ok
+    }
+
+    public static class Analytics
+    {
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            var data = eventData == null ? "" : string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value));
+            Debug.Log("Analytics: " + customEventName + " {" + data + "}");
+            return AnalyticsResult.Ok;
+        }
+    }
+}
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult
+    {
+        Failed,
+        Skipped,
+        Finished
+    }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        public static bool isSupported => true;
+
+        public static void Show(string placementId, ShowOptions showOptions)
+        {
+            Debug.Log("Advertisement shown: " + placementId);
+            showOptions?.resultCallback?.Invoke(ShowResult.Finished);
+        }
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class FormerlySerializedAsAttribute : Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName)
+        {
+        }
+    }
+}
