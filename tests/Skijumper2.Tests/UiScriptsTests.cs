@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Vallatec.Skijumper2.Assets.Scripts.UI;
+using Xunit;
+
+namespace Skijumper2.Tests
+{
+    // First-commit UI scripts running on the engine stand-in.
+    public class UiScriptsTests
+    {
+        public UiScriptsTests()
+        {
+            PlayerLoop.Reset(Path.Combine(Path.GetTempPath(), "Skijumper2.Tests"));
+        }
+
+        [Fact]
+        public void DeactivateMeHidesItsObjectOnceOnly()
+        {
+            GameObject panel = null;
+            PlayerLoop.Build(() => panel = new GameObject("Panel", typeof(DeactivateMe)));
+            Assert.False(panel.activeSelf);
+
+            panel.SetActive(true);
+            PlayerLoop.RunFrame();
+            Assert.True(panel.activeSelf);
+        }
+
+        [Fact]
+        public void ButtonFlashKeepsFlashingWhileTheGameIsPausedAndRestoresItsColourWhenHidden()
+        {
+            GameObject button = null;
+            PlayerLoop.Build(() =>
+            {
+                button = new GameObject("Button");
+                button.AddComponent<Image>().color = Color.white;
+                var flash = button.AddComponent<ButtonFlash>();
+                flash.FlashColor = Color.red;
+            });
+            Time.timeScale = 0;
+
+            PlayerLoop.Run(0.55f);
+            Assert.Equal(Color.red, button.GetComponent<Image>().color);
+
+            button.SetActive(false);
+            Assert.Equal(Color.white, button.GetComponent<Image>().color);
+        }
+
+        [Fact]
+        public void ClickingATabButtonBringsItsPageToTheFront()
+        {
+            PlayerLoop.Build(() =>
+            {
+                var tabs = new List<GameObject>();
+                foreach (var name in new[] { "Records", "Stats" })
+                {
+                    var tab = new GameObject(name + "Tab");
+                    new GameObject(name + "Button", typeof(Button)).transform.SetParent(tab.transform, false);
+                    new GameObject(name + "Page").transform.SetParent(tab.transform, false);
+                    tabs.Add(tab);
+                }
+                var control = new GameObject("Tabs");
+                control.SetActive(false);
+                control.AddComponent<TabControl>().Tabs = tabs;
+                control.SetActive(true);
+            });
+            var panel = GameObject.Find("RecordsPage").transform.parent;
+            Assert.Equal("StatsPage", panel.GetChild(panel.childCount - 1).name);
+
+            Assert.True(PlayerLoop.Click("RecordsButton"));
+
+            Assert.Equal("RecordsPage", panel.GetChild(panel.childCount - 1).name);
+        }
+
+        [Fact]
+        public void DestroyerRemovesItsObjectAtTheEndOfTheFrame()
+        {
+            GameObject coin = null;
+            PlayerLoop.Build(() => coin = new GameObject("Coin", typeof(Destroyer)));
+
+            coin.GetComponent<Destroyer>().Destroy();
+            Assert.True(coin != null);
+
+            PlayerLoop.RunFrame();
+            Assert.True(coin == null);
+            Assert.Null(GameObject.Find("Coin"));
+        }
+
+        [Fact]
+        public void GridDynamicLayoutGroupSplitsItsRectIntoSquareCells()
+        {
+            GameObject grid = null;
+            PlayerLoop.Build(() =>
+            {
+                grid = new GameObject("Grid");
+                grid.AddComponent<RectTransform>().sizeDelta = new Vector2(400, 300);
+                grid.AddComponent<GridLayoutGroup>().padding = new RectOffset(10, 10, 0, 0);
+                var layout = grid.AddComponent<GridDynamicLayoutGroup>();
+                layout.column = 2;
+                layout.row = 1;
+                layout.KeepAspectRatio = true;
+            });
+
+            Assert.Equal(new Vector2(190, 190), grid.GetComponent<GridLayoutGroup>().cellSize);
+        }
+    }
+}
