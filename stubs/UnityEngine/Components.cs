@@ -100,6 +100,17 @@ namespace UnityEngine
     public sealed class AudioListener : Behaviour
     {
         public static bool pause { get; set; }
+        public static float volume { get; set; } = 1;
+    }
+
+    /// <summary>Nothing is drawn, so a screenshot is a blank 1x1 PNG.</summary>
+    public static class ScreenCapture
+    {
+        public static void CaptureScreenshot(string filename)
+        {
+            System.IO.File.WriteAllBytes(filename, System.Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));
+        }
     }
 
     public struct AnimatorStateInfo

@@ -96,6 +96,7 @@ namespace UnityEngine
             Engine.objects.RemoveAll(g => g.Root.isAsset);
             ActiveScene = name;
             Engine.Build(build);
+            SceneManagement.SceneManager.RaiseSceneLoaded(name);
         }
 
         public static void Build(Action build)

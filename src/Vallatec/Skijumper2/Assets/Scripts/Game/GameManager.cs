@@ -346,6 +346,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
             }
         }
 
+        private void OnDestroy()
+        {
+            SceneManager.sceneLoaded -= OnSceneLoaded;
+        }
+
         public void OnApplicationQuit()
         {
             AddPlayedTime();
