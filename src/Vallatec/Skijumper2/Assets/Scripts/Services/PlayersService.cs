@@ -175,6 +175,13 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
 		{
 			if (!createNew)
 			{
+				// A stored player saved through another object (a restored copy) takes the cached
+				// one's place, so later calls work on what was saved.
+				if (p != null && playersDictionary.ContainsKey(p.Id) && playersDictionary[p.Id] != p)
+				{
+					selectedPlayers = selectedPlayers.Select(s => s == playersDictionary[p.Id] ? p : s).ToList();
+					playersDictionary[p.Id] = p;
+				}
 				// Upsert takes the player as Player; any other IPlayer type reaches the repository
 				// as null.
 				return playerRepository.Upsert(p as Player);
@@ -233,35 +240,25 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
 		}
 
 		/// <summary>
-		/// Gives the first amount entries of CpuPlayersList fresh Ids starting at 0, skipping an Id
-		/// held by a selected player, then registers them in the dictionary.
+		/// Gives the first amount entries of CpuPlayersList the Ids -1, -2, ..., which no stored
+		/// player has, then registers them in the dictionary.
 		/// </summary>
 		public void GenerateCpuPlayers(int amount)
 		{
 			CPUPlayers.Clear();
 			int c = 0;
-			int i = 0;
-			List<int> selectedIds = SelectedPlayers.Select(p=>p.Id).ToList();
 			// amount is capped at the list size, so a larger request gives every opponent once.
 			if (amount > CpuPlayersList.Count) {
 				amount = CpuPlayersList.Count;
 			}
 			while(c < amount)
 			{
-				// Only one step is skipped: if i + 1 is also a selected Id, that Id is still used.
-				// For selected Ids {1}: the opponents get 0, 2, 3, ...
-				if (!selectedIds.Contains (i)) {
-					CpuPlayersList [c].Id = i;
-				} else {
-					CpuPlayersList [c].Id = ++i;
-				}
-				i++;
+				CpuPlayersList [c].Id = -1 - c;
 				c++;
 			}
 			CPUPlayers = CpuPlayersList.Take (amount).ToList ();
 			for(int j = 0; j < CPUPlayers.Count; j++) {
-				// An existing entry with the same Id is left in place, so a saved profile keeps
-				// its slot and the opponent is not added.
+				// An opponent registered by an earlier call is not added again.
 				if (!playersDictionary.ContainsKey (CPUPlayers [j].Id)) {
 					playersDictionary.Add (CPUPlayers [j].Id, CPUPlayers [j]);
 				}

@@ -1,0 +1,211 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Vallatec.Skijumper2.Assets.Scripts.Database;
+using Vallatec.Skijumper2.Assets.Scripts.Entities;
+using Vallatec.Skijumper2.Assets.Scripts.Entities.Events;
+using Vallatec.Skijumper2.Assets.Scripts.Game.Events;
+using Vallatec.Skijumper2.Assets.Scripts.Services;
+using Xunit;
+
+namespace Skijumper2.Tests
+{
+    // The data services on a database copied from the packaged one.
+    public class ServicesTests
+    {
+        private readonly IDatabase database = TestData.NewDatabase();
+
+        [Fact]
+        public void PackagedDatabaseShipsTheHillsWithPaimioUnlockedAndValidChecksums()
+        {
+            var hills = new HillService(database);
+
+            Assert.Equal(new[] { "Paimio", "Ruka", "Oberstdorf", "Garmisch-Partenkirchen", "Innsbruck", "Bischofshofen", "Planica", "PyeongChang K98", "PyeongChang K125" },
+                hills.GetHills().Select(h => h.Name));
+            Assert.Equal(new[] { "Paimio" }, hills.GetUnlockedHills().Select(h => h.Name));
+            Assert.All(hills.GetHills(), h => Assert.Equal(h.Checksum, h.GetHashCode()));
+            Assert.Equal(GPGSIds.leaderboard_planica, hills.GetHill("Planica").LeaderBoardId);
+            Assert.Equal(9, hills.GetHills().Select(h => h.SceneName).Distinct().Count());
+        }
+
+        [Fact]
+        public void CreatesPlayersAndRefusesAnEmptyOrTakenName()
+        {
+            var players = new PlayersService(database, true);
+            Player anna = players.CreateNewPlayer("Anna");
+            Player ben = players.CreateNewPlayer("Ben");
+
+            Assert.True(anna.Id > 0 && ben.Id > anna.Id);
+            Assert.Same(ben, players.CurrentPlayer);
+            Assert.Equal(1, anna.ExperienceLevel);
+            Assert.Throws<ArgumentException>(() => players.CreateNewPlayer(""));
+            Assert.Throws<Exception>(() => players.CreateNewPlayer("Anna"));
+
+            var reloaded = new PlayersService(TestData.OpenDatabase(), true);
+            Assert.Equal(new[] { "Anna", "Ben" }, reloaded.GetPlayers().Select(p => p.Name).OrderBy(n => n));
+            Assert.Equal("Ben", reloaded.CurrentPlayer.Name);
+        }
+
+        [Fact]
+        public void UnlocksAHillWithCoinsAndTheUnlockSurvivesARestart()
+        {
+            var players = new PlayersService(database, true);
+            var hills = new HillService(database);
+            players.CreateNewPlayer("Anna");
+            players.AddCoins(1000);
+            Hill ruka = hills.GetHill("Ruka");
+
+            Assert.True(players.ConsumeCoins(ruka.Price));
+            Assert.True(hills.UnlockHill(ruka.Id));
+            Assert.False(hills.UnlockHill(ruka.Id));
+
+            Assert.Equal(500, new PlayersService(TestData.OpenDatabase(), true).CurrentPlayer.Coins);
+            var reloaded = new HillService(TestData.OpenDatabase());
+            Assert.Equal(new[] { "Paimio", "Ruka" }, reloaded.GetUnlockedHills().Select(h => h.Name));
+            Assert.Equal(2, reloaded.UnlockedHillsCount);
+        }
+
+        [Fact]
+        public void RefusesToSpendWithTooFewCoinsOrATamperedRow()
+        {
+            var players = new PlayersService(database, true);
+            Player anna = players.CreateNewPlayer("Anna");
+            players.AddCoins(100);
+            Assert.False(players.ConsumeCoins(101));
+
+            // Coins and an unlock written into the file behind the game's back.
+            database.GetConnection().Execute("UPDATE Player SET Coins = 5000 WHERE Id = ?", anna.Id);
+            database.GetConnection().Execute("UPDATE Hill SET Unlocked = 1 WHERE Name = ?", "Planica");
+            var cheated = new PlayersService(TestData.OpenDatabase(), true);
+            Assert.Equal(5000, cheated.CurrentPlayer.Coins);
+            Assert.False(cheated.ConsumeCoins(2000));
+            Assert.Equal(5000, cheated.CurrentPlayer.Coins);
+            Assert.DoesNotContain("Planica", new HillService(TestData.OpenDatabase()).GetUnlockedHills().Select(h => h.Name));
+            Assert.Contains(PlayerLoop.Errors, e => e.Contains("Invalid checksum"));
+        }
+
+        [Fact]
+        public void ExperiencePointsRaiseTheLevelOneAtATimeAndCarryTheRest()
+        {
+            var players = new PlayersService(database, true);
+            Player anna = players.CreateNewPlayer("Anna");
+            int reached = 0;
+            EventManager.EventDelegate<ExperienceLevelAchievedEvent> listener = e => reached = e.Level;
+            EventManager.Instance.AddListener(listener);
+            try
+            {
+                players.AddExperiencePoints(30);
+                Assert.Equal(1, anna.ExperienceLevel);
+                players.AddExperiencePoints(30);
+            }
+            finally
+            {
+                EventManager.Instance.RemoveListener(listener);
+            }
+
+            // Level 2 needs GetTotalExp(2) = 50: 60 points give level 2 with 10 left over.
+            Assert.Equal(2, reached);
+            Assert.Equal(2, anna.ExperienceLevel);
+            Assert.Equal(10, anna.ExperiencePoints);
+            players.AddExperiencePoints(500);
+            Assert.Equal(3, anna.ExperienceLevel);
+            Assert.Equal(410, anna.ExperiencePoints);
+
+            Player stored = (Player)new PlayersService(TestData.OpenDatabase(), true).CurrentPlayer;
+            Assert.Equal(3, stored.ExperienceLevel);
+            Assert.Equal(stored.Checksum, stored.GetHashCode());
+        }
+
+        [Fact]
+        public void CountsJumpStatisticsPerPlayer()
+        {
+            var statistics = new PlayerStatisticsService(database);
+            statistics.AddJump(GameType.Event, 1, 2, true, true, true, false, 125.5);
+            statistics.AddJump(GameType.Practice, 1, 2, false, true, true, true, 140);
+            statistics.AddJump(GameType.Replay, 1, 2, false, false, false, false, 90);
+            statistics.UpdatePlayedTime(1, 75);
+
+            PlayerStatistics stored = new PlayerStatisticsService(TestData.OpenDatabase()).GetPlayerStatistics(1);
+            Assert.Equal(2, stored.TotalJumps);
+            Assert.Equal(1, stored.CupJumps);
+            Assert.Equal(1, stored.PracticeJumps);
+            Assert.Equal(1, stored.TelemarkLandings);
+            Assert.Equal(1, stored.FallenJumps);
+            Assert.Equal(2, stored.OverKPoint);
+            Assert.Equal(1, stored.OverHSPoint);
+            Assert.Equal(75, stored.PlayedTime);
+            Assert.Equal(0, new PlayerStatisticsService(TestData.OpenDatabase()).GetPlayerStatistics(2).TotalJumps);
+        }
+
+        [Fact]
+        public void KeepsPersonalBestsAndTheHillRecord()
+        {
+            var players = new PlayersService(database, true);
+            Player anna = players.CreateNewPlayer("Anna");
+            Player ben = players.CreateNewPlayer("Ben");
+            var records = new HillRecordService(database, players);
+            Hill ruka = new HillService(database).GetHill("Ruka");
+
+            Assert.True(records.IsHillRecord(ruka.Id, anna.Id, Jump(ruka, 120)));
+            Assert.False(records.IsHillRecord(ruka.Id, ben.Id, Jump(ruka, 115)));
+            Assert.True(records.IsPersonalBest(ruka.Id, ben.Id, Jump(ruka, 115)));
+            Assert.False(records.IsPersonalBest(ruka.Id, ben.Id, Jump(ruka, 115)));
+            Assert.True(records.IsHillRecord(ruka.Id, ben.Id, Jump(ruka, 131.5)));
+
+            var reloaded = new HillRecordService(TestData.OpenDatabase(), players);
+            Assert.Equal(131.5, reloaded.GetHillRecord(ruka.Id));
+            Assert.Equal(ben.Id, reloaded.GetHillRecords().Single().PlayerId);
+            Assert.Equal(120, reloaded.GetPersonalBest(ruka.Id, anna.Id));
+            PersonalHillRecord best = reloaded.GetPersonalRecord(ruka.Id, ben.Id);
+            Assert.Equal(131.5, best.Distance);
+            Assert.Equal(3f, best.x);
+            Assert.NotEqual(default(DateTime), best.Created);
+        }
+
+        [Fact]
+        public void GeneratesCpuJumpsWithinTheHillAndGivesOpponentsIdsNoPlayerHas()
+        {
+            var players = new PlayersService(database, true);
+            Player anna = players.CreateNewPlayer("Anna");
+            players.CreateNewPlayer("Ben");
+            players.UnselectPlayer(anna);
+            players.GenerateCpuPlayers(25);
+            Hill planica = new HillService(database).GetHill("Planica");
+            var points = new PointsService();
+
+            Assert.Equal(25, players.CPUPlayers.Count);
+            Assert.All(players.CPUPlayers, cpu => Assert.Same(cpu, players.GetPlayer(cpu.Id)));
+            Assert.Same(anna, players.GetPlayer(anna.Id));
+            foreach (IPlayer cpu in players.CPUPlayers)
+            {
+                JumpPoints jump = points.GeneratePointsForPlayer(cpu, planica);
+                Assert.InRange(jump.Distance, 2.4, 237.6);
+                Assert.Single(jump.StylePoints.Values.Distinct());
+                Assert.Equal(jump.DistancePoints + 3 * jump.StylePoints[Judge.A], jump.TotalPoints, 6);
+                points.AddJumpPoints(cpu.Id, jump);
+            }
+            Assert.Equal(25, points.GetHillResults(planica.Id).Count);
+        }
+
+        [Fact]
+        public void ScoresAJumpByDistanceFromKAndTheMiddleThreeMarks()
+        {
+            var hills = new HillService(database);
+            var jump = Jump(hills.GetHill("Ruka"), 125);
+            foreach (var mark in new[] { Judge.A, Judge.B, Judge.C, Judge.D, Judge.E }.Zip(new[] { 17.0, 18.5, 18, 19, 20 }))
+            {
+                jump.AddStylePoints(mark.First, mark.Second);
+            }
+            Assert.Equal(69, jump.DistancePoints, 6);
+            Assert.Equal(55.5, jump.TotalStylePoints, 6);
+            Assert.Equal(124.5, jump.TotalPoints, 6);
+            Assert.Equal(120 + 20 * 1.2, Jump(hills.GetHill("Planica"), 220).DistancePoints, 6);
+            Assert.Equal(0, Jump(hills.GetHill("Paimio"), 10).DistancePoints);
+        }
+
+        private static JumpPoints Jump(Hill hill, double distance)
+        {
+            return new JumpPoints(hill) { Distance = distance, Speed = 90, LandingPoint = new Vector3(3, 4, 0) };
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Vallatec.Skijumper2.Assets.Scripts.Database;
+using Vallatec.Skijumper2.Assets.Scripts.Game;
+using Vallatec.Skijumper2.Assets.Scripts.Security;
+
+namespace Skijumper2.Tests
+{
+    // A fresh data folder (empty PlayerPrefs, no objects), so the game copies the packaged database anew.
+    internal static class TestData
+    {
+        public static string NewDataFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "Skijumper2.Tests", Guid.NewGuid().ToString("N"));
+            PlayerLoop.Reset(folder);
+            return folder;
+        }
+
+        public static IDatabase NewDatabase()
+        {
+            NewDataFolder();
+            return OpenDatabase();
+        }
+
+        // The database of the current data folder, opened again as on the next start.
+        public static IDatabase OpenDatabase()
+        {
+            var database = new LocalSkijumperDatabase(GameConstants.DatabaseName, new PlainCryptoService(), string.Empty, string.Empty);
+            database.Initialize();
+            return database;
+        }
+    }
+}
