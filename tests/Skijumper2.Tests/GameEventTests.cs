@@ -51,10 +51,10 @@ namespace Skijumper2.Tests
             Jump(-1, garmisch, 140, 135);
             fourHills.CalculateIndividualHillResults(garmisch.Id);
 
-            // Total points: 60 + 1.8 per metre from K, plus 3 * 18 style points a jump.
+            // A jump: 60 points at K, 1.8 a metre more or less, and the middle three of the five marks (54).
             Assert.Equal(2, fourHills.IndividualResults.Count);
-            Assert.Equal(points.TotalPoints[1], fourHills.IndividualResults[1], 6);
-            Assert.Equal(points.TotalPoints[-1], fourHills.IndividualResults[-1], 6);
+            Assert.Equal(132 + 123 + 87 + 87, fourHills.IndividualResults[1], 6);
+            Assert.Equal(114 + 114 + 141 + 132, fourHills.IndividualResults[-1], 6);
             Assert.Equal(-1, fourHills.IndividualResults.OrderByDescending(r => r.Value).First().Key);
             Assert.Equal(1, points.GetHillResults(oberstdorf.Id)[0].Key.Key);
 
@@ -120,9 +120,10 @@ namespace Skijumper2.Tests
             foreach (double distance in new[] { round1, round2 })
             {
                 var jump = new JumpPoints(hill) { Distance = distance };
-                foreach (Judge judge in new[] { Judge.A, Judge.B, Judge.C, Judge.D, Judge.E })
+                double[] marks = { 15, 18, 18, 18, 19 };
+                for (int judge = 0; judge < 5; judge++)
                 {
-                    jump.AddStylePoints(judge, 18);
+                    jump.AddStylePoints((Judge)judge, marks[judge]);
                 }
                 points.AddJumpPoints(playerId, jump);
             }

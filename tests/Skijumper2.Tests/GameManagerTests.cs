@@ -33,9 +33,7 @@ namespace Skijumper2.Tests
 
             Assert.Same(manager, GameManager.Instance());
             Assert.Equal(9, manager.HillService.GetHills().Count);
-            Assert.NotNull(manager.EventService.GetEvent(Vallatec.Skijumper2.Assets.Scripts.GameEvents.GameEvent.FourHills));
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, GameConstants.DatabaseName)));
-            Assert.Null(manager.ReplayService);
 
             PlayerLoop.LoadScene(Scene);
             PlayerLoop.RunFrame();

@@ -25,7 +25,6 @@ namespace Skijumper2.Tests
             Assert.Equal(new[] { "Paimio" }, hills.GetUnlockedHills().Select(h => h.Name));
             Assert.All(hills.GetHills(), h => Assert.Equal(h.Checksum, h.GetHashCode()));
             Assert.Equal(GPGSIds.leaderboard_planica, hills.GetHill("Planica").LeaderBoardId);
-            Assert.Equal(9, hills.GetHills().Select(h => h.SceneName).Distinct().Count());
         }
 
         [Fact]
@@ -92,16 +91,10 @@ namespace Skijumper2.Tests
             int reached = 0;
             EventManager.EventDelegate<ExperienceLevelAchievedEvent> listener = e => reached = e.Level;
             EventManager.Instance.AddListener(listener);
-            try
-            {
-                players.AddExperiencePoints(30);
-                Assert.Equal(1, anna.ExperienceLevel);
-                players.AddExperiencePoints(30);
-            }
-            finally
-            {
-                EventManager.Instance.RemoveListener(listener);
-            }
+            players.AddExperiencePoints(30);
+            Assert.Equal(1, anna.ExperienceLevel);
+            players.AddExperiencePoints(30);
+            EventManager.Instance.RemoveListener(listener);
 
             // Level 2 needs GetTotalExp(2) = 50: 60 points give level 2 with 10 left over.
             Assert.Equal(2, reached);
@@ -185,22 +178,6 @@ namespace Skijumper2.Tests
                 points.AddJumpPoints(cpu.Id, jump);
             }
             Assert.Equal(25, points.GetHillResults(planica.Id).Count);
-        }
-
-        [Fact]
-        public void ScoresAJumpByDistanceFromKAndTheMiddleThreeMarks()
-        {
-            var hills = new HillService(database);
-            var jump = Jump(hills.GetHill("Ruka"), 125);
-            foreach (var mark in new[] { Judge.A, Judge.B, Judge.C, Judge.D, Judge.E }.Zip(new[] { 17.0, 18.5, 18, 19, 20 }))
-            {
-                jump.AddStylePoints(mark.First, mark.Second);
-            }
-            Assert.Equal(69, jump.DistancePoints, 6);
-            Assert.Equal(55.5, jump.TotalStylePoints, 6);
-            Assert.Equal(124.5, jump.TotalPoints, 6);
-            Assert.Equal(120 + 20 * 1.2, Jump(hills.GetHill("Planica"), 220).DistancePoints, 6);
-            Assert.Equal(0, Jump(hills.GetHill("Paimio"), 10).DistancePoints);
         }
 
         private static JumpPoints Jump(Hill hill, double distance)

@@ -1,19 +1,23 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Vallatec.Skijumper2.Assets.Scripts.Database;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
+using Vallatec.Skijumper2.Assets.Scripts.Game.Events;
 using Vallatec.Skijumper2.Assets.Scripts.Security;
 
 namespace Skijumper2.Tests
 {
-    // A fresh data folder (empty PlayerPrefs, no objects), so the game copies the packaged database anew.
+    // A fresh start: a new data folder (empty PlayerPrefs, no objects; the game copies the packaged database anew)
+    // and a new EventManager, so no service of an earlier test still listens.
     internal static class TestData
     {
         public static string NewDataFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "Skijumper2.Tests", Guid.NewGuid().ToString("N"));
             PlayerLoop.Reset(folder);
+            typeof(EventManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             return folder;
         }
 
