@@ -12,6 +12,7 @@
 //   Click(name), Type(name, text), Key(key), Hold(name, seconds), Tap(), Swipe(dir)   user input, then frames;
 //                              Click/Type/Hold return false when the control is not interactable and throw
 //                              when no active, visible object has that name.
+//   SetAxis(name, value), SetDevices(mouse, touch)   input axes (e.g. "Horizontal") and the input devices present.
 //   Show()                     the visible texts and controls of the active screen, one line each.
 //   Pause(bool), Focus(bool), Quit()   OnApplicationPause/Focus/Quit to every behaviour; Quit saves PlayerPrefs.
 //   Errors, OpenedUrls, QuitRequested, ActiveScene, Offline (the host's --offline, for Play Games)
@@ -256,6 +257,17 @@ namespace UnityEngine
             Input.held.Remove(key);
             Input.up.Add(key);
             RunFrame();
+        }
+
+        public static void SetAxis(string name, float value)
+        {
+            Input.axes[name] = value;
+        }
+
+        public static void SetDevices(bool mousePresent, bool touchSupported)
+        {
+            Input.mousePresent = mousePresent;
+            Input.touchSupported = touchSupported;
         }
 
         private static void TouchFrame(Vector2 position, Vector2 delta, TouchPhase phase, int tapCount)
