@@ -74,6 +74,28 @@ namespace Skijumper2.Tests
         }
 
         [Fact]
+        public void ButtonImageSwapsItsSpriteOnEachClickTypedToTheHost()
+        {
+            Sprite on = new Sprite(), off = new Sprite();
+            Image image = null;
+            PlayerLoop.Build(() =>
+            {
+                var sound = new GameObject("Sound");
+                image = sound.AddComponent<Image>();
+                var button = sound.AddComponent<ButtonImage>();
+                button.OnImage = on;
+                button.OffImage = off;
+            });
+            Assert.Same(on, image.sprite);
+
+            Skijumper2.Host.Commands.Execute("click Sound", TextWriter.Null);
+            Assert.Same(off, image.sprite);
+
+            Skijumper2.Host.Commands.Execute("click Sound", TextWriter.Null);
+            Assert.Same(on, image.sprite);
+        }
+
+        [Fact]
         public void DestroyerRemovesItsObjectAtTheEndOfTheFrame()
         {
             GameObject coin = null;
