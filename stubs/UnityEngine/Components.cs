@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 
         public float orthographicSize { get; set; } = 5;
         public float fieldOfView { get; set; } = 60;
@@ -20,9 +20,6 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Sprite : Object
@@ -58,22 +55,8 @@ namespace UnityEngine
 
     public sealed class LineRenderer : Renderer
     {
-        private Vector3[] positions = new Vector3[2];
-
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set { System.Array.Resize(ref positions, value); }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
-            positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return positions[index];
         }
     }
 
@@ -89,11 +72,9 @@ namespace UnityEngine
         public float minDistance { get; set; } = 1;
         public float maxDistance { get; set; } = 500;
         public float dopplerLevel { get; set; } = 1;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
         }
     }
 

@@ -19,9 +19,7 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float time => inFixedStep ? fixedStepTime : frameTime;
-        public static float fixedTime => fixedStepTime;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float unscaledTime => unscaled;
         public static float realtimeSinceStartup => unscaled;
         public static int frameCount { get; internal set; }
 
@@ -60,7 +58,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -69,7 +66,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static Touch[] touchList = new Touch[0];
@@ -87,9 +84,7 @@ namespace UnityEngine
             return touchList[index];
         }
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => mouseHeld[button];
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
         public static bool GetMouseButtonUp(int button) => mouseUp[button];
@@ -108,14 +103,12 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
             for (int i = 0; i < 3; i++) mouseDown[i] = mouseUp[i] = false;
         }
 
         internal static void Reset()
         {
             EndFrame();
-            held.Clear();
             axes.Clear();
             for (int i = 0; i < 3; i++) mouseHeld[i] = false;
             touchList = new Touch[0];

@@ -251,11 +251,7 @@ namespace UnityEngine
 
         public static void Key(KeyCode key)
         {
-            Input.held.Add(key);
             Input.down.Add(key);
-            RunFrame();
-            Input.held.Remove(key);
-            Input.up.Add(key);
             RunFrame();
         }
 

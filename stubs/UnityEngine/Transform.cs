@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine API: Transform and RectTransform (local position, rotation and scale; the
 // hierarchy itself is kept on GameObject).
-using System.Collections;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         private Vector3 m_LocalPosition;
         private Quaternion m_LocalRotation = Quaternion.identity;
@@ -45,11 +44,6 @@ namespace UnityEngine
         public Transform Find(string n)
         {
             return gameObject.children.FirstOrDefault(g => g.name == n)?.transform;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return gameObject.children.Select(g => g.transform).ToList().GetEnumerator();
         }
 
         public void SetParent(Transform p)
@@ -105,8 +99,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public void Rotate(Vector3 eulers)
         {
@@ -124,16 +116,6 @@ namespace UnityEngine
             var inParent = parent == null ? p : parent.InverseTransformPoint(p);
             var v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
         }
 
         private static float Div(float a, float b)

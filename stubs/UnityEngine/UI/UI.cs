@@ -31,26 +31,22 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor { get; set; }
-        public Color highlightedColor { get; set; }
-        public Color pressedColor { get; set; }
-        public Color disabledColor { get; set; }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler
     {
         public bool interactable { get; set; } = true;
         public ColorBlock colors { get; set; } = new ColorBlock { normalColor = Color.white };
-        public Graphic targetGraphic { get; set; }
-        public Image image => targetGraphic as Image ?? GetComponent<Image>();
+        private Image targetImage;
 
-        // Interactable, and no CanvasGroup above it blocks interaction.
-        public virtual bool IsInteractable()
+        public Image image
         {
-            for (var g = gameObject; g != null; g = g.parent)
-            {
-                var group = g.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.interactable) return false;
-            }
+            get { return targetImage ?? GetComponent<Image>(); }
+            set { targetImage = value; }
+        }
+
+        public bool IsInteractable()
+        {
             return interactable;
         }
 
@@ -115,7 +111,6 @@ namespace UnityEngine.UI
         private float max = 1;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public bool wholeNumbers { get; set; }
 
         public float minValue
         {
@@ -142,7 +137,7 @@ namespace UnityEngine.UI
             get { return current; }
             set
             {
-                var v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, min, max);
+                var v = Mathf.Clamp(value, min, max);
                 if (v == current) return;
                 current = v;
                 onValueChanged.Invoke(v);
@@ -159,15 +154,6 @@ namespace UnityEngine.UI
 
         public class OptionData
         {
-            public OptionData()
-            {
-            }
-
-            public OptionData(string text)
-            {
-                this.text = text;
-            }
-
             public string text { get; set; }
             public Sprite image { get; set; }
         }
@@ -236,10 +222,6 @@ namespace UnityEngine.UI
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
     }
 
