@@ -243,8 +243,15 @@ namespace UnityEngine
             var go = FindVisible(name);
             var field = go.GetComponent<InputField>() ?? throw new InvalidOperationException("'" + name + "' is not an input field");
             if (!Interactable(go)) return false;
-            field.text = text;
-            field.onEndEdit.Invoke(field.text);
+            try
+            {
+                field.text = text;
+                field.onEndEdit.Invoke(field.text);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             RunFrame();
             return true;
         }

@@ -65,14 +65,25 @@ namespace UnityEngine.EventSystems
 
     public static class ExecuteEvents
     {
-        // Calls the handlers of type T on the first object, from target up its parents, that has any.
+        // Calls the handlers of type T on the first object, from target up its parents, that has any;
+        // a handler's exception is logged, as the event system does.
         public static GameObject ExecuteHierarchy<T>(GameObject target, PointerEventData data, Action<T, PointerEventData> functor) where T : IEventSystemHandler
         {
             for (var g = target; g != null; g = g.parent)
             {
                 var handlers = g.components.OfType<T>().Where(h => h is Behaviour b && b.isActiveAndEnabled).ToArray();
                 if (handlers.Length == 0) continue;
-                foreach (var h in handlers) functor(h, data);
+                foreach (var h in handlers)
+                {
+                    try
+                    {
+                        functor(h, data);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
                 return g;
             }
             return null;
