@@ -24,12 +24,12 @@ namespace UnityEngine
 
         [NonSerialized] internal Rigidbody2D body, other;
 
-        // Finds the live bodies and takes the anchors into body space; false when the joint can't act now.
+        // Finds the live bodies and takes the anchors into body space; false when a body is missing.
         internal virtual bool Prepare()
         {
             body = GetComponent<Rigidbody2D>();
             other = connectedBody != null && connectedBody.synced && connectedBody.gameObject.activeInHierarchy ? connectedBody : null;
-            return body != null && body.synced && (other != null || connectedBody == null) && (body.Dynamic || other != null && other.Dynamic);
+            return body != null && body.synced && (other != null || connectedBody == null);
         }
 
         internal abstract void Solve(float step, bool first);

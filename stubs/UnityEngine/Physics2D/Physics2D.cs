@@ -54,7 +54,7 @@ namespace UnityEngine
             }
             var solids = shapes.Where(s => !s.collider.isTrigger && s.body != null && s.body.Dynamic && !(s.collider is EdgeCollider2D)).ToList();
             var edges = shapes.Where(s => !s.collider.isTrigger && s.body == null && s.collider is EdgeCollider2D).ToList();
-            var joints = Object.FindObjectsOfType<Joint2D>().Where(j => j.enabled && j.Prepare()).ToList();
+            var joints = Object.FindObjectsOfType<Joint2D>().Where(j => j.enabled && j.Prepare() && (j.body.Dynamic || j.other != null && j.other.Dynamic)).ToList();
             ApplyEffectors(bodies);
 
             var touched = new Dictionary<(Collider2D, Collider2D), Touch>();
@@ -220,7 +220,8 @@ namespace UnityEngine
         {
             var body = s.body;
             float radius = s.collider.Radius;
-            float friction = (float)Math.Sqrt(Friction(s.collider) * Friction(e.collider));
+            PhysicsMaterial2D a = s.collider.sharedMaterial, b = e.collider.sharedMaterial;
+            float friction = a != null && b != null ? (float)Math.Sqrt(a.friction * b.friction) : (a ?? b)?.friction ?? DefaultFriction;
             foreach (var local in s.points)
             {
                 var previous = body.previousPosition + Rotate(local, body.previousAngle);
@@ -247,11 +248,6 @@ namespace UnityEngine
                     }
                 }
             }
-        }
-
-        private static float Friction(Collider2D c)
-        {
-            return c.sharedMaterial != null ? c.sharedMaterial.friction : DefaultFriction;
         }
 
         // Velocity pass of a contact: no speed into the edge, and Coulomb friction from the speed it took away.
