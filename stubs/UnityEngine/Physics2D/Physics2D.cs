@@ -222,22 +222,28 @@ namespace UnityEngine
             float radius = s.collider.Radius;
             PhysicsMaterial2D a = s.collider.sharedMaterial, b = e.collider.sharedMaterial;
             float friction = a != null && b != null ? (float)Math.Sqrt(a.friction * b.friction) : (a ?? b)?.friction ?? DefaultFriction;
+            float reach = radius + 0.1f + (body.position - body.previousPosition).magnitude;
             foreach (var local in s.points)
             {
-                var previous = body.previousPosition + Rotate(local, body.previousAngle);
+                Vector2 previous = body.previousPosition + Rotate(local, body.previousAngle), p = WorldPoint(body, local);
                 for (int k = 0; k + 1 < e.points.Length; k++)
                 {
-                    var start = e.points[k];
-                    var along = e.points[k + 1] - start;
+                    Vector2 start = e.points[k], end = e.points[k + 1];
+                    if (p.x < Math.Min(start.x, end.x) - reach || p.x > Math.Max(start.x, end.x) + reach) continue;
+                    if (p.y < Math.Min(start.y, end.y) - reach || p.y > Math.Max(start.y, end.y) + reach) continue;
+                    var along = end - start;
                     float length = along.magnitude;
                     if (length < 1e-6f) continue;
                     along /= length;
-                    var p = WorldPoint(body, local);
                     var normal = new Vector2(-along.y, along.x);
                     if (Vector2.Dot(previous - start, normal) < -SideTolerance) normal = -normal;
                     float depth = Vector2.Dot(p - start, normal) - radius, at = Vector2.Dot(p - start, along);
                     if (depth >= 2 * Skin || at < -radius || at > length + radius) continue;
-                    if (depth < Skin) Push(body, p, null, p, normal, Skin - depth);
+                    if (depth < Skin)
+                    {
+                        Push(body, p, null, p, normal, Skin - depth);
+                        p = WorldPoint(body, local);
+                    }
                     if (contacts == null) continue;
                     contacts.Add(new Contact { body = body, local = local, normal = normal, friction = friction });
                     body.contactCount++;
