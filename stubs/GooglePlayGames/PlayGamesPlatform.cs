@@ -1,4 +1,4 @@
-// Stands in for the Google Play Games plugin: sign-in succeeds as a local player unless the host is offline;
+// Stands in for the Google Play Games plugin: sign-in succeeds as a local player unless the host runs --offline;
 // achievements, leaderboard scores and saved games are kept in files under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
@@ -17,9 +17,6 @@ namespace GooglePlayGames
         private static PlayGamesPlatform instance;
         private readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
         private readonly LocalSavedGameClient savedGame;
-
-        /// <summary>Set by the host (--offline): sign-in then fails.</summary>
-        public static bool Offline { get; set; }
 
         public static bool DebugLogEnabled
         {
@@ -62,11 +59,6 @@ namespace GooglePlayGames
         internal static string DataFolder
         {
             get { return Path.Combine(Application.persistentDataPath, "PlayGames"); }
-        }
-
-        public void Authenticate(ILocalUser unused, Action<bool> callback)
-        {
-            user.Authenticate(callback);
         }
 
         public void LoadUsers(string[] userIds, Action<IUserProfile[]> callback)
