@@ -1,6 +1,7 @@
 // Stands in for the Google Play Games plugin: the signed-in local player, achievements and scores as Unity's
 // social interfaces.
 using System;
+using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
@@ -21,7 +22,7 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = !PlayGamesPlatform.Offline;
+            authenticated = !PlayerLoop.Offline;
             OurUtils.Logger.d("Authenticate: " + authenticated);
             callback(authenticated);
         }
