@@ -8,6 +8,7 @@ namespace Skijumper2.Host
     {
         public static void RegisterAll()
         {
+            PlayerLoop.RegisterScene("MainMenu", MainMenuScene.Build);
         }
     }
 }

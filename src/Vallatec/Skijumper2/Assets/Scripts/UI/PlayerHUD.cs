@@ -5,6 +5,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using EventHandler = Vallatec.Skijumper2.Assets.Scripts.Game.Events.EventHandler;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.UI
 {

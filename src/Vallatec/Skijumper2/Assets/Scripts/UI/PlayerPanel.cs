@@ -1,7 +1,6 @@
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
 using Vallatec.Skijumper2.Assets.Scripts.Services.Interfaces;
-using Vallatec.Skijumper2.Assets.Scripts.Utilities;
 
 using SmartLocalization;
 
@@ -13,6 +12,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.UI {
+    using Skijumper = Vallatec.Skijumper2.Assets.Scripts.Entities.Skijumper;
+
     /// <summary>
     /// Shows the current player's name, experience, career statistics and outfit colours; each
     /// colour button opens a picker that writes the chosen colour straight to the settings service.
