@@ -13,7 +13,8 @@
 //                              Click/Type/Hold return false when the control is not interactable and throw
 //                              when no active, visible object has that name.
 //   SetAxis(name, value), SetDevices(mouse, touch)   input axes (e.g. "Horizontal") and the input devices present.
-//   Show()                     the visible texts and controls of the active screen, one line each.
+//   Show()                     the visible texts and controls of the active screen, one line each, and the
+//                              header and rows of each visible table (SLS.Widgets.Table).
 //   Pause(bool), Focus(bool), Quit()   OnApplicationPause/Focus/Quit to every behaviour; Quit saves PlayerPrefs.
 //   Errors, OpenedUrls, QuitRequested, ActiveScene, Offline (the host's --offline, for Play Games)
 using System;
@@ -337,6 +338,7 @@ namespace UnityEngine
                 lines.Add("[" + kind + "] " + go.name + (string.IsNullOrEmpty(state) ? "" : ": " + state) + (Interactable(go) ? "" : " (disabled)"));
                 return;
             }
+            go.GetComponent<SLS.Widgets.Table.Table>()?.Describe(lines);
             var text = go.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) lines.Add(text.text);
             foreach (var child in go.children.ToArray()) Describe(child, lines);
