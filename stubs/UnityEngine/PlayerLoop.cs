@@ -9,7 +9,7 @@
 //   NewPrefab(name)            a GameObject outside the scene (no lifecycle, not found) to Instantiate.
 //   RunFrame(), Run(seconds)   frames of 1/60 s: Start, FixedUpdate + Physics2D.Simulate per fixed step,
 //                              Update, animator triggers, coroutines, destroys, a requested scene load.
-//   Click(name), Type(name, text), Key(key), Hold(name, seconds), Tap(), Swipe(dir)   user input, then frames;
+//   Click(name), Type(name, text) (also a slider's value or a dropdown's option), Key(key), Hold(name, seconds), Tap(), Swipe(dir)   user input, then frames;
 //                              Click/Type/Hold return false when the control is not interactable and throw
 //                              when no active, visible object has that name.
 //   SetAxis(name, value), SetDevices(mouse, touch)   input axes (e.g. "Horizontal") and the input devices present.
@@ -188,6 +188,8 @@ namespace UnityEngine
             {
                 var canvas = g.GetComponent<Canvas>();
                 if (canvas != null && !canvas.enabled) return false;
+                // A panel slid off the screen by its anchors.
+                if (g.transform is RectTransform r && (r.anchorMax.x <= 0.001f || r.anchorMin.x >= 0.999f)) return false;
             }
             return true;
         }
@@ -242,12 +244,26 @@ namespace UnityEngine
         public static bool Type(string name, string text)
         {
             var go = FindVisible(name);
-            var field = go.GetComponent<InputField>() ?? throw new InvalidOperationException("'" + name + "' is not an input field");
+            var field = go.GetComponent<InputField>();
+            if (field == null && go.GetComponent<Slider>() == null && go.GetComponent<Dropdown>() == null) throw new InvalidOperationException("'" + name + "' is not an input field, slider or dropdown");
             if (!Interactable(go)) return false;
             try
             {
-                field.text = text;
-                field.onEndEdit.Invoke(field.text);
+                if (field != null)
+                {
+                    field.text = text;
+                    field.onEndEdit.Invoke(field.text);
+                }
+                else if (go.GetComponent<Slider>() is Slider slider)
+                {
+                    slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    var dropdown = go.GetComponent<Dropdown>();
+                    int index = dropdown.options.FindIndex(o => o.text == text);
+                    dropdown.value = index >= 0 ? index : throw new ArgumentException("'" + name + "' has no option '" + text + "'");
+                }
             }
             catch (Exception e)
             {
@@ -332,7 +348,7 @@ namespace UnityEngine
                     : control is Slider s ? s.value.ToString(System.Globalization.CultureInfo.InvariantCulture)
                     : control is Dropdown dd ? (dd.value < dd.options.Count ? dd.options[dd.value].text : "")
                     : control is InputField f ? f.text
-                    : go.GetComponentInChildren<Text>()?.text;
+                    : string.Join(" ", go.GetComponentsInChildren<Text>().Where(t => t.enabled && t.text != "").Select(t => t.text));
                 var kind = control.GetType().Name.ToLowerInvariant();
                 lines.Add("[" + kind + "] " + go.name + (string.IsNullOrEmpty(state) ? "" : ": " + state) + (Interactable(go) ? "" : " (disabled)"));
                 return;

@@ -99,7 +99,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Database
         {
             _connection.CreateTable<Player>();
             _connection.CreateTable<HillRecord>();
-            _connection.CreateTable<Hill>();
+            // A hill table made anew (after Drop) gets the hills that ship in the packaged database.
+            if (_connection.CreateTable<Hill>() == CreateTableResult.Created)
+            {
+                CopyPackagedHills();
+            }
             _connection.CreateTable<PersonalHillRecord>();
             _connection.CreateTable<WorldRecord>();
             _connection.CreateTable<PlayerStatistics>();
@@ -108,6 +112,16 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Database
             var cmd = _connection.CreateCommand("PRAGMA foreign_keys = ON");
 
             cmd.ExecuteNonQuery();
+        }
+
+        private void CopyPackagedHills()
+        {
+            var packaged = _dbPath + ".packaged";
+            File.WriteAllBytes(packaged, new WWW("jar:file://" + Application.dataPath + "!/assets/" + Path.GetFileName(_dbPath)).bytes);
+            _connection.Execute("ATTACH DATABASE ? AS packaged", packaged);
+            _connection.Execute("INSERT INTO Hill SELECT * FROM packaged.Hill");
+            _connection.Execute("DETACH DATABASE packaged");
+            File.Delete(packaged);
         }
 
         /// <summary>

@@ -19,6 +19,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
 
         void Start()
         {
+            panelRectTransform = infoMenuPanel.GetComponent<RectTransform>();
         }
 
         void Update()
