@@ -26,6 +26,9 @@ namespace Skijumper2.Host
             BuildCredits();
             BuildAds();
             BuildPlayerInfo();
+            BuildGameMode();
+            BuildHillRecords();
+            BuildHillSelect();
         }
 
         // A state on its own object, its canvas a child; the state hides the canvas until it is entered.

@@ -194,7 +194,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                 Hill h = hillService.GetHill(worldRecord.HillId);
                 // Using the hill id as uid lets LeaderboardDataCallback find this hill's row
                 // again.
-                Datum datum = Datum.Body(h.Id.ToString());
+                Datum datum = Datum.Body(h.Id.ToString(), h);
                 datum.Elements.CreateElement(h.Name);
                 datum.Elements.CreateElement(worldRecord.Name);
                 datum.Elements.CreateElement(worldRecord.Distance.ToString("0.00") + "m ");
@@ -280,7 +280,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                         Debug.Log("Saving world record locally");
                         GameManager.Instance().HillRecordService.SaveWorldRecord(hill.Id, distance, name, data.PlayerScore.date, 0, Vector3.zero);
 
-                        Datum datum = Datum.Body(hill.Id.ToString());
+                        Datum datum = Datum.Body(hill.Id.ToString(), hill);
                         datum.Elements.CreateElement(hill.Name);
                         datum.Elements.CreateElement(name);
                         datum.Elements.CreateElement(distance.ToString("0.00") + "m ");

@@ -20,7 +20,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services.Interfaces
 		Hill GetHill(int id);
 		Hill GetHill(string name);
 		Hill GetHillWithSceneName( string scene );
-		List<int> PracticeHills { get; }
+		List<int> PracticeHills { get; set; }
 		void InsertOrUpdate(Hill hill);
 		/// <summary>
 		/// Reports the outcome as a bool.
