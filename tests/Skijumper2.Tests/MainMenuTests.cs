@@ -1,0 +1,120 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Skijumper2.Host;
+using UnityEngine;
+using Vallatec.Skijumper2.Assets.Scripts.Game;
+using Vallatec.Skijumper2.Assets.Scripts.Game.Events;
+using Xunit;
+
+namespace Skijumper2.Tests
+{
+    // The host's MainMenu scene driven as a player does, from the start.
+    internal static class Menu
+    {
+        public static void Start()
+        {
+            SceneBuilders.RegisterAll();
+            PlayerLoop.LoadScene("MainMenu");
+            PlayerLoop.RunFrame();
+        }
+
+        // Quits, then starts again on the same data folder.
+        public static void Restart()
+        {
+            PlayerLoop.Quit();
+            PlayerLoop.Reset(Application.persistentDataPath);
+            typeof(EventManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Start();
+        }
+
+        public static string Screen => string.Join("\n", PlayerLoop.Show());
+
+        public static void CreatePlayer(string name)
+        {
+            PlayerLoop.Click("PlayerInfoButton");
+            PlayerLoop.Type("DialogInput", name);
+            PlayerLoop.Click("DialogButton2");
+        }
+    }
+
+    // Issue 4: the start, sign-in, the new-player dialog, the HUD and quitting.
+    public class MainMenuTests
+    {
+        public MainMenuTests()
+        {
+            TestData.NewDataFolder();
+        }
+
+        [Fact]
+        public void TheGameStartsToTheMainMenuSignedInOrWithOfflineUnsigned()
+        {
+            Menu.Start();
+            Assert.Contains("[button] PlayButton: Play", Menu.Screen);
+            Assert.True(GameManager.Instance().Authenticated);
+
+            TestData.NewDataFolder();
+            PlayerLoop.Offline = true;
+            try
+            {
+                Menu.Start();
+                Assert.Contains("[button] PlayButton: Play", Menu.Screen);
+                Assert.False(GameManager.Instance().Authenticated);
+            }
+            finally
+            {
+                PlayerLoop.Offline = false;
+            }
+        }
+
+        [Fact]
+        public void WithNoPlayerEachMenuButtonOpensTheNewPlayerDialog()
+        {
+            Menu.Start();
+            PlayerLoop.Click("InfoPanelButton");
+            foreach (var button in new[] { "PlayButton", "HillsButton", "ReplaysButton", "HillRecordsButton", "PlayersButton", "AdsButton", "CreditsButton" })
+            {
+                PlayerLoop.Click(button);
+                Assert.Contains("New player\nAdd a new player?", Menu.Screen);
+                PlayerLoop.Click("DialogButton1");
+                Assert.DoesNotContain("New player", Menu.Screen);
+            }
+            Assert.Contains("[button] PlayButton: Play", Menu.Screen);
+        }
+
+        [Fact]
+        public void APlayerIsCreatedFromTheDialogAndTheHudShowsNameLevelAndCoins()
+        {
+            Menu.Start();
+            Assert.Contains("Create player\n+", Menu.Screen);
+
+            Menu.CreatePlayer("");
+            Assert.Contains("Name taken\nChoose another name.", Menu.Screen);
+            PlayerLoop.Click("DialogButton1");
+            Assert.Empty(GameManager.Instance().PlayerService.GetPlayers());
+
+            Menu.CreatePlayer("Bob");
+            Assert.Contains("Bob\n1\n0\n0 / 50", Menu.Screen);
+        }
+
+        [Fact]
+        public void EscapeAsksToQuitAndQuittingSavesToTheCloudWhichTheNextStartLoads()
+        {
+            Menu.Start();
+            Menu.CreatePlayer("Bob");
+            PlayerLoop.Run(2);
+            PlayerLoop.Key(KeyCode.Escape);
+            Assert.Contains("Quit Skijumper2\nDo you want to quit?", Menu.Screen);
+
+            PlayerLoop.Click("DialogButton2");
+            Assert.True(PlayerLoop.QuitRequested);
+
+            // A new phone: no local data, only the saved game.
+            PlayerLoop.Quit();
+            File.Delete(Path.Combine(Application.persistentDataPath, GameConstants.DatabaseName));
+            File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
+            Menu.Restart();
+            Assert.Contains("Bob\n1\n0", Menu.Screen);
+        }
+    }
+}
