@@ -14,40 +14,40 @@ namespace Skijumper2.Tests
         public MainMenuScreensTests()
         {
             TestData.NewDataFolder();
-            Menu.Start();
+            MenuScene.Start();
         }
 
         [Fact]
         public void HillsAreListedAndALockedHillIsBoughtWithEnoughCoinsOnly()
         {
-            Menu.CreatePlayer("Bob");
+            MenuScene.CreatePlayer("Bob");
             GameManager.Instance().PlayerService.AddCoins(600);
             PlayerLoop.Click("HillsButton");
             Assert.Equal(9, PlayerLoop.Show().Count(l => l.StartsWith("[button] Hill") && l != "[button] HillsBackButton: Back"));
-            Assert.Contains("[button] HillPaimio: Paimio K40\n", Menu.Screen);
-            Assert.Contains("[button] HillRuka: Ruka K120 500 Locked", Menu.Screen);
+            Assert.Contains("[button] HillPaimio: Paimio K40\n", MenuScene.Screen);
+            Assert.Contains("[button] HillRuka: Ruka K120 500 Locked", MenuScene.Screen);
 
             PlayerLoop.Click("HillPlanica");
-            Assert.Contains("Unlock hill\nYou don't have enough coins to unlock Planica.", Menu.Screen);
+            Assert.Contains("Unlock hill\nYou don't have enough coins to unlock Planica.", MenuScene.Screen);
             PlayerLoop.Click("DialogButton1");
             PlayerLoop.Click("HillRuka");
-            Assert.Contains("Unlock Ruka for 500 coins?", Menu.Screen);
+            Assert.Contains("Unlock Ruka for 500 coins?", MenuScene.Screen);
             PlayerLoop.Click("DialogButton2");
-            Assert.Contains("[button] HillRuka: Ruka K120\n", Menu.Screen);
+            Assert.Contains("[button] HillRuka: Ruka K120\n", MenuScene.Screen);
             Assert.Equal(100, GameManager.Instance().PlayerService.CurrentPlayer.Coins);
             string[] achievements = null;
             Social.LoadAchievements(a => achievements = a.Select(x => x.id).ToArray());
             Assert.Contains("ACHIEVEMENT_ID_1", achievements);
 
-            Menu.Restart();
+            MenuScene.Restart();
             PlayerLoop.Click("HillsButton");
-            Assert.Contains("[button] HillRuka: Ruka K120\n", Menu.Screen);
-            Assert.Contains("[button] HillPlanica: Planica K200 2000 Locked", Menu.Screen);
+            Assert.Contains("[button] HillRuka: Ruka K120\n", MenuScene.Screen);
+            Assert.Contains("[button] HillPlanica: Planica K200 2000 Locked", MenuScene.Screen);
 
             // The saved game holds the unlock too.
             PlayerLoop.Quit();
             File.Delete(Path.Combine(Application.persistentDataPath, GameConstants.DatabaseName));
-            Menu.Restart();
+            MenuScene.Restart();
             Assert.True(GameManager.Instance().HillService.GetHill("Ruka").Unlocked);
         }
 
@@ -62,89 +62,89 @@ namespace Skijumper2.Tests
             PlayerLoop.Type("MinDistanceSlider", "100");
             PlayerLoop.Type("MaxTimeSlider", "200");
             PlayerLoop.Type("LanguageDropdown", "Suomi");
-            Assert.Contains("Luo pelaaja", Menu.Screen);
+            Assert.Contains("Luo pelaaja", MenuScene.Screen);
 
-            Menu.Restart();
+            MenuScene.Restart();
             PlayerLoop.Click("SettingsButton");
             Assert.Contains("[dropdown] LanguageDropdown: Suomi\n[toggle] WarmupRoundToggle: on\n[toggle] ShowPreviousJumpToggle: on\n"
-                + "[toggle] ShowWorldRecordToggle: on\n[slider] VolumeSlider: 0.8\n[slider] MinDistanceSlider: 100\n[slider] MaxTimeSlider: 200", Menu.Screen);
-            Assert.Contains("Luo pelaaja", Menu.Screen);
+                + "[toggle] ShowWorldRecordToggle: on\n[slider] VolumeSlider: 0.8\n[slider] MinDistanceSlider: 100\n[slider] MaxTimeSlider: 200", MenuScene.Screen);
+            Assert.Contains("Luo pelaaja", MenuScene.Screen);
 
             PlayerLoop.Click("MuteButton");
             Assert.Equal(0, AudioListener.volume);
-            Menu.Restart();
+            MenuScene.Restart();
             PlayerLoop.Click("SettingsButton");
-            Assert.Contains("[slider] VolumeSlider: 0\n", Menu.Screen);
+            Assert.Contains("[slider] VolumeSlider: 0\n", MenuScene.Screen);
             PlayerLoop.Type("LanguageDropdown", "English");
         }
 
         [Fact]
         public void TheResetClearsSettingsAndPlayersAndTheHillsAreThereAfterIt()
         {
-            Menu.CreatePlayer("Bob");
+            MenuScene.CreatePlayer("Bob");
             PlayerLoop.Click("SettingsButton");
             PlayerLoop.Click("WarmupRoundToggle");
             PlayerLoop.Click("ResetButton");
 
-            Menu.Restart();
-            Assert.Contains("Create player", Menu.Screen);
+            MenuScene.Restart();
+            Assert.Contains("Create player", MenuScene.Screen);
             Assert.False(GameManager.Instance().SettingsService.WarmUpRound);
-            Menu.CreatePlayer("Ann");
+            MenuScene.CreatePlayer("Ann");
             PlayerLoop.Click("HillsButton");
-            Assert.Contains("[button] HillPaimio: Paimio K40\n", Menu.Screen);
-            Assert.Contains("[button] HillPlanica: Planica K200 2000 Locked", Menu.Screen);
+            Assert.Contains("[button] HillPaimio: Paimio K40\n", MenuScene.Screen);
+            Assert.Contains("[button] HillPlanica: Planica K200 2000 Locked", MenuScene.Screen);
         }
 
         [Fact]
         public void ThePlayerPanelShowsTheStatisticsAndKeepsAChosenColour()
         {
-            Menu.CreatePlayer("Bob");
+            MenuScene.CreatePlayer("Bob");
             GameManager.Instance().PlayerStatisticsService.UpdatePlayedTime(GameManager.Instance().PlayerService.CurrentPlayer.Id, 180);
             PlayerLoop.Click("PlayerInfoButton");
-            Assert.Contains("Bob\n1\nCoins: 0\nHills unlocked: 1/9", Menu.Screen);
-            Assert.Contains("Time played: 3 min", Menu.Screen);
+            Assert.Contains("Bob\n1\nCoins: 0\nHills unlocked: 1/9", MenuScene.Screen);
+            Assert.Contains("Time played: 3 min", MenuScene.Screen);
 
             PlayerLoop.Click("SkiLeftColorButton");
             PlayerLoop.Click("Blue");
             PlayerLoop.Click("ColorPickerDone");
-            Assert.DoesNotContain("ColorPickerDone", Menu.Screen);
+            Assert.DoesNotContain("ColorPickerDone", MenuScene.Screen);
 
-            Menu.Restart();
+            MenuScene.Restart();
             PlayerLoop.Click("PlayerInfoButton");
             Assert.Equal(Color.blue, PlayerLoop.FindVisible("SkiLeftColorButton").GetComponent<Button>().image.color);
             PlayerLoop.Click("ClosePlayerPanel");
-            Assert.DoesNotContain("Time played", Menu.Screen);
+            Assert.DoesNotContain("Time played", MenuScene.Screen);
         }
 
         [Fact]
         public void TheInfoPanelSlidesInAndOut()
         {
-            Assert.DoesNotContain("CreditsButton", Menu.Screen);
+            Assert.DoesNotContain("CreditsButton", MenuScene.Screen);
             PlayerLoop.Click("InfoPanelButton");
             PlayerLoop.Run(1);
-            Assert.Contains("[button] CreditsButton: Credits", Menu.Screen);
+            Assert.Contains("[button] CreditsButton: Credits", MenuScene.Screen);
 
             PlayerLoop.Click("InfoPanelButton");
             PlayerLoop.Run(2);
-            Assert.DoesNotContain("CreditsButton", Menu.Screen);
+            Assert.DoesNotContain("CreditsButton", MenuScene.Screen);
         }
 
         [Fact]
         public void CreditsAndThePlayerScreenOpenFromTheMenuAndEscapeReturns()
         {
-            Menu.CreatePlayer("Bob");
+            MenuScene.CreatePlayer("Bob");
             PlayerLoop.Click("InfoPanelButton");
             PlayerLoop.Click("CreditsButton");
-            Assert.Contains("Credits\nSkijumper2\n[button] CreditsBackButton: Back", Menu.Screen);
-            Assert.DoesNotContain("PlayButton", Menu.Screen);
+            Assert.Contains("Credits\nSkijumper2\n[button] CreditsBackButton: Back", MenuScene.Screen);
+            Assert.DoesNotContain("PlayButton", MenuScene.Screen);
             PlayerLoop.Key(KeyCode.Escape);
-            Assert.Contains("[button] PlayButton: Play", Menu.Screen);
+            Assert.Contains("[button] PlayButton: Play", MenuScene.Screen);
 
             PlayerLoop.Click("PlayersButton");
-            Assert.Contains("[button] ClosePlayerPanel: Close\nBob\n1\nCoins: 0", Menu.Screen);
-            Assert.DoesNotContain("PlayButton", Menu.Screen);
+            Assert.Contains("[button] ClosePlayerPanel: Close\nBob\n1\nCoins: 0", MenuScene.Screen);
+            Assert.DoesNotContain("PlayButton", MenuScene.Screen);
             PlayerLoop.Key(KeyCode.Escape);
-            Assert.Contains("[button] PlayButton: Play", Menu.Screen);
+            Assert.Contains("[button] PlayButton: Play", MenuScene.Screen);
         }
 
         [Fact]

@@ -10,7 +10,7 @@ using Xunit;
 namespace Skijumper2.Tests
 {
     // The host's MainMenu scene driven as a player does, from the start.
-    internal static class Menu
+    internal static class MenuScene
     {
         public static void Start()
         {
@@ -49,16 +49,16 @@ namespace Skijumper2.Tests
         [Fact]
         public void TheGameStartsToTheMainMenuSignedInOrWithOfflineUnsigned()
         {
-            Menu.Start();
-            Assert.Contains("[button] PlayButton: Play", Menu.Screen);
+            MenuScene.Start();
+            Assert.Contains("[button] PlayButton: Play", MenuScene.Screen);
             Assert.True(GameManager.Instance().Authenticated);
 
             TestData.NewDataFolder();
             PlayerLoop.Offline = true;
             try
             {
-                Menu.Start();
-                Assert.Contains("[button] PlayButton: Play", Menu.Screen);
+                MenuScene.Start();
+                Assert.Contains("[button] PlayButton: Play", MenuScene.Screen);
                 Assert.False(GameManager.Instance().Authenticated);
             }
             finally
@@ -70,41 +70,41 @@ namespace Skijumper2.Tests
         [Fact]
         public void WithNoPlayerEachMenuButtonOpensTheNewPlayerDialog()
         {
-            Menu.Start();
+            MenuScene.Start();
             PlayerLoop.Click("InfoPanelButton");
             foreach (var button in new[] { "PlayButton", "HillsButton", "ReplaysButton", "HillRecordsButton", "PlayersButton", "AdsButton", "CreditsButton" })
             {
                 PlayerLoop.Click(button);
-                Assert.Contains("New player\nAdd a new player?", Menu.Screen);
+                Assert.Contains("New player\nAdd a new player?", MenuScene.Screen);
                 PlayerLoop.Click("DialogButton1");
-                Assert.DoesNotContain("New player", Menu.Screen);
+                Assert.DoesNotContain("New player", MenuScene.Screen);
             }
-            Assert.Contains("[button] PlayButton: Play", Menu.Screen);
+            Assert.Contains("[button] PlayButton: Play", MenuScene.Screen);
         }
 
         [Fact]
         public void APlayerIsCreatedFromTheDialogAndTheHudShowsNameLevelAndCoins()
         {
-            Menu.Start();
-            Assert.Contains("Create player\n+", Menu.Screen);
+            MenuScene.Start();
+            Assert.Contains("Create player\n+", MenuScene.Screen);
 
-            Menu.CreatePlayer("");
-            Assert.Contains("Name taken\nChoose another name.", Menu.Screen);
+            MenuScene.CreatePlayer("");
+            Assert.Contains("Name taken\nChoose another name.", MenuScene.Screen);
             PlayerLoop.Click("DialogButton1");
             Assert.Empty(GameManager.Instance().PlayerService.GetPlayers());
 
-            Menu.CreatePlayer("Bob");
-            Assert.Contains("Bob\n1\n0\n0 / 50", Menu.Screen);
+            MenuScene.CreatePlayer("Bob");
+            Assert.Contains("Bob\n1\n0\n0 / 50", MenuScene.Screen);
         }
 
         [Fact]
         public void EscapeAsksToQuitAndQuittingSavesToTheCloudWhichTheNextStartLoads()
         {
-            Menu.Start();
-            Menu.CreatePlayer("Bob");
+            MenuScene.Start();
+            MenuScene.CreatePlayer("Bob");
             PlayerLoop.Run(2);
             PlayerLoop.Key(KeyCode.Escape);
-            Assert.Contains("Quit Skijumper2\nDo you want to quit?", Menu.Screen);
+            Assert.Contains("Quit Skijumper2\nDo you want to quit?", MenuScene.Screen);
 
             PlayerLoop.Click("DialogButton2");
             Assert.True(PlayerLoop.QuitRequested);
@@ -113,8 +113,8 @@ namespace Skijumper2.Tests
             PlayerLoop.Quit();
             File.Delete(Path.Combine(Application.persistentDataPath, GameConstants.DatabaseName));
             File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
-            Menu.Restart();
-            Assert.Contains("Bob\n1\n0", Menu.Screen);
+            MenuScene.Restart();
+            Assert.Contains("Bob\n1\n0", MenuScene.Screen);
         }
     }
 }

@@ -13,6 +13,7 @@ namespace Skijumper2.Host
         {
             var hills = State<HillsState>("Hills", out var canvas);
             hills.modalPanel = Dialog;
+            Text("HillsTitle", canvas, "Hills");
             hills.HillSpaceGO = Node("HillSpace", canvas, typeof(GridLayoutGroup));
             Button("HillsBackButton", canvas, "Back", hills.Menu);
 

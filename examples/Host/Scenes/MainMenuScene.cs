@@ -29,7 +29,7 @@ namespace Skijumper2.Host
         }
 
         // A state on its own object, its canvas a child; the state hides the canvas until it is entered.
-        internal static T State<T>(string name, out Transform canvas) where T : Component
+        internal static T State<T>(string name, out Transform canvas) where T : AbstractState
         {
             var state = new GameObject(name).AddComponent<T>();
             canvas = Canvas(name + "Canvas", state.transform).transform;
