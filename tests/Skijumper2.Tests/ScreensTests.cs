@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Skijumper2.Host;
 using UnityEngine;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
@@ -13,18 +12,13 @@ namespace Skijumper2.Tests
     // The GameMode, HillRecords and HillSelect screens through the host's MainMenu scene, as a player clicks them.
     public class ScreensTests
     {
-        private readonly string folder = TestData.NewDataFolder();
-
         // The menu of a player (Matti) who has done the tutorial.
         private static GameManager StartMenu()
         {
+            TestData.NewDataFolder();
             PlayerPrefs.SetInt("Settings_TutorialChecked", 1);
-            SceneBuilders.RegisterAll();
-            PlayerLoop.LoadScene("MainMenu");
-            PlayerLoop.RunFrame();
-            PlayerLoop.Click("PlayButton");
-            PlayerLoop.Type("DialogInput", "Matti");
-            PlayerLoop.Click("DialogButton2");
+            MenuScene.Start();
+            MenuScene.CreatePlayer("Matti");
             return GameManager.Instance();
         }
 
@@ -102,9 +96,7 @@ namespace Skijumper2.Tests
             PlayerLoop.Click("HillRuka");
             PlayerLoop.Click("HillPaimio");
 
-            PlayerLoop.Reset(folder);
-            SceneBuilders.RegisterAll();
-            PlayerLoop.LoadScene("MainMenu");
+            MenuScene.Restart();
 
             Assert.Equal(new[] { ruka.Id }, GameManager.Instance().HillService.PracticeHills);
         }
