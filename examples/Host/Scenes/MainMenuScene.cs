@@ -25,6 +25,7 @@ namespace Skijumper2.Host
             BuildHills();
             BuildCredits();
             BuildAds();
+            BuildReward();
             BuildPlayerInfo();
         }
 

@@ -1,7 +1,9 @@
 using SmartLocalization;
 using System;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
+using Vallatec.Skijumper2.Assets.Scripts.Game;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.UI {
     /// <summary>
@@ -69,6 +71,17 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI {
         }
 
         public void OnButtonClick() {
+            Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = OnAdShown });
+        }
+
+        /// <summary>
+        /// Only a finished ad starts the cooldown and leads to the reward.
+        /// </summary>
+        private void OnAdShown(ShowResult result) {
+            if (result == ShowResult.Finished) {
+                PlayerPrefs.SetString(GameConstants.Timer_AdShownTime, DateTime.Now.ToBinary().ToString());
+                GameManager.Instance().SwitchState(GameStates.Reward);
+            }
         }
 
         private string GetRemainingTime() {
