@@ -1,6 +1,5 @@
 using Vallatec.Skijumper2.Assets.Scripts.Game.Replay;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Replay.Events;
-using Vallatec.Skijumper2.Assets.Scripts.Game.Storages;
 using Vallatec.Skijumper2.Assets.Scripts.Skijumper;
 using System;
 using UnityEngine;
@@ -348,7 +347,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Behaviors
 
         protected override void OnReplayEventOccurred(ReplayEventInvokeEvent e)
         {
-            if (e.ReplayEvent.EventId == (int)ReplayEventId.SkijumperReplayWindChanged)
+            if (e.ReplayEvent.EventId == (int)SkijumperReplayEvents.WindDirectionChanged)
             {
                 var wind = e.ReplayEvent as SkijumperReplayWindChangedEvent;
                 Debug.Log("Replay occurred: " + wind.ToString());

@@ -91,6 +91,7 @@ public static class GameConstants
 	/// Converts metres per second to km/h, e.g. 10 m/s * 3.6 = 36 km/h.
 	/// </summary>
 	public static float MsToKmh                     = 3.6f;
+	public static float DegreeToRadianMultiplicator = Mathf.Deg2Rad;
 
 	/// <summary>
 	/// Experience awarded per result, rising from a single jump up to a cup win.

@@ -10,6 +10,7 @@ using Vallatec.Skijumper2.Assets.Scripts.Services.Interfaces;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using EventHandler = Vallatec.Skijumper2.Assets.Scripts.Game.Events.EventHandler;
 using UnityEngine;
 namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
 {
@@ -208,7 +209,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                         {
                             // The skip button appears once, after a fall unless the speed display
                             // is showing, or after any landing in training.
-                            if ((HasFallen && !skipToNextShown && !gameplayState.SpeedIsShown) || (GameManager.Instance().GameType == GameType.Training && !skipToNextShown && IsLanded))
+                            if ((HasFallen && !skipToNextShown && !gameplayState.SpeedIsShown) || (GameManager.Instance().GameType == GameType.Practice && !skipToNextShown && IsLanded))
                             {
                                 skipToNextShown = true;
                                 gameplayState.ShowSkipButton();

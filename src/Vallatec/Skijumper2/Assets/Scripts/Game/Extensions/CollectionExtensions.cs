@@ -8,5 +8,18 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game.Extensions
         {
             dictionary[key] = value;
         }
+
+        /// <summary>
+        /// Adds the item unless the list holds it already; true when it was added.
+        /// </summary>
+        public static bool AddIfNotContaining<T>(this IList<T> list, T item)
+        {
+            if (list.Contains(item))
+            {
+                return false;
+            }
+            list.Add(item);
+            return true;
+        }
     }
 }
