@@ -205,15 +205,9 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
+        // Components that require each other (e.g. the jumper's behaviours) are added once each.
         public Component AddComponent(Type type)
         {
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                {
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
-                }
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             if (c is Transform newTransform)
@@ -225,6 +219,13 @@ namespace UnityEngine
             else
             {
                 components.Add(c);
+            }
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                {
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+                }
             }
             Engine.Sync(this);
             return c;

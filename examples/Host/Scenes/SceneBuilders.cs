@@ -9,6 +9,7 @@ namespace Skijumper2.Host
         public static void RegisterAll()
         {
             PlayerLoop.RegisterScene("MainMenu", MainMenuScene.Build);
+            HillScene.Register();
         }
     }
 }
