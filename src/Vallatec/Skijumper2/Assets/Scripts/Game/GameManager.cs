@@ -91,6 +91,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
             HillRecordService = new HillRecordService(Database, PlayerService);
             PointsService = new PointsService();
             ZipService = new ZipService();
+            ReplayService = gameObject.AddComponent<SkijumperReplayService>();
             EventService = new GameEventService(HillService, PointsService);
             Achievements = new GoogleAchievementService();
             CloudSaveService = new GoogleCloudSaveService();

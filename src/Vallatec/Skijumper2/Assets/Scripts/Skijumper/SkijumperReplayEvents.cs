@@ -1,4 +1,3 @@
-using Vallatec.Skijumper2.Assets.Scripts.Entities.Services;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Replay.Events;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper

@@ -8,5 +8,18 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game.Extensions
         {
             dictionary[key] = value;
         }
+
+        /// <summary>
+        /// True when the item was added, false when the list already held it.
+        /// </summary>
+        public static bool AddIfNotContaining<T>(this List<T> list, T item)
+        {
+            if (list.Contains(item))
+            {
+                return false;
+            }
+            list.Add(item);
+            return true;
+        }
     }
 }
