@@ -1,17 +1,24 @@
+using System;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Replay.Events;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
 {
     /// <summary>
-    /// A wind change in a ski-jumping replay.
+    /// A wind change recorded in a replay, under the wind event id.
     /// </summary>
+    [Serializable]
     public class SkijumperReplayWindChangedEvent : ReplayEvent
     {
-        public SkijumperReplayWindChangedEvent(WindData windData) : base((int)SkijumperReplayEvents.WindDirectionChanged)
+        public SkijumperReplayWindChangedEvent(WindData data) : base((int)SkijumperReplayEvents.WindDirectionChanged)
         {
-            WindData = windData;
+            WindData = data;
         }
 
-        public WindData WindData { get; set; }
+        public WindData WindData { get; private set; }
+
+        public override string ToString()
+        {
+            return "Wind changed at frame " + Frame + ": " + WindData;
+        }
     }
 }

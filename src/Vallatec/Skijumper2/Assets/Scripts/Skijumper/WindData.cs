@@ -1,8 +1,11 @@
+using System;
+
 namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
 {
     /// <summary>
-    /// The wind's state when it changed, as a replay stores it.
+    /// The wind indicator's state when the wind changed, as a replay stores it.
     /// </summary>
+    [Serializable]
     public class WindData
     {
         public float CurrentDirection { get; set; }
@@ -13,5 +16,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
         public float WindScaleX { get; set; }
         public float WindScaleY { get; set; }
         public float LocalEulerZ { get; set; }
+
+        public override string ToString()
+        {
+            return "Current: " + CurrentDirection + ", Target: " + TargetDirection + ", Time: " + WindTime + ", Step: " + StepSpeed +
+                   ", Variance: " + WindVariance + ", Scale: " + WindScaleX + "/" + WindScaleY + ", EulerZ: " + LocalEulerZ;
+        }
     }
 }

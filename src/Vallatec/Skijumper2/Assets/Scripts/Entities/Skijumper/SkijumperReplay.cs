@@ -1,11 +1,12 @@
+using System;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Replay;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.Entities.Skijumper
 {
     /// <summary>
-    /// A recorded jump with who jumped where, how far and how fast.
+    /// A recorded jump: whose, on which hill (by name), how far ("123.45m") and how fast.
     /// </summary>
-    [System.Serializable]
+    [Serializable]
     public class SkijumperReplay : GameReplay
     {
         public SkijumperReplay()
@@ -22,5 +23,10 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Entities.Skijumper
         public string Hill { get; set; }
         public string Distance { get; set; }
         public string Speed { get; set; }
+
+        public override string ToString()
+        {
+            return base.ToString() + ", Player: " + Player + ", Hill: " + Hill + ", Distance: " + Distance + ", Speed: " + Speed;
+        }
     }
 }

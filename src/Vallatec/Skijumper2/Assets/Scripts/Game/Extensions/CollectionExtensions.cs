@@ -10,9 +10,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game.Extensions
         }
 
         /// <summary>
-        /// Adds the item unless the list holds it already; true when it was added.
+        /// True when the item was added, false when the list already held it.
         /// </summary>
-        public static bool AddIfNotContaining<T>(this IList<T> list, T item)
+        public static bool AddIfNotContaining<T>(this List<T> list, T item)
         {
             if (list.Contains(item))
             {
