@@ -42,7 +42,7 @@ namespace Skijumper2.Host
         }
 
         // Dialog buttons are DialogButton1 to DialogButton4, the text field DialogInput.
-        private static ModalPanel BuildDialog()
+        internal static ModalPanel BuildDialog()
         {
             var panel = Panel("Dialog", Canvas("DialogCanvas").transform);
             var dialog = panel.AddComponent<ModalPanel>();

@@ -10,6 +10,8 @@ namespace Skijumper2.Host
         {
             PlayerLoop.RegisterScene("MainMenu", MainMenuScene.Build);
             HillScene.Register();
+            PlayerLoop.RegisterScene("HillResults", HillResultsScene.Build);
+            PlayerLoop.RegisterScene("PointsSummary", PointsSummaryScene.Build);
         }
     }
 }

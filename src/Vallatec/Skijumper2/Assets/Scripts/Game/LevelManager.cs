@@ -202,6 +202,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
                 {
                     Debug.Log("Out of index, quitting game");
                     QuitGame();
+                    return;
                 }
             }
             else if (GameManager.Instance().GameType == GameType.Practice &&
@@ -311,7 +312,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
         {
             foreach (var player in GameManager.Instance().PlayerService.CPUPlayers)
             {
-                GameManager.Instance().PointsService.AddJumpPoints(player.Id, GameManager.Instance().PointsService.GeneratePointsForPlayer(player,GameManager.Instance().HillService.CurrentHill));
+                var jump = GameManager.Instance().PointsService.GeneratePointsForPlayer(player,GameManager.Instance().HillService.CurrentHill);
+                jump.Round = (Round)RoundIndex;
+                GameManager.Instance().PointsService.AddJumpPoints(player.Id, jump);
             }
         }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
-using Vallatec.Skijumper2.Assets.Scripts.Services.Implementations;
 using Vallatec.Skijumper2.Assets.Scripts.Services.Interfaces;
 using UnityEngine;
 using UnityEngine.SceneManagement;

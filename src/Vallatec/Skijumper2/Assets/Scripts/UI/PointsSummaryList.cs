@@ -69,6 +69,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI {
                     for (int j = 0; j < playerService.GetPlayers().Count; j++) {
                         // Points are keyed by (player id, hill id).
                         var pair = new KeyValuePair<int, int>(playerService.GetPlayers()[j].Id, hillService.GetUnlockedHills()[k].Id);
+                        if (!pointsService.JumpPoints.ContainsKey(pair)) continue;
                         // Any exception while reading a pair is rethrown with the counts and the
                         // list of stored keys.
                         try {
