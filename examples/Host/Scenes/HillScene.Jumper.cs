@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Vallatec.Skijumper2.Assets.Scripts;
 using Vallatec.Skijumper2.Assets.Scripts.Behaviors;
@@ -10,9 +11,10 @@ namespace Skijumper2.Host
 {
     public static partial class HillScene
     {
-        // The jumper: twelve parts standing on their skis, turned to the inrun, their joints at 0 in this pose
-        // (the poses' limits count from it): ski - boot (toe hinge, heel spring) - leg (ankle) - thigh (knee) -
-        // torso (hips) - head and arms; distance joints hold the crouch until the take-off.
+        // The jumper: twelve parts made standing on their skis and turned to the inrun. Its hinges take this pose
+        // as angle 0 (the poses' limits count from it: ski - boot (toe) - leg (ankle) - thigh (knee) - torso (hips)
+        // - head and arms); then it crouches as its wait pose asks, and the heel springs and the distance joints
+        // that hold the crouch until the take-off are fixed at their lengths there.
         private static void BuildJumper(Vector3 start)
         {
             var root = new GameObject("Skijumper");
@@ -24,13 +26,15 @@ namespace Skijumper2.Host
             root.AddComponent<SkijumperController>();
             root.AddComponent<LineRenderer>();
             behavior.SnowSplash = PlayerLoop.NewPrefab("SnowSplash");
+            var standing = new Dictionary<Rigidbody2D, Vector2>();
+            var inrun = Quaternion.Euler(0, 0, -35);
 
             Rigidbody2D Part(string name, string tag, float y, float width, float height, float x = 0)
             {
                 var part = new GameObject(name) { tag = tag };
                 part.transform.SetParent(root.transform, false);
-                part.transform.position = start + Quaternion.Euler(0, 0, -35) * new Vector3(x, y);
-                part.transform.rotation = Quaternion.Euler(0, 0, -35);
+                part.transform.position = start + inrun * new Vector3(x, y);
+                part.transform.rotation = inrun;
                 if (height == 0)
                 {
                     part.AddComponent<CircleCollider2D>().radius = width;
@@ -47,15 +51,18 @@ namespace Skijumper2.Host
                 {
                     part.AddComponent<SkijumperCollision>();
                 }
+                standing[body] = new Vector2(x, y);
                 return body;
             }
 
-            HingeJoint2D Hinge(Rigidbody2D part, Rigidbody2D parent, float y, bool limits = true, float x = 0)
+            var hinges = new List<(Rigidbody2D, Rigidbody2D, Vector2, float)>();
+            HingeJoint2D Hinge(Rigidbody2D part, Rigidbody2D parent, float y, float crouch, float x = 0)
             {
                 var hinge = part.gameObject.AddComponent<HingeJoint2D>();
                 hinge.connectedBody = parent;
                 hinge.anchor = new Vector2(x, y);
-                hinge.useLimits = limits;
+                hinge.useLimits = true;
+                hinges.Add((part, parent, hinge.anchor, crouch));
                 return hinge;
             }
 
@@ -72,23 +79,32 @@ namespace Skijumper2.Host
             physics.RightBoot = Part("RightBoot", Tags.Boot_Right, 0.23f, 0.5f, 0.3f);
             physics.LeftSki = Part("LeftSki", "Ski", 0.04f, 5, 0.08f, 0.3f);
             physics.RightSki = Part("RightSki", "Ski", 0.04f, 5, 0.08f, 0.3f);
+            var legs = new[] { (physics.LeftThight, physics.LeftLeg, physics.LeftBoot, physics.LeftSki),
+                (physics.RightThight, physics.RightLeg, physics.RightBoot, physics.RightSki) };
+            foreach (var (thigh, leg, boot, ski) in legs)
+            {
+                Hinge(boot, ski, -0.15f, 4, 0.25f);
+                Hinge(leg, boot, -0.5f, 45);
+                Hinge(thigh, leg, -0.5f, -125);
+                Hinge(physics.Torso, thigh, -0.65f, 155).motor = new JointMotor2D { motorSpeed = 0, maxMotorTorque = 100 };
+            }
+            Hinge(physics.Head, physics.Torso, -0.25f, -25);
             foreach (var arm in new[] { physics.LeftArm, physics.RightArm })
             {
                 arm.gameObject.AddComponent<SkijumperArmCollision>().SkijumperBehavior = behavior;
-                Hinge(arm, physics.Torso, 0.55f);
+                Hinge(arm, physics.Torso, 0.55f, 7);
             }
-            Hinge(physics.Head, physics.Torso, -0.25f);
-            foreach (var thigh in new[] { physics.LeftThight, physics.RightThight })
+
+            // The hinges meet standing; then each part turns by its crouch angle about its joint.
+            Physics2D.Simulate(Time.fixedDeltaTime);
+            foreach (var (part, parent, anchor, crouch) in hinges)
             {
-                var hip = Hinge(physics.Torso, thigh, -0.65f);
-                hip.motor = new JointMotor2D { motorSpeed = 0, maxMotorTorque = 100 };
+                Vector3 joint = parent.transform.TransformPoint(standing[part] + anchor - standing[parent]);
+                part.transform.rotation = Quaternion.Euler(0, 0, parent.transform.eulerAngles.z - crouch);
+                part.transform.position = joint - part.transform.rotation * anchor;
             }
-            foreach (var (thigh, leg, boot, ski) in new[] { (physics.LeftThight, physics.LeftLeg, physics.LeftBoot, physics.LeftSki),
-                (physics.RightThight, physics.RightLeg, physics.RightBoot, physics.RightSki) })
+            foreach (var (thigh, leg, boot, ski) in legs)
             {
-                Hinge(thigh, leg, -0.5f);
-                Hinge(leg, boot, -0.5f, false);
-                Hinge(boot, ski, -0.15f, true, 0.25f);
                 var heel = boot.gameObject.AddComponent<SpringJoint2D>();
                 heel.connectedBody = ski;
                 heel.anchor = new Vector2(-0.25f, -0.15f);
@@ -96,12 +112,10 @@ namespace Skijumper2.Host
                 var shin = leg.gameObject.AddComponent<DistanceJoint2D>();
                 shin.connectedBody = ski;
                 shin.connectedAnchor = new Vector2(0.47f, 0.04f);
-                shin.distance = 0.8f;
                 var crouch = physics.Torso.gameObject.AddComponent<DistanceJoint2D>();
                 crouch.connectedBody = ski;
                 crouch.anchor = new Vector2(0, 0.65f);
                 crouch.connectedAnchor = new Vector2(0.7f, 0.04f);
-                crouch.distance = 1.5f;
             }
 
             var head = physics.Head.transform;

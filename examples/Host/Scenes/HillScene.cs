@@ -62,7 +62,7 @@ namespace Skijumper2.Host
             hillObject.SceneName = hill.SceneName;
             hillObject.JumpPoint = Mark("JumpPoint", root, Vector2.zero);
 
-            var inrun = new List<(float, float)> { (35, 0.6f * k + 40) };
+            var inrun = new List<(float, float)> { (35, k * (0.45f + k / 600) + 40) };
             for (int i = 1; i <= 8; i++)
             {
                 inrun.Add((35 - 25 * i / 8f, (0.15f * k + 20) / 8));

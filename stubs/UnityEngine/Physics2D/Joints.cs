@@ -96,6 +96,9 @@ namespace UnityEngine
 
     public sealed class HingeJoint2D : AnchoredJoint2D
     {
+        // Degrees a limit takes back in one solver pass: a new pose's limits turn the parts over a few steps.
+        internal static float MaxCorrection = 4;
+
         [NonSerialized] private float referenceAngle;
         [NonSerialized] private bool referenceSet;
 
@@ -104,12 +107,13 @@ namespace UnityEngine
         public JointMotor2D motor { get; set; }
         public bool useMotor { get; set; }
 
-        // This body's angle less the connected body's, in degrees, counted from where they stood at the first step.
+        // The connected body's angle less this body's (as Unity counts it: positive when this body turns clockwise
+        // against the other), in degrees, counted from where they stood at the first step.
         public float jointAngle => referenceSet ? RelativeAngle() - referenceAngle : 0;
 
         private float RelativeAngle()
         {
-            return body.angle - (other == null ? 0 : other.angle);
+            return (other == null ? 0 : other.angle) - body.angle;
         }
 
         internal override bool Prepare()
@@ -128,11 +132,11 @@ namespace UnityEngine
             if (!useMotor) return;
             float inverse = body.inverseInertia + (other == null ? 0 : other.inverseInertia);
             if (inverse <= 0) return;
-            float relative = body.angularVelocity - (other == null ? 0 : other.angularVelocity);
+            float relative = (other == null ? 0 : other.angularVelocity) - body.angularVelocity;
             float limit = motor.maxMotorTorque * step;
             float impulse = Mathf.Clamp((motor.motorSpeed - relative) * Mathf.Deg2Rad / inverse, -limit, limit) * Mathf.Rad2Deg;
-            body.angularVelocity += impulse * body.inverseInertia;
-            if (other != null) other.angularVelocity -= impulse * other.inverseInertia;
+            body.angularVelocity -= impulse * body.inverseInertia;
+            if (other != null) other.angularVelocity += impulse * other.inverseInertia;
         }
 
         internal override void Solve(float step, bool first)
@@ -140,12 +144,12 @@ namespace UnityEngine
             if (useLimits)
             {
                 float angle = jointAngle, low = Math.Min(limits.min, limits.max), high = Math.Max(limits.min, limits.max);
-                float error = angle < low ? angle - low : angle > high ? angle - high : 0;
+                float error = Mathf.Clamp(angle < low ? angle - low : angle > high ? angle - high : 0, -MaxCorrection, MaxCorrection);
                 float inverse = body.inverseInertia + (other == null ? 0 : other.inverseInertia);
                 if (error != 0 && inverse > 0)
                 {
-                    body.angle -= error * body.inverseInertia / inverse;
-                    if (other != null) other.angle += error * other.inverseInertia / inverse;
+                    body.angle += error * body.inverseInertia / inverse;
+                    if (other != null) other.angle -= error * other.inverseInertia / inverse;
                 }
             }
             Hold(0, 1);
