@@ -1,22 +1,21 @@
 using System;
 using System.Linq;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
 using UnityEngine;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
+using Vallatec.Skijumper2.Assets.Scripts.Skijumper;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Skijumper2.Tests
 {
-    // Issue 8: an event from the GameMode screen through its hills, the HillResults scene and the PointsSummary scene.
+    // Issue 8: Four Hills from the GameMode screen through its hill scenes, the HillResults scene after each
+    // scoring round and the PointsSummary scene, as a player clicks them. The human's jumps end as the jumper
+    // ends them (its points, then LevelManager.LevelCompleted); the jump itself is the hill scene's tests' part.
     public class EventTests
     {
-        private readonly ITestOutputHelper output;
-
-        public EventTests(ITestOutputHelper output)
-        {
-            this.output = output;
-        }
+        private static readonly string[] Hills = { "Oberstdorf", "GarmischPartenkirchen", "Innsbruck", "Bischofshofen" };
 
         // Matti, who has done the tutorial and owns the Four Hills hills, on the GameMode screen.
         private static GameManager FourHillsReady(bool warmUp)
@@ -36,61 +35,143 @@ namespace Skijumper2.Tests
             return manager;
         }
 
-        // The human's jump as the jumper ends it (points, then LevelManager.LevelCompleted), then Continue.
-        private static void Jump(double distance)
+        // 145 m with 18 from each judge: more than a CPU rival's jump can score on these hills.
+        private static void Jump()
         {
-            PlayerLoop.Run(0.5f);
+            PlayerLoop.RunFrame();
             var jump = GameManager.Instance().PointsService.CurrentJump;
-            jump.Distance = distance;
+            jump.Distance = 145;
             foreach (Judge judge in Enum.GetValues(typeof(Judge)))
             {
                 jump.AddStylePoints(judge, 18);
             }
             LevelManager.Instance().LevelCompleted();
             PlayerLoop.Click("ContinueButton");
-            PlayerLoop.Run(0.5f);
+            PlayerLoop.Run(0.1f);
+        }
+
+        // Plays Four Hills, started, to the summary; atHill sees each hill scene (hill, round) before the jump,
+        // atResults each HillResults screen.
+        private static void PlayFourHills(bool warmUp, Action<int, int> atHill = null, Action<int, int> atResults = null)
+        {
+            for (int hill = 0; hill < 4; hill++)
+            {
+                for (int round = warmUp ? 0 : 1; round <= 2; round++)
+                {
+                    Assert.Equal(Hills[hill], PlayerLoop.ActiveScene);
+                    atHill?.Invoke(hill, round);
+                    Jump();
+                    if (round > 0)
+                    {
+                        Assert.Equal("HillResults", PlayerLoop.ActiveScene);
+                        atResults?.Invoke(hill, round);
+                        PlayerLoop.Click("NextHillButton");
+                        PlayerLoop.Run(0.1f);
+                    }
+                }
+            }
+            Assert.Equal("PointsSummary", PlayerLoop.ActiveScene);
+        }
+
+        private static int Rows(string table) => PlayerLoop.Show().Count(l => l.StartsWith("[row] " + table + "."));
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FourHillsRunsFromGameModeThroughEachHillsResultsToTheStandings(bool warmUp)
+        {
+            FourHillsReady(warmUp);
+            PlayerLoop.Click("FourHillsButton");
+            string[] totals = { "318.00", "618.00", "936.00", "1236.00" };
+
+            PlayFourHills(warmUp, (hill, round) =>
+            {
+                // The leader of the standings jumps in the leader's vest.
+                var jumper = UnityEngine.Object.FindObjectOfType<SkijumperGameObject>();
+                Assert.Equal(hill > 0 ? jumper.westLeaderColor.Value : Color.white, jumper.westColor.color);
+            },
+            (hill, round) =>
+            {
+                string screen = MenuScene.Screen;
+                Assert.Contains("Hill " + (hill + 1) + " of 4\nK point: " + (hill % 2 == 0 ? 120 : 125) + " m", screen);
+                Assert.Contains("Four Hills Tournament", screen);
+                // The standings count the hills finished: none during the first hill.
+                Assert.Equal(hill == 0 && round == 1 ? 0 : 26, Rows("Standings"));
+                if (round == 2)
+                {
+                    Assert.Contains(": 1 | Matti | " + totals[hill], screen);
+                }
+            });
+
+            string summary = MenuScene.Screen;
+            Assert.Contains("[table] Standings: # |  | Prize | Total points", summary);
+            Assert.Contains(": 1 | Matti | 100 | 1236.00", summary);
+            Assert.Equal(26, Rows("Standings"));
+            // Every jump of the event, rivals' with their names, and each jumper's total.
+            Assert.Contains("[row] Points.6 Round1-1: Thomas Morgist | 1st round: ", summary);
+            Assert.Equal(4 * 26 * 3 + 4 + 26, Rows("Points"));
+            Assert.Contains("[row] Points.Total_0: Matti |  |  |  |  |  |  |  | Total | 1236.00", summary);
+            Assert.Empty(PlayerLoop.Errors);
         }
 
         [Fact]
-        public void ScratchJump()
+        public void APodiumPlacePaysCoinsToTheHudAndTheEventScoreGoesToTheLeaderboard()
         {
             var manager = FourHillsReady(false);
             PlayerLoop.Click("FourHillsButton");
-            PlayerLoop.Run(1);
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            PlayerLoop.Click("TapToStartButton");
-            PlayerLoop.Run(1);
-            PlayerLoop.Tap();
-            int frames = 0;
-            while (!MenuScene.Screen.Contains("ContinueButton") && frames < 60 * 60) { PlayerLoop.RunFrame(); frames++; }
-            output.WriteLine(frames + " frames, " + watch.ElapsedMilliseconds + " ms");
-            output.WriteLine(MenuScene.Screen);
-            output.WriteLine(string.Join("\n", PlayerLoop.Errors));
+            PlayFourHills(false);
+
+            // Level 1 x 100 for the winner.
+            Assert.Equal(100, manager.PlayerService.CurrentPlayer.Coins);
+            Assert.Contains("Matti\n100\n", MenuScene.Screen);
+            Assert.Contains("You won the event!", MenuScene.Screen);
+            long score = 0;
+            ((PlayGamesPlatform)Social.Active).LoadScores(GPGSIds.leaderboard_four_hills, LeaderboardStart.TopScores, 1,
+                LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => score = data.PlayerScore.value);
+            Assert.Equal(123600, score);
         }
 
         [Fact]
-        public void Scratch()
+        public void ReplayEventStartsTheEventAgainFromEmptyScores()
         {
-            var manager = FourHillsReady(true);
+            var manager = FourHillsReady(false);
             PlayerLoop.Click("FourHillsButton");
+            PlayFourHills(false);
+
+            PlayerLoop.Click("ReplayEventButton");
+
+            Assert.Equal("Oberstdorf", PlayerLoop.ActiveScene);
+            Assert.Empty(manager.PointsService.CurrentEvent.IndividualResults);
+            Assert.Empty(manager.PointsService.JumpPoints);
+            Assert.False(manager.PointsService.CurrentEvent.IsLeader);
+            PlayFourHills(false, atResults: (hill, round) => Assert.True(hill > 0 || round > 1 || Rows("Standings") == 0));
+            Assert.Contains(": 1 | Matti | 100 | 1236.00", MenuScene.Screen);
+        }
+
+        [Fact]
+        public void QuitFromHillResultsAndFromTheSummaryReturnsToTheMainMenu()
+        {
+            FourHillsReady(false);
+            PlayerLoop.Click("FourHillsButton");
+            Jump();
+            PlayerLoop.Click("MainMenuButton");
+            Assert.Contains("Quit\nQuit to the main menu?", MenuScene.Screen);
+            PlayerLoop.Click("DialogButton2");
             PlayerLoop.Run(1);
-            for (int hill = 0; hill < 4; hill++)
+            Assert.Contains("[button] PlayButton: Play", MenuScene.Screen);
+
+            foreach (var quit in new Action[] { () => PlayerLoop.Click("QuitEventButton"), () => PlayerLoop.Key(KeyCode.Escape),
+                () => PlayerLoop.Click("NextButton") })
             {
-                Jump(100);
-                for (int round = 0; round < 2; round++)
-                {
-                    Jump(140);
-                    output.WriteLine("----\n" + string.Join("\n", PlayerLoop.Show().Where(l => !l.StartsWith("[row] Standings") || l.Contains("Matti"))));
-                    PlayerLoop.Click("NextHillButton");
-                    PlayerLoop.Run(1);
-                }
+                PlayerLoop.Click("PlayButton");
+                PlayerLoop.Run(1);
+                PlayerLoop.Click("FourHillsButton");
+                PlayFourHills(false);
+                quit();
+                PlayerLoop.Run(1);
+                Assert.Equal("MainMenu", PlayerLoop.ActiveScene);
+                Assert.Contains("[button] PlayButton: Play", MenuScene.Screen);
             }
-            output.WriteLine("----\n" + string.Join("\n", PlayerLoop.Show().Where(l => l.Contains("Points.") && !l.Contains("-1") || !l.StartsWith("[row]"))));
-            output.WriteLine(manager.PlayerService.CurrentPlayer.Coins + "");
-            PlayerLoop.Click("NextButton");
-            PlayerLoop.Run(1);
-            output.WriteLine("---- next\n" + PlayerLoop.ActiveScene + "\n" + MenuScene.Screen);
-            Assert.Empty(PlayerLoop.Errors);
         }
     }
 }

@@ -87,8 +87,7 @@ namespace Skijumper2.Tests
 
             Assert.Equal(300, results.EventReward(3, 1));
             Assert.Equal(150, results.EventReward(3, 2));
-            Assert.Equal(30, results.EventReward(3, 10));
-            Assert.Equal(0, results.EventReward(3, 11));
+            Assert.Equal(0, results.EventReward(3, 4));
             Assert.Equal(60, results.SingleCompetitionReward(2, 1));
             Assert.Equal(0, results.SingleCompetitionReward(2, 4));
         }

@@ -28,10 +28,11 @@ namespace Skijumper2.Host
         // TableEventResults hides when the event has no leaderboard.
         internal static TableEventResults Standings(Transform canvas)
         {
+            var title = Text("EventName", canvas);
             var panel = Panel("Results", canvas);
             var standings = Node("Standings", panel.transform).AddComponent<TableEventResults>();
             standings.ResultsPanel = panel;
-            standings.TitleText = Text("EventName", canvas);
+            standings.TitleText = title;
             standings.LeaderboardButton = Button("EventLeaderboardButton", canvas, "Event leaderboard", standings.ShowLeaderboard);
             return standings;
         }

@@ -95,16 +95,12 @@ namespace Vallatec.Skijumper2.Assets.Scripts.GameEvents
         }
 
         /// <summary>
-        /// Coins for the event: the level times the high multiplier, divided by the place for
-        /// places 1 to 3; the level times the low multiplier for places 4 to 10.
+        /// Coins for the event: the level times the high multiplier, divided by the place, for the
+        /// podium (the places TableEventResults pays); nothing for the other places.
         /// </summary>
         public int EventReward(int playerLevel, int position)
         {
-            if (position >= 1 && position <= 3)
-            {
-                return playerLevel * GameConstants.RewardMaxMultiplyer / position;
-            }
-            return position >= 4 && position <= 10 ? playerLevel * GameConstants.RewardMinMultiplyer : 0;
+            return position >= 1 && position <= 3 ? playerLevel * GameConstants.RewardMaxMultiplyer / position : 0;
         }
     }
 }
