@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Skijumper2.Host
 {
-    // The typed commands, one a line: click NAME, type NAME TEXT, key KEY, hold NAME SECONDS, tap, swipe DIR,
+    // The typed commands, one a line: click NAME, type NAME TEXT, key KEY, hold NAME SECONDS, tap [NAME], swipe DIR,
     // wait SECONDS, show, quit. End of input quits.
     public static class Commands
     {
@@ -45,7 +45,7 @@ namespace Skijumper2.Host
                         if (!PlayerLoop.Hold(name, Seconds(arg.Substring(cut + 1)))) output.WriteLine("'" + name + "' is not interactable");
                         break;
                     case "tap":
-                        PlayerLoop.Tap();
+                        PlayerLoop.Tap(arg.Length == 0 ? null : arg);
                         break;
                     case "swipe":
                         PlayerLoop.Swipe(arg);

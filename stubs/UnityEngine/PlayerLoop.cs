@@ -9,7 +9,7 @@
 //   NewPrefab(name)            a GameObject outside the scene (no lifecycle, not found) to Instantiate.
 //   RunFrame(), Run(seconds)   frames of 1/60 s: Start, FixedUpdate + Physics2D.Simulate per fixed step,
 //                              Update, animator triggers, coroutines, destroys, a requested scene load.
-//   Click(name), Type(name, text) (also a slider's value or a dropdown's option), Key(key), Hold(name, seconds), Tap(), Swipe(dir)   user input, then frames;
+//   Click(name), Type(name, text) (also a slider's value or a dropdown's option), Key(key), Hold(name, seconds), Tap([name]), Swipe(dir)   user input, then frames;
 //                              Click/Type/Hold return false when the control is not interactable and throw
 //                              when no active, visible object has that name.
 //   SetAxis(name, value), SetDevices(mouse, touch)   input axes (e.g. "Horizontal") and the input devices present.
@@ -301,14 +301,18 @@ namespace UnityEngine
             RunFrame();
         }
 
-        // A finger put down and lifted at the screen's centre; taps within half a second count up tapCount.
-        public static void Tap()
+        // A finger put down and lifted at the screen's centre, or on the named object (the pointer is then over it:
+        // its pointer handlers run, and the game sees a touch on UI); taps within half a second count up tapCount.
+        public static void Tap(string name = null)
         {
+            var go = name == null ? null : FindVisible(name);
+            var data = go == null ? null : Press(go);
             int count = Time.realtimeSinceStartup - lastTapEnd < 0.5f ? lastTapCount + 1 : 1;
             var centre = ScreenSize / 2;
             TouchFrame(centre, Vector2.zero, TouchPhase.Began, count);
             TouchFrame(centre, Vector2.zero, TouchPhase.Ended, count);
             Input.touchList = new Touch[0];
+            if (go != null) Release(go, data);
             lastTapEnd = Time.realtimeSinceStartup;
             lastTapCount = count;
         }

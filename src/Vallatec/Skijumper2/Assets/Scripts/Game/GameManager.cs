@@ -15,6 +15,7 @@ using Vallatec.Skijumper2.Assets.Scripts.GameEvents;
 using Vallatec.Skijumper2.Assets.Scripts.Security;
 using Vallatec.Skijumper2.Assets.Scripts.Services;
 using Vallatec.Skijumper2.Assets.Scripts.Services.Interfaces;
+using Vallatec.Skijumper2.Assets.Scripts.Skijumper;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.Game
 {
@@ -183,12 +184,13 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
         }
 
         /// <summary>
-        /// Called as a hill scene starts: a new jump on the current hill, then the scene hears that
-        /// its jumper is there.
+        /// Called as a hill scene starts: a new jump on the current hill, the jumper's round flags
+        /// reset, then the scene hears that its jumper is there.
         /// </summary>
         public void ClearState()
         {
             PointsService.CurrentJump = new JumpPoints(HillService.CurrentHill);
+            FindObjectOfType<SkijumperBehavior>()?.Initialize();
             EventManager.Instance.Raise(new SkijumperInstantiatedEvent());
         }
 
