@@ -11,8 +11,9 @@ using Xunit;
 namespace Skijumper2.Tests
 {
     // Issue 8: Four Hills from the GameMode screen through its hill scenes, the HillResults scene after each
-    // scoring round and the PointsSummary scene, as a player clicks them. The human's jumps end as the jumper
-    // ends them (its points, then LevelManager.LevelCompleted); the jump itself is the hill scene's tests' part.
+    // scored round and the PointsSummary scene, as a player clicks them. The first warm-up jump is the player's
+    // own; the others, for speed and known scores, end as the jumper ends them (its points, then
+    // LevelManager.LevelCompleted).
     public class EventTests
     {
         private static readonly string[] Hills = { "Oberstdorf", "GarmischPartenkirchen", "Innsbruck", "Bischofshofen" };
@@ -50,6 +51,21 @@ namespace Skijumper2.Tests
             PlayerLoop.Run(0.1f);
         }
 
+        // Tap to start, a tap to push off; the jumper flies and lands in about 20 s of game time, then the game
+        // stops its clock.
+        private static void RealJump()
+        {
+            PlayerLoop.RunFrame();
+            PlayerLoop.Click("TapToStartButton");
+            PlayerLoop.Tap();
+            for (int frame = 0; frame < 3600 && Time.timeScale > 0; frame++)
+            {
+                PlayerLoop.RunFrame();
+            }
+            PlayerLoop.Click("ContinueButton");
+            PlayerLoop.Run(0.1f);
+        }
+
         // Plays Four Hills, started, to the summary; atHill sees each hill scene (hill, round) before the jump,
         // atResults each HillResults screen.
         private static void PlayFourHills(bool warmUp, Action<int, int> atHill = null, Action<int, int> atResults = null)
@@ -60,7 +76,14 @@ namespace Skijumper2.Tests
                 {
                     Assert.Equal(Hills[hill], PlayerLoop.ActiveScene);
                     atHill?.Invoke(hill, round);
-                    Jump();
+                    if (hill + round == 0)
+                    {
+                        RealJump();
+                    }
+                    else
+                    {
+                        Jump();
+                    }
                     if (round > 0)
                     {
                         Assert.Equal("HillResults", PlayerLoop.ActiveScene);
