@@ -27,6 +27,7 @@ namespace Skijumper2.Host
             gameplay.tapToContinueButton = Button("ContinueButton", canvas, "Continue");
             gameplay.skipToNextLevelButton = Button("SkipButton", canvas, "Skip");
             gameplay.pauseButton = Button("PauseButton", canvas, "Pause");
+            gameplay.pauseButton.gameObject.SetActive(false);
             Button("ScreenshotButton", canvas, "Screenshot", gameplay.SaveScreenshot);
             gameplay.SavePanel = Panel("SavePanel", canvas);
             gameplay.saveReplayButton = Button("SaveReplayButton", gameplay.SavePanel.transform, "Save replay", gameplay.SaveReplay);

@@ -62,6 +62,10 @@ namespace Vallatec.Skijumper2.Assets.Scripts {
             EventManager.Instance.AddListener<SkijumperDNSEvent>(this.OnSkijumperDNS);
         }
 
+        private void OnDisable() {
+            EventManager.Instance.RemoveListener<SkijumperDNSEvent>(this.OnSkijumperDNS);
+        }
+
         /// <summary>
         /// A did-not-start jump rewinds to the ReadyToGo stage, so the next tap retries the jump
         /// instead of replaying the whole tutorial.
