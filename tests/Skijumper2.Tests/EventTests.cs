@@ -1,7 +1,6 @@
 using System;
+using System.IO;
 using System.Linq;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using UnityEngine;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
@@ -148,10 +147,20 @@ namespace Skijumper2.Tests
             Assert.Equal(100, manager.PlayerService.CurrentPlayer.Coins);
             Assert.Contains("Matti\n100\n", MenuScene.Screen);
             Assert.Contains("You won the event!", MenuScene.Screen);
-            long score = 0;
-            ((PlayGamesPlatform)Social.Active).LoadScores(GPGSIds.leaderboard_four_hills, LeaderboardStart.TopScores, 1,
-                LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => score = data.PlayerScore.value);
-            Assert.Equal(123600, score);
+
+            // The event's leaderboard holds the total, times 100.
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                PlayerLoop.Click("EventLeaderboardButton");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Matches("Leaderboard " + GPGSIds.leaderboard_four_hills + ":\n  \\S+ 123600 ", log.ToString());
         }
 
         [Fact]
