@@ -86,7 +86,7 @@ namespace Skijumper2.Host
             hud.judgeTexts = new Text[5];
             for (int i = 0; i < 5; i++)
             {
-                hud.judgeTexts[i] = Text("Judge" + (char)('A' + i), hud.judgesPanel.transform);
+                hud.judgeTexts[i] = Text("Marks" + (char)('A' + i), hud.judgesPanel.transform);
             }
 
             hud.windPanel = Node("WindPanel", hud.transform);
