@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
+using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Entities.Skijumper;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Events;
+using Vallatec.Skijumper2.Assets.Scripts.Game.Helpers;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Replay;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Replay.Events;
 using Vallatec.Skijumper2.Assets.Scripts.Skijumper;
@@ -11,16 +14,16 @@ using Xunit;
 
 namespace Skijumper2.Tests
 {
-    // The replay service that GameManager holds: recording, files, playback.
+    // Issue 9: replays saved after a jump, listed, watched and deleted through the host's scenes, and the replay
+    // service that GameManager holds: recording, files, playback.
     public class ReplayTests
     {
-        private readonly IReplayService<Rigidbody2D> service;
-
         public ReplayTests()
         {
             TestData.NewDataFolder();
-            service = GameManager.Instance().ReplayService;
         }
+
+        private static IReplayService<Rigidbody2D> service => GameManager.Instance().ReplayService;
 
         private static Rigidbody2D Body(int key)
         {
@@ -50,6 +53,118 @@ namespace Skijumper2.Tests
             }
             replay.Events.Add(new SkijumperReplayWindChangedEvent(new WindData { CurrentDirection = -0.5f, TargetDirection = 0.75f, WindTime = 3, StepSpeed = 0.2f, WindVariance = 1.02f, WindScaleX = 0.4f, WindScaleY = 0.4f, LocalEulerZ = 200 }) { Frame = 1 });
             return replay;
+        }
+
+        // Matti's practice jump on Paimio, saved from the save panel; then back in the main menu.
+        private static void SavedPracticeJump()
+        {
+            PlayerPrefs.SetInt("Settings_TutorialChecked", 1);
+            MenuScene.Start();
+            MenuScene.CreatePlayer("Matti");
+            Open("SelectHillsButton");
+            PlayerLoop.Click("HillPaimio");
+            PlayerLoop.Key(KeyCode.Escape);
+            PlayerLoop.Run(1);
+            Open("PlayButton");
+            Open("PracticeButton");
+            PlayerLoop.Click("TapToStartButton");
+            PlayerLoop.Tap();
+            PlayerLoop.Run(3);
+            PlayerLoop.Swipe("up");
+            PlayerLoop.Run(10);
+            PlayerLoop.Click("SaveReplayButton");
+            PlayerLoop.Key(KeyCode.Escape);
+            Open("QuitButton");
+        }
+
+        private static void Open(string button)
+        {
+            PlayerLoop.Click(button);
+            PlayerLoop.Run(1);
+        }
+
+        private static List<string> Rows()
+        {
+            return PlayerLoop.Show().Where(line => line.StartsWith("[row] Replays.")).ToList();
+        }
+
+        [Fact]
+        public void ASavedJumpIsListedWithNameDateAndSizeAndTheListSortsOnAHeaderClick()
+        {
+            SavedPracticeJump();
+            var saved = Assert.Single(service.ReplayFiles);
+            Assert.StartsWith("Paimio_Matti_", saved.Name);
+            service.SaveReplay("Aaa.rep", Jump());
+            Open("ReplaysButton");
+
+            Assert.Contains("[table] Replays: File | Created | Size", PlayerLoop.Show());
+            Assert.Equal(new[] { saved.Name + " | " + saved.CreationTime.ToShortDateString() + " | " + FileHelper.BytesToString(saved.Length), "Aaa.rep.zip" },
+                Rows().Select(row => row.Substring(row.IndexOf(": ") + 2)).Select(row => row.StartsWith("Aaa") ? row.Substring(0, 11) : row));
+            PlayerLoop.Click("Replays.Size");
+            Assert.StartsWith("[row] Replays.1: " + saved.Name, Rows()[0]);
+            PlayerLoop.Click("Replays.Size");
+            Assert.StartsWith("[row] Replays.1: Aaa.rep.zip", Rows()[0]);
+        }
+
+        [Fact]
+        public void PlayShowsTheJumpInItsHillWithWorkingControlsAndClockAndLeavingKeepsTheReplay()
+        {
+            SavedPracticeJump();
+            Open("ReplaysButton");
+            PlayerLoop.Click("Replays.1");
+            Open("ReplayPlayButton");
+            var replay = service.CurrentReplay;
+            int length = replay.TotalTime / 1000;
+            var torso = Object.FindObjectsOfType<ReplayBodyKey>().Single(key => key.UniqueIdentifier == 1).transform;
+
+            Assert.Equal(GameType.Replay, GameManager.Instance().GameType);
+            Assert.Equal("Paimio", PlayerLoop.ActiveScene);
+            Assert.Equal("(00:00/00:" + length.ToString("00") + ")", GameObject.Find("ReplayTime").GetComponent<Text>().text);
+            Assert.DoesNotContain("[button] TapToStartButton", PlayerLoop.Show());
+            PlayerLoop.Click("ReplayPlayButton");
+            PlayerLoop.Run(2);
+            Assert.InRange(service.CurrentFrame, 100 - 1, 100 + 1);
+            Assert.Equal(replay.Replay[service.CurrentFrame][1].Position.X, torso.position.x, 3);
+            Assert.Equal("(00:02/00:" + length.ToString("00") + ")", GameObject.Find("ReplayTime").GetComponent<Text>().text);
+            PlayerLoop.Click("ReplayPlayButton");
+            PlayerLoop.Run(1);
+            Assert.Equal(ReplayState.Pause, service.ReplayState);
+            int paused = service.CurrentFrame;
+            PlayerLoop.Click("ReplayRewindButton");
+            PlayerLoop.Run(0.5f);
+            Assert.InRange(service.CurrentFrame, paused - 50 - 1, paused - 50 + 1);
+            PlayerLoop.Click("ReplayForwardButton");
+            PlayerLoop.Run(0.5f);
+            Assert.InRange(service.CurrentFrame, paused - 1, paused + 1);
+            PlayerLoop.Click("ReplaySlowButton");
+            PlayerLoop.Run(1);
+            Assert.InRange(service.CurrentFrame, paused + 25 - 1, paused + 25 + 1);
+            Assert.Equal(replay.Replay[service.CurrentFrame][1].Position.X, torso.position.x, 3);
+
+            PlayerLoop.Key(KeyCode.Escape);
+            PlayerLoop.Run(1);
+            Assert.Equal("MainMenu", PlayerLoop.ActiveScene);
+            Assert.Single(Rows());
+        }
+
+        [Fact]
+        public void DeleteRemovesTheReplayOnlyWhenConfirmed()
+        {
+            MenuScene.Start();
+            MenuScene.CreatePlayer("Matti");
+            service.SaveReplay("Paimio_Matti_41.50m.rep", Jump());
+            Open("ReplaysButton");
+            PlayerLoop.Click("Replays.1");
+            PlayerLoop.Click("ReplayDeleteButton");
+            Assert.Contains("Delete replay", PlayerLoop.Show());
+            PlayerLoop.Click("DialogButton1");
+            Assert.Single(Rows());
+            Assert.Single(service.ReplayFiles);
+
+            PlayerLoop.Click("ReplayDeleteButton");
+            PlayerLoop.Click("DialogButton2");
+            Assert.Empty(Rows());
+            Assert.Empty(service.ReplayFiles);
         }
 
         [Fact]

@@ -47,8 +47,8 @@ namespace Skijumper2.Host
             gameplay.hudManager = BuildHud(canvas);
             gameplay.ReplayPanel = Panel("ReplayPanel", canvas);
             gameplay.replayTime = Text("ReplayTime", gameplay.ReplayPanel.transform);
-            BuildReplayControls(gameplay);
             gameplay.Tutorial = BuildTutorial(canvas, gameplay);
+            BuildReplayControls(gameplay);
         }
 
         private static Button Balance(string name, Transform canvas)

@@ -29,6 +29,8 @@ namespace Skijumper2.Host
             BuildGameMode();
             BuildHillRecords();
             BuildHillSelect();
+            BuildReplays();
+            BuildReplayPlayer();
         }
 
         // A state on its own object, its canvas a child; the state hides the canvas until it is entered.

@@ -199,22 +199,17 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
             double current = srs.CurrentFrame;
             try
             {
-                // Replay position in seconds, scaled from the frame ratio and truncated to whole
-                // units by the int cast. Minutes and seconds are split at 600, not 60, so the
-                // clock reads as if TotalTime counts units with 600 per minute. For example, at
-                // frame 150 of 300 with TotalTime 1500, total is 750, which shows as minute 01 and
-                // 150 in the seconds field.
-                double total = (int)((current / srs.TotalFrames) * srs.CurrentReplay.TotalTime);
-                double currentsec = total % 600;
-                double currentmin = (total - currentsec) / 600;
-                double totaltime = srs.CurrentReplay.TotalTime;
+                // Replay position in whole seconds, scaled from the frame ratio (TotalTime is in
+                // ms), split into minutes and seconds.
+                double total = (int)((current / srs.TotalFrames) * srs.CurrentReplay.TotalTime / 1000);
+                double currentsec = total % 60;
+                double currentmin = (total - currentsec) / 60;
+                double totaltime = srs.CurrentReplay.TotalTime / 1000;
                 int totalmin = 0;
-                // The total is only split into minutes when it is above 600, so a total of exactly
-                // 600 shows as 00:600 instead of 01:00.
-                if (totaltime > 600)
+                if (totaltime >= 60)
                 {
-                    totalmin = (int)(totaltime / 600);
-                    totaltime %= 600;
+                    totalmin = (int)(totaltime / 60);
+                    totaltime %= 60;
                 }
                 sb.Append(OPEN_BRACKET);
                 sb.Append(currentmin.ToString("00"));
