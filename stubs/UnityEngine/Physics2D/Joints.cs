@@ -97,7 +97,7 @@ namespace UnityEngine
     public sealed class HingeJoint2D : AnchoredJoint2D
     {
         // Degrees a limit takes back in one solver pass: a new pose's limits turn the parts over a few steps.
-        internal static float MaxCorrection = 4;
+        private const float MaxCorrection = 4;
 
         [NonSerialized] private float referenceAngle;
         [NonSerialized] private bool referenceSet;
