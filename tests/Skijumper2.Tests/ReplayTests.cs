@@ -122,8 +122,8 @@ namespace Skijumper2.Tests
             Assert.Equal("(00:00/00:" + length.ToString("00") + ")", GameObject.Find("ReplayTime").GetComponent<Text>().text);
             Assert.DoesNotContain("[button] TapToStartButton", PlayerLoop.Show());
             PlayerLoop.Click("ReplayPlayButton");
-            PlayerLoop.Run(2);
-            Assert.InRange(service.CurrentFrame, 100 - 1, 100 + 1);
+            PlayerLoop.Run(2.5f);
+            Assert.InRange(service.CurrentFrame, 125 - 1, 125 + 1);
             Assert.Equal(replay.Replay[service.CurrentFrame][1].Position.X, torso.position.x, 3);
             Assert.Equal("(00:02/00:" + length.ToString("00") + ")", GameObject.Find("ReplayTime").GetComponent<Text>().text);
             PlayerLoop.Click("ReplayPlayButton");
