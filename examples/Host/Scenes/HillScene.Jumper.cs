@@ -124,6 +124,7 @@ namespace Skijumper2.Host
             physics.GogglesString = Child("GogglesString", head);
             jumper.westColor = Child("West", physics.Torso.transform).GetComponent<SpriteRenderer>();
             jumper.westLeaderColor = ScriptableObject.CreateInstance<ColorVariable>();
+            jumper.westLeaderColor.Value = Color.yellow;
             Child("Shadow", physics.Torso.transform).tag = Tags.PlayerShadow;
             var player = Child("PlayerCollider", physics.Torso.transform);
             player.tag = Tags.Player;
