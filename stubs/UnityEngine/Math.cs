@@ -434,7 +434,12 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random random = new System.Random();
+        private static System.Random random = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            random = new System.Random(seed);
+        }
 
         public static float value => (float)random.NextDouble();
 

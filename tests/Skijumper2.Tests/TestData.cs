@@ -10,13 +10,15 @@ using Vallatec.Skijumper2.Assets.Scripts.Security;
 namespace Skijumper2.Tests
 {
     // A fresh start: a new data folder (empty PlayerPrefs, no objects; the game copies the packaged database anew)
-    // and a new EventManager, so no service of an earlier test still listens.
+    // and a new EventManager, so no service of an earlier test still listens; the engine's random numbers (the
+    // wind) start from the same seed, so a jump goes the same way in every run.
     internal static class TestData
     {
         public static string NewDataFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "Skijumper2.Tests", Guid.NewGuid().ToString("N"));
             PlayerLoop.Reset(folder);
+            UnityEngine.Random.InitState(1);
             typeof(EventManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             return folder;
         }
