@@ -61,9 +61,9 @@ namespace GooglePlayGames
             this.date = date;
         }
 
-        public string leaderboardID { get; set; }
+        public string leaderboardID { get; private set; }
         public string userID { get; private set; }
-        public long value { get; set; }
+        public long value { get; private set; }
         public DateTime date { get; private set; }
 
         public override string ToString()

@@ -6,12 +6,7 @@ namespace GooglePlayGames.BasicApi
     public enum ResponseStatus
     {
         Success = 1,
-        SuccessWithStale = 2,
-        LicenseCheckFailed = -1,
-        InternalError = -2,
-        NotAuthorized = -3,
-        VersionUpdateRequired = -4,
-        Timeout = -5
+        NotAuthorized = -3
     }
 
     public class LeaderboardScoreData
@@ -31,7 +26,7 @@ namespace GooglePlayGames.BasicApi
 
         public bool Valid
         {
-            get { return Status == ResponseStatus.Success || Status == ResponseStatus.SuccessWithStale; }
+            get { return Status == ResponseStatus.Success; }
         }
 
         public override string ToString()
