@@ -12,17 +12,11 @@ namespace SLS.Widgets.Table
     public enum HorizontalAlignment
     {
         LEFT,
-        CENTER,
         RIGHT
     }
 
     public interface IBodyRect
     {
-        void init(Table t, RectTransform rt);
-        bool IsMeasured { get; }
-        float LastWidth { get; }
-        Table Table { get; }
-        RectTransform RectTransform { get; }
     }
 
     public class DatumSelectedEvent : UnityEvent<Datum, Column, RectTransform>
