@@ -10,9 +10,6 @@ namespace Skijumper2.Host
 {
     public static partial class HillScene
     {
-        // The replay helper's part: its controls in the replay panel.
-        static partial void BuildReplayControls(Gameplay gameplay);
-
         // Gameplay on its canvas: the balance buttons, tap to start, continue, skip, pause and its menu, the
         // screenshot and save buttons, the HUD with the wind and the traffic light, and the tutorial.
         private static void BuildGameplay()

@@ -12,7 +12,7 @@ namespace Skijumper2.Host
         // The replay panel's controls: ReplayPlayButton (play or pause), ReplayRewindButton, ReplayForwardButton,
         // ReplaySlowButton (slow or pause); ReplayTime shows the clock. Escape leaves for the Replays screen.
         // A replay's scene starts without the jump's own buttons and the tutorial, which only other modes show.
-        static partial void BuildReplayControls(Gameplay gameplay)
+        private static void BuildReplayControls(Gameplay gameplay)
         {
             if (GameManager.Instance().GameType == GameType.Replay)
             {
