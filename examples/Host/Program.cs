@@ -27,7 +27,7 @@ namespace Skijumper2.Host
             }
             Console.WriteLine("Skijumper2 host, data in " + PlayerLoop.DataPath);
             SceneBuilders.RegisterAll();
-            if (PlayerLoop.HasScene("MainMenu")) PlayerLoop.LoadScene("MainMenu");
+            PlayerLoop.LoadScene("MainMenu");
             PlayerLoop.RunFrame();
             Commands.Run(Console.In, Console.Out);
             return 0;
