@@ -15,7 +15,7 @@ namespace Skijumper2.Host
             var canvas = Canvas("HillResultsCanvas").transform;
             var results = Node("HillResults", canvas).AddComponent<HillResults>();
             results.hillOutofXText = Text("HillOutOfX", results.transform);
-            results.modalPanel = MainMenuScene.BuildDialog();
+            results.modalPanel = BuildDialog();
             results.fadeToWhiteAnimator = Fade("FadeToWhite", canvas);
             Fill(Node("HillDetails", canvas).AddComponent<HillDetails>());
             Standings(canvas);

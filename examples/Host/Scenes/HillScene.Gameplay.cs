@@ -37,8 +37,7 @@ namespace Skijumper2.Host
             var menu = pause.AddComponent<PauseMenu>();
             menu.volumeSlider = Control<Slider>("VolumeSlider", pause.transform);
             menu.volumeText = Text("VolumeText", pause.transform);
-            menu.muteButton = Button("MuteButton", pause.transform, "Mute");
-            menu.muteButton.gameObject.AddComponent<ButtonImage>().OnImage = new Sprite();
+            menu.muteButton = ToggleButton("MuteButton", pause.transform, "Mute").GetComponent<Button>();
             Button("ResumeButton", pause.transform, "Resume", gameplay.Resume);
             Button("QuitButton", pause.transform, "Quit", gameplay.QuitToMainMenu);
 

@@ -2,7 +2,6 @@ using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Replay;
 using Vallatec.Skijumper2.Assets.Scripts.UI;
-using UnityEngine;
 using static Skijumper2.Host.SceneKit;
 
 namespace Skijumper2.Host
@@ -24,17 +23,10 @@ namespace Skijumper2.Host
                 gameplay.Tutorial.gameObject.SetActive(false);
             }
             var panel = gameplay.ReplayPanel.AddComponent<ReplayControlPanel>();
-            panel.playButton = Toggling(Button("ReplayPlayButton", panel.transform, "Play", panel.PlayReplay));
+            panel.playButton = ToggleButton("ReplayPlayButton", panel.transform, "Play", panel.PlayReplay);
             Button("ReplayRewindButton", panel.transform, "Rewind", panel.RewindReplay);
             Button("ReplayForwardButton", panel.transform, "Forward", panel.ForwardReplay);
-            panel.slowForwardButton = Toggling(Button("ReplaySlowButton", panel.transform, "Slow", panel.SlowForwardReplay));
-        }
-
-        private static ButtonImage Toggling(UnityEngine.UI.Button button)
-        {
-            var image = button.gameObject.AddComponent<ButtonImage>();
-            image.OnImage = new Sprite();
-            return image;
+            panel.slowForwardButton = ToggleButton("ReplaySlowButton", panel.transform, "Slow", panel.SlowForwardReplay);
         }
     }
 }

@@ -76,8 +76,7 @@ namespace Skijumper2.Host
             var pause = root.AddComponent<PauseMenu>();
             pause.volumeSlider = settings.volumeSlider;
             pause.volumeText = settings.volumeText;
-            pause.muteButton = Button("MuteButton", panel, "Mute");
-            pause.muteButton.gameObject.AddComponent<ButtonImage>().OnImage = new Sprite();
+            pause.muteButton = ToggleButton("MuteButton", panel, "Mute").GetComponent<Button>();
         }
 
         private static void Anchors(GameObject panel, float minX, float maxX)

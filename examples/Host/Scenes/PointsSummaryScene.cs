@@ -13,9 +13,7 @@ namespace Skijumper2.Host
         public static void Build()
         {
             new GameObject("EventSystem").AddComponent<EventSystem>();
-            var state = new GameObject("PointsSummary").AddComponent<PointsSummaryState>();
-            state.canvas = Canvas("PointsSummaryCanvas", state.transform);
-            var canvas = state.canvas.transform;
+            State<PointsSummaryState>("PointsSummary", out var canvas);
 
             // The HUD hides its own canvas until the coins change.
             var hud = Fill(Node("PlayerHUD", Canvas("PlayerHUDCanvas", canvas).transform).AddComponent<PlayerHUD>());

@@ -4,11 +4,13 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
+using Vallatec.Skijumper2.Assets.Scripts.UI;
 
 namespace Skijumper2.Host
 {
     // Plain object building shared by the host's scene builders: canvases, panels, texts, buttons and other
-    // controls, a fade animator, and a filler for a component's null UI fields. Art is blank (no sprites).
+    // controls, a state with its canvas, the dialog, a fade animator, and a filler for a component's null UI
+    // fields. Art is blank (no sprites).
     public static class SceneKit
     {
         // A UI object (with a RectTransform) under parent, with the given components.
@@ -46,9 +48,44 @@ namespace Skijumper2.Host
             return button;
         }
 
+        // A button whose image shows its state (UI.ButtonImage), e.g. mute, or play and pause.
+        public static ButtonImage ToggleButton(string name, Transform parent, string label, UnityAction onClick = null)
+        {
+            var image = Button(name, parent, label, onClick).gameObject.AddComponent<ButtonImage>();
+            image.OnImage = new Sprite();
+            return image;
+        }
+
         public static T Control<T>(string name, Transform parent) where T : Component
         {
             return Node(name, parent).AddComponent<T>();
+        }
+
+        // A state on its own object, its canvas a child; the state hides the canvas until it is entered.
+        public static T State<T>(string name, out Transform canvas) where T : AbstractState
+        {
+            var state = new GameObject(name).AddComponent<T>();
+            canvas = Canvas(name + "Canvas", state.transform).transform;
+            state.GetType().GetField("canvas")?.SetValue(state, canvas.GetComponent<Canvas>());
+            return state;
+        }
+
+        // A scene's dialog (UI.ModalPanel): buttons DialogButton1 to DialogButton4, the text field DialogInput.
+        public static ModalPanel BuildDialog()
+        {
+            var panel = Panel("Dialog", Canvas("DialogCanvas").transform);
+            var dialog = panel.AddComponent<ModalPanel>();
+            dialog.panelBackgroundImage = panel.GetComponent<Image>();
+            dialog.title = Text("DialogTitle", panel.transform);
+            dialog.question = Text("DialogQuestion", panel.transform);
+            dialog.inputField = Control<InputField>("DialogInput", panel.transform);
+            dialog.button1 = Button("DialogButton1", panel.transform, "");
+            dialog.button2 = Button("DialogButton2", panel.transform, "");
+            dialog.button3 = Button("DialogButton3", panel.transform, "");
+            dialog.button4 = Button("DialogButton4", panel.transform, "");
+            Fill(dialog);
+            panel.SetActive(false);
+            return dialog;
         }
 
         // The animator whose faded state carries LoadStateOnEnter.
