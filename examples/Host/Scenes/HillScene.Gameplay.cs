@@ -35,7 +35,7 @@ namespace Skijumper2.Host
             var pause = Panel("PauseMenu", canvas);
             gameplay.pauseMenu = pause.GetComponent<RectTransform>();
             var menu = pause.AddComponent<PauseMenu>();
-            menu.volumeSlider = Control<Slider>("VolumeSlider", pause.transform);
+            menu.volumeSlider = Node("VolumeSlider", pause.transform).AddComponent<Slider>();
             menu.volumeText = Text("VolumeText", pause.transform);
             menu.muteButton = ToggleButton("MuteButton", pause.transform, "Mute").GetComponent<Button>();
             Button("ResumeButton", pause.transform, "Resume", gameplay.Resume);

@@ -64,7 +64,7 @@ namespace Skijumper2.Host
             settings.settingsMenuPanel = Panel("SettingsPanel", root.transform);
             Anchors(settings.settingsMenuPanel, -settings.slideInitialValue, 0);
             var panel = settings.settingsMenuPanel.transform;
-            settings.languageDrowdown = Control<Dropdown>("LanguageDropdown", panel);
+            settings.languageDrowdown = Node("LanguageDropdown", panel).AddComponent<Dropdown>();
             Fill(settings, panel);
             settings.warmupRoundToggle.onValueChanged.AddListener(on => settings.OnWarmupChange());
             settings.showPreviousJumpToggle.onValueChanged.AddListener(on => settings.OnShowPreviousJumpChange());

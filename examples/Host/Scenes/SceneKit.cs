@@ -56,11 +56,6 @@ namespace Skijumper2.Host
             return image;
         }
 
-        public static T Control<T>(string name, Transform parent) where T : Component
-        {
-            return Node(name, parent).AddComponent<T>();
-        }
-
         // A state on its own object, its canvas a child; the state hides the canvas until it is entered.
         public static T State<T>(string name, out Transform canvas) where T : AbstractState
         {
@@ -78,7 +73,7 @@ namespace Skijumper2.Host
             dialog.panelBackgroundImage = panel.GetComponent<Image>();
             dialog.title = Text("DialogTitle", panel.transform);
             dialog.question = Text("DialogQuestion", panel.transform);
-            dialog.inputField = Control<InputField>("DialogInput", panel.transform);
+            dialog.inputField = Node("DialogInput", panel.transform).AddComponent<InputField>();
             dialog.button1 = Button("DialogButton1", panel.transform, "");
             dialog.button2 = Button("DialogButton2", panel.transform, "");
             dialog.button3 = Button("DialogButton3", panel.transform, "");
