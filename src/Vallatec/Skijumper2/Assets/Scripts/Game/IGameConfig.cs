@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Vallatec.Skijumper2.Assets.Scripts.Game
 {
     /// <summary>
@@ -7,14 +5,6 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
     /// </summary>
     public interface IGameConfig
     {
-        BuildConfig CurrentBuildConfig { get; }
-        bool ExceptionLoggingAllowed { get; }
-        string ExceptionLoggingApiKey { get; }
-        bool ExceptionLoggingEnabled { get; }
-        List<BuildConfig> ExceptionLoggingBuildConfigs { get; }
-        bool DisplayMemoryUsageAllowed { get; }
-        bool DisplayMemoryUsageEnabled { get; }
-        List<BuildConfig> DisplayMemoryUsageBuildConfigs { get; }
         bool PlayGamesDebugLogsEnabled { get; }
     }
 }
