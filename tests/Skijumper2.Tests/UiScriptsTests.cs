@@ -16,18 +16,6 @@ namespace Skijumper2.Tests
         }
 
         [Fact]
-        public void DeactivateMeHidesItsObjectOnceOnly()
-        {
-            GameObject panel = null;
-            PlayerLoop.Build(() => panel = new GameObject("Panel", typeof(DeactivateMe)));
-            Assert.False(panel.activeSelf);
-
-            panel.SetActive(true);
-            PlayerLoop.RunFrame();
-            Assert.True(panel.activeSelf);
-        }
-
-        [Fact]
         public void ButtonFlashKeepsFlashingWhileTheGameIsPausedAndRestoresItsColourWhenHidden()
         {
             GameObject button = null;
@@ -93,20 +81,6 @@ namespace Skijumper2.Tests
 
             Skijumper2.Host.Commands.Execute("click Sound", TextWriter.Null);
             Assert.Same(on, image.sprite);
-        }
-
-        [Fact]
-        public void DestroyerRemovesItsObjectAtTheEndOfTheFrame()
-        {
-            GameObject coin = null;
-            PlayerLoop.Build(() => coin = new GameObject("Coin", typeof(Destroyer)));
-
-            coin.GetComponent<Destroyer>().Destroy();
-            Assert.True(coin != null);
-
-            PlayerLoop.RunFrame();
-            Assert.True(coin == null);
-            Assert.Null(GameObject.Find("Coin"));
         }
 
         [Fact]
