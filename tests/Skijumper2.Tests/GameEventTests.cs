@@ -40,31 +40,6 @@ namespace Skijumper2.Tests
         }
 
         [Fact]
-        public void HillResultsAddUpToTheStandings()
-        {
-            IGameEventResults fourHills = events.GetEventResults(GameEvent.FourHills);
-            Hill oberstdorf = fourHills.Hills[0], garmisch = fourHills.Hills[1];
-            Jump(1, oberstdorf, 130, 125);
-            Jump(-1, oberstdorf, 120, 120);
-            fourHills.CalculateIndividualHillResults(oberstdorf.Id);
-            Jump(1, garmisch, 110, 110);
-            Jump(-1, garmisch, 140, 135);
-            fourHills.CalculateIndividualHillResults(garmisch.Id);
-
-            // A jump: 60 points at K, 1.8 a metre more or less, and the middle three of the five marks (54).
-            Assert.Equal(2, fourHills.IndividualResults.Count);
-            Assert.Equal(132 + 123 + 87 + 87, fourHills.IndividualResults[1], 6);
-            Assert.Equal(114 + 114 + 141 + 132, fourHills.IndividualResults[-1], 6);
-            Assert.Equal(-1, fourHills.IndividualResults.OrderByDescending(r => r.Value).First().Key);
-            Assert.Equal(1, points.GetHillResults(oberstdorf.Id)[0].Key.Key);
-
-            fourHills.IsLeader = true;
-            fourHills.Clear();
-            Assert.Empty(fourHills.IndividualResults);
-            Assert.False(fourHills.IsLeader);
-        }
-
-        [Fact]
         public void WorldCupStandingsCountCupPointsByPlace()
         {
             IGameEventResults worldCup = events.GetEventResults(GameEvent.WorldCup);

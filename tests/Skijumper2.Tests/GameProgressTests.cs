@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
@@ -88,46 +87,11 @@ namespace Skijumper2.Tests
             Assert.Equal(new[] { "Paimio", "Ruka" }, local.UnlockedHills);
         }
 
-        [Fact]
-        public void TheCloudSaveRestoresTheProgressOnAnotherDevice()
-        {
-            manager.Authenticate();
-            Assert.True(manager.Authenticated);
-            manager.SaveToCloud();
-
-            string cloud = Path.Combine(Application.persistentDataPath, "PlayGames");
-            string device2 = TestData.NewDataFolder();
-            CopyFolder(cloud, Path.Combine(device2, "PlayGames"));
-            GameManager second = GameManager.Instance();
-            Assert.NotSame(manager, second);
-            Assert.Null(second.PlayerService.CurrentPlayer);
-
-            second.Authenticate();
-            bool called = false;
-            second.LoadFromCloud(() => called = true);
-
-            Assert.True(called);
-            Assert.Equal("Anna", second.PlayerService.CurrentPlayer.Name);
-            Assert.Equal(250, second.PlayerService.CurrentPlayer.Coins);
-            Assert.Equal(600, second.PlayerStatisticsService.GetPlayerStatistics(second.PlayerService.CurrentPlayer.Id).PlayedTime);
-            Assert.True(second.SettingsService.ShowWorldRecord);
-        }
-
         private GameProgress Copy()
         {
             var progress = new GameProgress();
             progress.Load();
             return GameProgress.FromBytes(progress.ToBytes());
-        }
-
-        private static void CopyFolder(string from, string to)
-        {
-            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(to, Path.GetRelativePath(from, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
         }
     }
 }

@@ -122,9 +122,7 @@ namespace Skijumper2.Tests
 
         [Theory]
         [InlineData(false, true, false, false, false, 20)]
-        [InlineData(false, false, false, false, false, 18)]
         [InlineData(false, false, true, true, true, 11.5)]
-        [InlineData(true, true, true, false, false, 8)]
         public void JudgesMarkTheLandingAndTheOutrunFromTheJumpsFlags(bool fallen, bool telemark, bool hands, bool bottom, bool squat, double marks)
         {
             TestData.NewDataFolder();

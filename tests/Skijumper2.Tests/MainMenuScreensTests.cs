@@ -35,11 +35,14 @@ namespace Skijumper2.Tests
             PlayerLoop.Click("DialogButton2");
             Assert.Contains("[button] HillRuka: Ruka K120\n", MenuScene.Screen);
             Assert.Equal(100, GameManager.Instance().PlayerService.CurrentPlayer.Coins);
+            Assert.False(GameManager.Instance().HillService.UnlockHill(GameManager.Instance().HillService.GetHill("Ruka").Id));
             string[] achievements = null;
             Social.LoadAchievements(a => achievements = a.Select(x => x.id).ToArray());
             Assert.Contains("ACHIEVEMENT_ID_1", achievements);
 
             MenuScene.Restart();
+            Assert.Equal(100, GameManager.Instance().PlayerService.CurrentPlayer.Coins);
+            Assert.Equal(2, GameManager.Instance().HillService.UnlockedHillsCount);
             PlayerLoop.Click("HillsButton");
             Assert.Contains("[button] HillRuka: Ruka K120\n", MenuScene.Screen);
             Assert.Contains("[button] HillPlanica: Planica K200 2000 Locked", MenuScene.Screen);
@@ -65,11 +68,17 @@ namespace Skijumper2.Tests
             Assert.Contains("Luo pelaaja", MenuScene.Screen);
 
             MenuScene.Restart();
+            Assert.Equal(0.8f, AudioListener.volume);
             PlayerLoop.Click("SettingsButton");
             Assert.Contains("[dropdown] LanguageDropdown: Suomi\n[toggle] WarmupRoundToggle: on\n[toggle] ShowPreviousJumpToggle: on\n"
                 + "[toggle] ShowWorldRecordToggle: on\n[slider] VolumeSlider: 0.8\n[slider] MinDistanceSlider: 100\n[slider] MaxTimeSlider: 200", MenuScene.Screen);
             Assert.Contains("Luo pelaaja", MenuScene.Screen);
 
+            // Mute, unmute back to the volume from before, mute again.
+            PlayerLoop.Click("MuteButton");
+            Assert.Equal(0, AudioListener.volume);
+            PlayerLoop.Click("MuteButton");
+            Assert.Equal(0.8f, AudioListener.volume);
             PlayerLoop.Click("MuteButton");
             Assert.Equal(0, AudioListener.volume);
             MenuScene.Restart();

@@ -121,6 +121,9 @@ namespace Skijumper2.Tests
             Assert.Equal("Paimio", PlayerLoop.ActiveScene);
             Assert.Equal("(00:00/00:" + length.ToString("00") + ")", GameObject.Find("ReplayTime").GetComponent<Text>().text);
             Assert.DoesNotContain("[button] TapToStartButton", PlayerLoop.Show());
+            // The scene's start tells Gameplay that the jumper is there: the HUD comes on without its score bar.
+            Assert.NotNull(GameObject.Find("HUD"));
+            Assert.Null(GameObject.Find("ScoreBar"));
             PlayerLoop.Click("ReplayPlayButton");
             PlayerLoop.Run(2.5f);
             Assert.InRange(service.CurrentFrame, 125 - 1, 125 + 1);

@@ -46,25 +46,6 @@ namespace Skijumper2.Tests
         }
 
         [Fact]
-        public void UnlocksAHillWithCoinsAndTheUnlockSurvivesARestart()
-        {
-            var players = new PlayersService(database, true);
-            var hills = new HillService(database);
-            players.CreateNewPlayer("Anna");
-            players.AddCoins(1000);
-            Hill ruka = hills.GetHill("Ruka");
-
-            Assert.True(players.ConsumeCoins(ruka.Price));
-            Assert.True(hills.UnlockHill(ruka.Id));
-            Assert.False(hills.UnlockHill(ruka.Id));
-
-            Assert.Equal(500, new PlayersService(TestData.OpenDatabase(), true).CurrentPlayer.Coins);
-            var reloaded = new HillService(TestData.OpenDatabase());
-            Assert.Equal(new[] { "Paimio", "Ruka" }, reloaded.GetUnlockedHills().Select(h => h.Name));
-            Assert.Equal(2, reloaded.UnlockedHillsCount);
-        }
-
-        [Fact]
         public void RefusesToSpendWithTooFewCoinsOrATamperedRow()
         {
             var players = new PlayersService(database, true);
