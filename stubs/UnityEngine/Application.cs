@@ -12,7 +12,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -125,7 +124,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Values[key] = value;
         public static void SetFloat(string key, float value) => Values[key] = value;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
         public static void DeleteAll() => Values.Clear();
 
         public static void Save()
@@ -201,13 +199,10 @@ namespace UnityEngine
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
                 bytes = new byte[0];
-                error = e.Message;
             }
         }
 
         public bool isDone => true;
         public byte[] bytes { get; }
-        public string error { get; }
-        public string text => Encoding.UTF8.GetString(bytes);
     }
 }

@@ -217,7 +217,6 @@ namespace UnityEngine
         {
             var dst = new GameObject(src.name, (Transform)Activator.CreateInstance(src.transform.GetType(), true));
             dst.tag = src.tag;
-            dst.layer = src.layer;
             dst.isActive = src.isActive;
             map[src] = dst;
             map[src.transform] = dst.transform;

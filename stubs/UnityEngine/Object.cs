@@ -90,11 +90,6 @@ namespace UnityEngine
         {
             return Engine.Find(typeof(T)).Cast<T>().ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Engine.Find(type).ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -107,11 +102,6 @@ namespace UnityEngine
         internal bool isAsset;
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, new Transform())
         {
@@ -222,10 +212,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                {
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
-                }
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             }
             Engine.Sync(this);
             return c;
@@ -268,11 +255,7 @@ namespace UnityEngine
 
         public Transform transform => owner.transform;
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
+        public string tag => owner.tag;
 
         public override string name
         {
@@ -280,7 +263,6 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
@@ -342,17 +324,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
 
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
         }
     }
 

@@ -28,11 +28,7 @@ namespace UnityEngine
             set { m_LocalScale = value; }
         }
 
-        public Transform parent
-        {
-            get { return gameObject.parent?.transform; }
-            set { SetParent(value); }
-        }
+        public Transform parent => gameObject.parent?.transform;
 
         public int childCount => gameObject.children.Count;
 
@@ -44,11 +40,6 @@ namespace UnityEngine
         public Transform Find(string n)
         {
             return gameObject.children.FirstOrDefault(g => g.name == n)?.transform;
-        }
-
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
         }
 
         public void SetParent(Transform p, bool worldPositionStays)

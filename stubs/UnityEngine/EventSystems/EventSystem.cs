@@ -55,12 +55,10 @@ namespace UnityEngine.EventSystems
         }
 
         public Vector2 position { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
     }
 
     public static class ExecuteEvents
@@ -106,7 +104,7 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            if (pointerOver != null) raycastResults.Add(new RaycastResult { gameObject = pointerOver });
+            if (pointerOver != null) raycastResults.Add(new RaycastResult());
         }
 
         public bool IsPointerOverGameObject()

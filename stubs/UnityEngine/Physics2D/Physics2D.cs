@@ -16,7 +16,7 @@ namespace UnityEngine
         private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         private static HashSet<(Collider2D, Collider2D)> overlapping = new HashSet<(Collider2D, Collider2D)>();
 
-        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+        public static Vector2 gravity { get; } = new Vector2(0, -9.81f);
 
         // Points are in body space for a body's collider and in world space for a static one.
         private sealed class Shape

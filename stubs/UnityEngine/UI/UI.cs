@@ -11,7 +11,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -36,14 +35,8 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler
     {
         public bool interactable { get; set; } = true;
-        public ColorBlock colors { get; set; } = new ColorBlock { normalColor = Color.white };
-        private Image targetImage;
-
-        public Image image
-        {
-            get { return targetImage ?? GetComponent<Image>(); }
-            set { targetImage = value; }
-        }
+        public ColorBlock colors { get; set; }
+        public Image image => GetComponent<Image>();
 
         public bool IsInteractable()
         {
@@ -80,7 +73,7 @@ namespace UnityEngine.UI
 
         private bool on = true;
 
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
 
         public bool isOn
         {
@@ -110,7 +103,7 @@ namespace UnityEngine.UI
         private float min;
         private float max = 1;
 
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public SliderEvent onValueChanged { get; } = new SliderEvent();
 
         public float minValue
         {
@@ -155,13 +148,12 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text { get; set; }
-            public Sprite image { get; set; }
         }
 
         private int current;
 
-        public List<OptionData> options { get; set; } = new List<OptionData>();
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+        public List<OptionData> options { get; } = new List<OptionData>();
+        public DropdownEvent onValueChanged { get; } = new DropdownEvent();
 
         public int value
         {
@@ -195,8 +187,8 @@ namespace UnityEngine.UI
 
         private string current = "";
 
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
+        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
 
         public string text
         {
@@ -216,12 +208,7 @@ namespace UnityEngine.UI
         public RectOffset padding { get; set; } = new RectOffset();
     }
 
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        public float spacing { get; set; }
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    public class HorizontalLayoutGroup : LayoutGroup
     {
     }
 
@@ -229,13 +216,11 @@ namespace UnityEngine.UI
     {
         public enum Constraint
         {
-            Flexible,
-            FixedColumnCount,
-            FixedRowCount
+            Flexible
         }
 
         public Constraint constraint { get; set; }
-        public Vector2 spacing { get; set; }
+        public Vector2 spacing { get; }
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
     }
 }
