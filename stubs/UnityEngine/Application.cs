@@ -42,7 +42,7 @@ namespace UnityEngine
         public static string version => "1.0";
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void OpenURL(string url)
         {

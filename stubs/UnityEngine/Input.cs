@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine API: Time on simulated time, and Input whose state the host sets through
-// PlayerLoop (keys, mouse buttons, touches, axes).
+// PlayerLoop (keys, touches, and the mouse button and position a touch gives), as on a phone: no mouse, no axes.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,7 +16,7 @@ namespace UnityEngine
             set { scale = value < 0 ? 0 : value; }
         }
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float time => inFixedStep ? fixedStepTime : frameTime;
         public static float unscaledDeltaTime => unscaledDelta;
@@ -28,7 +28,6 @@ namespace UnityEngine
             frameTime = frameDelta = unscaled = unscaledDelta = fixedStepTime = 0;
             inFixedStep = false;
             scale = 1;
-            fixedDeltaTime = 0.02f;
             frameCount = 0;
         }
     }
@@ -59,13 +58,12 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static Touch[] touchList = new Touch[0];
 
         public static Vector3 mousePosition { get; internal set; }
-        public static bool mousePresent { get; internal set; }
-        public static bool touchSupported { get; internal set; } = true;
-        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool mousePresent => false;
+        public static bool touchSupported => true;
+        public static bool multiTouchEnabled => true;
 
         public static int touchCount => touchList.Length;
         public static Touch[] touches => (Touch[])touchList.Clone();
@@ -80,16 +78,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
         public static bool GetMouseButtonUp(int button) => mouseUp[button];
 
-        public static float GetAxis(string axisName)
-        {
-            return axes.TryGetValue(axisName, out var v) ? v : 0;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            var v = GetAxis(axisName);
-            return v > 0 ? 1 : v < 0 ? -1 : 0;
-        }
+        public static float GetAxis(string axisName) => 0;
+        public static float GetAxisRaw(string axisName) => 0;
 
         internal static void EndFrame()
         {
@@ -100,12 +90,9 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame();
-            axes.Clear();
             for (int i = 0; i < 3; i++) mouseHeld[i] = false;
             touchList = new Touch[0];
             mousePosition = Vector3.zero;
-            mousePresent = false;
-            touchSupported = multiTouchEnabled = true;
         }
     }
 }

@@ -12,7 +12,6 @@
 //   Click(name), Type(name, text) (also a slider's value or a dropdown's option), Key(key), Hold(name, seconds), Tap([name]), Swipe(dir)   user input, then frames;
 //                              Click/Type/Hold return false when the control is not interactable and throw
 //                              when no active, visible object has that name.
-//   SetAxis(name, value), SetDevices(mouse, touch)   input axes (e.g. "Horizontal") and the input devices present.
 //   Show()                     the visible texts and controls of the active screen, one line each, and the
 //                              header and rows of each visible table (SLS.Widgets.Table).
 //   Pause(bool), Focus(bool), Quit()   OnApplicationPause/Focus/Quit to every behaviour; Quit saves PlayerPrefs.
@@ -59,8 +58,6 @@ namespace UnityEngine
             PlayerPrefs.Unload();
             EventSystem.current = null;
             EventSystem.pointerOver = null;
-            AudioListener.pause = false;
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Errors.Clear();
             OpenedUrls.Clear();
             QuitRequested = false;
@@ -278,17 +275,6 @@ namespace UnityEngine
         {
             Input.down.Add(key);
             RunFrame();
-        }
-
-        public static void SetAxis(string name, float value)
-        {
-            Input.axes[name] = value;
-        }
-
-        public static void SetDevices(bool mousePresent, bool touchSupported)
-        {
-            Input.mousePresent = mousePresent;
-            Input.touchSupported = touchSupported;
         }
 
         private static void TouchFrame(Vector2 position, Vector2 delta, TouchPhase phase, int tapCount)
