@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine API: UnityEngine.Analytics (events are printed), UnityEngine.Advertisements
-// (a plain ad service: supported, and a shown ad finishes), and the UnityEngine.Serialization namespace.
+// Stand-in for the Unity engine API: UnityEngine.Analytics (events are printed) and UnityEngine.Advertisements
+// (a plain ad service: supported, and a shown ad finishes).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,17 +42,6 @@ namespace UnityEngine.Advertisements
         {
             Debug.Log("Advertisement shown: " + placementId);
             showOptions?.resultCallback?.Invoke(ShowResult.Finished);
-        }
-    }
-}
-
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
         }
     }
 }

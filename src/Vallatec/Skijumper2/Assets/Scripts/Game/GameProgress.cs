@@ -7,7 +7,6 @@ using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Extensions;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Helpers;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace Vallatec.Skijumper2.Assets.Scripts.Game
 {
