@@ -184,24 +184,16 @@ namespace UnityEngine
             foreach (var o in list) DestroyNow(o);
         }
 
-        internal static Object Clone(Object original, Action<Transform> place)
+        internal static GameObject Clone(GameObject original, Action<Transform> place)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            var root = original as GameObject ?? (original as Component)?.gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (root == null)
-            {
-                var copy = Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, map);
-                ((Object)copy).name = original.name + "(Clone)";
-                return (Object)copy;
-            }
             GameObject clone;
             suspended++;
             try
             {
-                clone = CloneTree(root, null, map);
-                clone.name = root.name + "(Clone)";
+                clone = CloneTree(original, null, map);
+                clone.name = original.name + "(Clone)";
                 foreach (var pair in map.Where(p => p.Key is Component).ToList()) CopyFields(pair.Key, pair.Value, map);
                 place?.Invoke(clone.transform);
             }
@@ -210,7 +202,7 @@ namespace UnityEngine
                 suspended--;
             }
             Sync(clone);
-            return (Object)map[original];
+            return clone;
         }
 
         private static GameObject CloneTree(GameObject src, GameObject parent, Dictionary<object, object> map)

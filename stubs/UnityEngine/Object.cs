@@ -55,14 +55,14 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            return (T)Engine.Clone(original, null);
+            return Engine.Clone(original, null);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            return (T)Engine.Clone(original, t => { t.position = position; t.rotation = rotation; });
+            return Engine.Clone(original, t => { t.position = position; t.rotation = rotation; });
         }
 
         public static void Destroy(Object obj)
