@@ -290,7 +290,6 @@ namespace UnityEngine
                     var y = e.Current;
                     c.resumeFrame = Time.frameCount + 1;
                     c.resumeTime = 0;
-                    c.waitFor = y as Coroutine;
                     if (y is IEnumerator nested)
                     {
                         c.stack.Push(nested);
@@ -313,7 +312,7 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) c.done = true;
-                else if (Time.frameCount >= c.resumeFrame && Time.time >= c.resumeTime && (c.waitFor == null || c.waitFor.done)) Step(c);
+                else if (Time.frameCount >= c.resumeFrame && Time.time >= c.resumeTime) Step(c);
             }
             coroutines.RemoveAll(c => c.done);
         }
@@ -334,7 +333,6 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal int resumeFrame;
         internal float resumeTime;
-        internal Coroutine waitFor;
         internal bool done;
     }
 
