@@ -45,6 +45,9 @@ namespace UnityEngine
         private bool connectedAnchorSet;
         [NonSerialized] internal Vector2 localAnchor, localConnectedAnchor;
 
+        // The length a distance or spring joint holds; unset, the distance between the anchors at the first step.
+        internal float length = -1;
+
         // In the local space of this object.
         public Vector2 anchor { get; set; }
 
@@ -73,6 +76,7 @@ namespace UnityEngine
                 connectedAnchor = other == null ? world : (Vector2)other.transform.InverseTransformPoint(world);
             }
             if (other != null) localConnectedAnchor = Physics2D.BodyPoint(other, other.transform.TransformPoint(m_ConnectedAnchor));
+            if (length < 0) length = Distance();
             return true;
         }
 
@@ -158,53 +162,32 @@ namespace UnityEngine
 
     public sealed class DistanceJoint2D : AnchoredJoint2D
     {
-        private float m_Distance = -1;
-
-        // Unset, it is the distance between the anchors at the first step.
         public float distance
         {
-            get { return m_Distance < 0 ? Distance() : m_Distance; }
-            set { m_Distance = Math.Max(value, 0.005f); }
-        }
-
-        internal override bool Prepare()
-        {
-            if (!base.Prepare()) return false;
-            if (m_Distance < 0) m_Distance = Distance();
-            return true;
+            set { length = Math.Max(value, 0.005f); }
         }
 
         internal override void Solve(float step, bool first)
         {
-            Hold(m_Distance, 1);
+            Hold(length, 1);
         }
     }
 
     // A distance joint that gives like a spring of the given frequency (Hz); 0 makes it rigid.
     public sealed class SpringJoint2D : AnchoredJoint2D
     {
-        private float m_Distance = -1;
-
         public float frequency { get; set; } = 1;
 
         public float distance
         {
-            get { return m_Distance < 0 ? Distance() : m_Distance; }
-            set { m_Distance = Math.Max(value, 0.005f); }
-        }
-
-        internal override bool Prepare()
-        {
-            if (!base.Prepare()) return false;
-            if (m_Distance < 0) m_Distance = Distance();
-            return true;
+            set { length = Math.Max(value, 0.005f); }
         }
 
         internal override void Solve(float step, bool first)
         {
             if (!first) return;
             float omega = 2 * Mathf.PI * frequency * step;
-            Hold(m_Distance, frequency <= 0 ? 1 : omega * omega / (1 + omega * omega));
+            Hold(length, frequency <= 0 ? 1 : omega * omega / (1 + omega * omega));
         }
     }
 }
