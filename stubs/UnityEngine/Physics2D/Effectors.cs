@@ -1,12 +1,8 @@
 // Stand-in for Unity's 2D physics (plain; the solver is in Physics2D.cs): the area effector (the wind).
 namespace UnityEngine
 {
-    public class Effector2D : Behaviour
-    {
-    }
-
     // Pushes every dynamic body whose centre lies inside a collider on the same object.
-    public sealed class AreaEffector2D : Effector2D
+    public sealed class AreaEffector2D : Behaviour
     {
         // Degrees, counter-clockwise from the object's x axis.
         public float forceAngle { get; set; }

@@ -35,17 +35,9 @@ namespace UnityEngine.SceneManagement
             PlayerLoop.RequestScene(sceneName);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
+        public static void LoadSceneAsync(string sceneName)
         {
             PlayerLoop.RequestScene(sceneName);
-            return new AsyncOperation();
         }
-    }
-}
-
-namespace UnityEngine
-{
-    public class AsyncOperation : YieldInstruction
-    {
     }
 }

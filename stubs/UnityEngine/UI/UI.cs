@@ -13,16 +13,12 @@ namespace UnityEngine.UI
         public virtual Color color { get; set; } = Color.white;
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public virtual string text { get; set; } = "";
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite { get; set; }
     }
@@ -203,22 +199,18 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class LayoutGroup : UIBehaviour
-    {
-        public RectOffset padding { get; set; } = new RectOffset();
-    }
-
-    public class HorizontalLayoutGroup : LayoutGroup
+    public class HorizontalLayoutGroup : UIBehaviour
     {
     }
 
-    public class GridLayoutGroup : LayoutGroup
+    public class GridLayoutGroup : UIBehaviour
     {
         public enum Constraint
         {
             Flexible
         }
 
+        public RectOffset padding { get; set; } = new RectOffset();
         public Constraint constraint { get; set; }
         public Vector2 spacing { get; }
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
