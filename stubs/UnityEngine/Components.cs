@@ -11,7 +11,7 @@ namespace UnityEngine
 
         public float orthographicSize { get; set; } = 5;
         public float fieldOfView { get; set; } = 60;
-        public bool orthographic { get; set; } = true;
+        public bool orthographic => true;
     }
 
     public sealed class Canvas : Behaviour

@@ -189,7 +189,7 @@ namespace UnityEngine
 
         private static PointerEventData Press(GameObject go)
         {
-            var data = new PointerEventData(EventSystem.current) { position = ScreenSize / 2 };
+            var data = new PointerEventData(EventSystem.current);
             EventSystem.pointerOver = go;
             ExecuteEvents.ExecuteHierarchy<IPointerEnterHandler>(go, data, (h, d) => h.OnPointerEnter(d));
             ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));

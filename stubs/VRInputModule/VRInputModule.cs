@@ -8,7 +8,7 @@ namespace UnityEngine.UI.Extensions
     {
         public static Vector3 cursorPosition;
 
-        private static PointerEventData Data => new PointerEventData(EventSystem.current) { position = cursorPosition };
+        private static PointerEventData Data => new PointerEventData(EventSystem.current);
 
         public static void PointerEnter(GameObject obj)
         {
