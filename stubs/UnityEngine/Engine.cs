@@ -129,8 +129,8 @@ namespace UnityEngine
 
         internal static void Start(MonoBehaviour mb)
         {
-            if (mb.started || !Live(mb)) return;
-            mb.started = true;
+            if (mb.startCalled || !Live(mb)) return;
+            mb.startCalled = true;
             Send(mb, "Start");
         }
 

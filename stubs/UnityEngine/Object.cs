@@ -273,7 +273,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         private bool isEnabled = true;
-        [NonSerialized] internal bool awoken, enableCalled, started;
+        [NonSerialized] internal bool awoken, enableCalled, startCalled;
 
         public bool enabled
         {
