@@ -14,7 +14,7 @@
 //                              when no active, visible object has that name.
 //   Show()                     the visible texts and controls of the active screen, one line each, and the
 //                              header and rows of each visible table (SLS.Widgets.Table).
-//   Quit()                     OnApplicationQuit to every behaviour, then PlayerPrefs saved.
+//   Pause(bool), Focus(bool), Quit()   OnApplicationPause/Focus/Quit to every behaviour; Quit saves PlayerPrefs.
 //   Errors, OpenedUrls, QuitRequested, ActiveScene, Offline (the host's --offline, for Play Games)
 using System;
 using System.Collections.Generic;
@@ -153,11 +153,30 @@ namespace UnityEngine
             for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) RunFrame();
         }
 
+        public static void Pause(bool paused)
+        {
+            Broadcast("OnApplicationPause", paused);
+        }
+
+        public static void Focus(bool focused)
+        {
+            Broadcast("OnApplicationFocus", focused);
+        }
+
         public static void Quit()
         {
-            foreach (var mb in Engine.Behaviours().Where(Engine.Live)) Engine.Send(mb, "OnApplicationQuit");
+            Broadcast("OnApplicationQuit", null);
             PlayerPrefs.Save();
             QuitRequested = true;
+        }
+
+        private static void Broadcast(string message, object value)
+        {
+            foreach (var mb in Engine.Behaviours().Where(Engine.Live))
+            {
+                if (value == null) Engine.Send(mb, message);
+                else Engine.Send(mb, message, value);
+            }
         }
 
         private static bool Visible(GameObject go)
