@@ -11,7 +11,7 @@ namespace UnityEngine
 
         public float orthographicSize { get; set; } = 5;
         public float fieldOfView { get; set; } = 60;
-        public bool orthographic { get; set; } = true;
+        public bool orthographic => true;
     }
 
     public sealed class Canvas : Behaviour
@@ -35,7 +35,6 @@ namespace UnityEngine
 
     public sealed class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public Vector2 size { get; set; } = Vector2.one;
 

@@ -129,8 +129,8 @@ namespace UnityEngine
 
         internal static void Start(MonoBehaviour mb)
         {
-            if (mb.started || !Live(mb)) return;
-            mb.started = true;
+            if (mb.startCalled || !Live(mb)) return;
+            mb.startCalled = true;
             Send(mb, "Start");
         }
 
@@ -184,24 +184,16 @@ namespace UnityEngine
             foreach (var o in list) DestroyNow(o);
         }
 
-        internal static Object Clone(Object original, Action<Transform> place)
+        internal static GameObject Clone(GameObject original, Action<Transform> place)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            var root = original as GameObject ?? (original as Component)?.gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (root == null)
-            {
-                var copy = Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, map);
-                ((Object)copy).name = original.name + "(Clone)";
-                return (Object)copy;
-            }
             GameObject clone;
             suspended++;
             try
             {
-                clone = CloneTree(root, null, map);
-                clone.name = root.name + "(Clone)";
+                clone = CloneTree(original, null, map);
+                clone.name = original.name + "(Clone)";
                 foreach (var pair in map.Where(p => p.Key is Component).ToList()) CopyFields(pair.Key, pair.Value, map);
                 place?.Invoke(clone.transform);
             }
@@ -210,14 +202,13 @@ namespace UnityEngine
                 suspended--;
             }
             Sync(clone);
-            return (Object)map[original];
+            return clone;
         }
 
         private static GameObject CloneTree(GameObject src, GameObject parent, Dictionary<object, object> map)
         {
             var dst = new GameObject(src.name, (Transform)Activator.CreateInstance(src.transform.GetType(), true));
             dst.tag = src.tag;
-            dst.layer = src.layer;
             dst.isActive = src.isActive;
             map[src] = dst;
             map[src.transform] = dst.transform;
@@ -299,7 +290,6 @@ namespace UnityEngine
                     var y = e.Current;
                     c.resumeFrame = Time.frameCount + 1;
                     c.resumeTime = 0;
-                    c.waitFor = y as Coroutine;
                     if (y is IEnumerator nested)
                     {
                         c.stack.Push(nested);
@@ -322,7 +312,7 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) c.done = true;
-                else if (Time.frameCount >= c.resumeFrame && Time.time >= c.resumeTime && (c.waitFor == null || c.waitFor.done)) Step(c);
+                else if (Time.frameCount >= c.resumeFrame && Time.time >= c.resumeTime) Step(c);
             }
             coroutines.RemoveAll(c => c.done);
         }
@@ -333,21 +323,16 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal int resumeFrame;
         internal float resumeTime;
-        internal Coroutine waitFor;
         internal bool done;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
