@@ -73,11 +73,6 @@ namespace UnityEngine
             builders[name] = build;
         }
 
-        public static bool HasScene(string name)
-        {
-            return builders.ContainsKey(name);
-        }
-
         internal static void RequestScene(string name)
         {
             pendingScene = name;

@@ -343,7 +343,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
 
         private void OnApplicationPause(bool paused)
         {
-            if (paused)
+            if (paused && instance == this)
             {
                 AddPlayedTime();
             }
@@ -356,6 +356,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
 
         public void OnApplicationQuit()
         {
+            // A MainMenu scene's own GameManager, which goes at the end of the frame, has no services.
+            if (instance != this)
+            {
+                return;
+            }
             AddPlayedTime();
             PlayerPrefs.Save();
         }
