@@ -323,8 +323,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
             {
                 personalRecords.Add(playerId, LoadPersonalHillRecords(playerId));
             }
-            // This only empties the cache, and the repository is not touched. Later lookups find
-            // no record until a new best is added through the repository again.
+            // The stored records go with the cached ones, so a later best is not added beside them.
+            personalHillRecordRepository.RemoveAll(personalRecords[playerId]);
             personalRecords[playerId].Clear();
         }
         public void ClearPersonalRecord(int hillId, int playerId)
@@ -365,8 +365,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
         }
         public void ClearRecords()
         {
-            // Cache only, and the stored hill records stay. They come back only when a new service
-            // instance runs LoadHillRecords.
+            // The stored hill records go with the cached ones, so a later record is not added beside
+            // them.
+            hillRecordRepository.RemoveAll(hillRecords);
             hillRecords.Clear();
         }
         public void ClearRecordsAt(int index)
