@@ -55,9 +55,16 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
         // Entries in subfolders need their directories created before the file can be opened.
         if (directoryName.Length > 0)    
           Directory.CreateDirectory(directoryName);
+        // A directory entry has no data; its folder is made above.
+        if (zipEntry.IsDirectory)
+        {
+          zipEntry = zipInputStream.GetNextEntry();
+          continue;
+        }
         if (File.Exists(fullZipToPath) && overwrite)
           File.Delete(fullZipToPath);
-        using (FileStream targetFile = new FileStream(fullZipToPath, FileMode.OpenOrCreate)) {
+        // Create truncates a file already there, so no tail of a longer old file is left.
+        using (FileStream targetFile = new FileStream(fullZipToPath, FileMode.Create)) {
           StreamUtils.Copy(zipInputStream, targetFile, buffer);
         }
 
