@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine API: Application, PlayerPrefs (kept in a file in persistentDataPath), Debug and
-// Gizmos (printing to the console), and WWW (reads local files, jar:file://ARCHIVE!/ENTRY as ARCHIVE/ENTRY).
+// Gizmos (printing to the console), and WWW (reads local files, jar:file://ARCHIVE!/ENTRY as ARCHIVE/ENTRY;
+// error tells a failed read).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -199,10 +200,12 @@ namespace UnityEngine
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
                 bytes = new byte[0];
+                error = e.Message;
             }
         }
 
         public bool isDone => true;
         public byte[] bytes { get; }
+        public string error { get; }
     }
 }

@@ -48,6 +48,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Database
                         {
                         }
 
+                        // A failed or empty load writes no file, so the next start tries the copy again.
+                        if (!string.IsNullOrEmpty(loadDb.error) || loadDb.bytes.Length == 0)
+                        {
+                            throw new Exception("Loading " + DatabaseName + " from assets failed: " + loadDb.error);
+                        }
                         File.WriteAllBytes(filepath, loadDb.bytes);
                     }
                     catch (Exception ex)
