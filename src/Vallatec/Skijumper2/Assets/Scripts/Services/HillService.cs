@@ -42,8 +42,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
 
             foreach (var hill in hillRepository.GetAll())
             {
-                // The count is set once here and then only raised by UnlockHill; it is not
-                // recomputed from the dictionary.
+                // The count is set once here and then only raised by UnlockHill and lowered by
+                // DeleteHill; it is not recomputed from the dictionary.
                 if (hill.Unlocked) UnlockedHillsCount++;
 
                 // Add throws on a duplicate Id, which would abort loading partway through.
@@ -226,8 +226,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
 
         public int DeleteHill(Hill hill)
         {
-            // Only the repository is changed; the hill stays in the dictionary and in the unlocked
-            // count.
+            // The hill leaves the dictionary and, when unlocked, the unlocked count as well.
+            if (hills.Remove(hill.Id) && hill.Unlocked) UnlockedHillsCount--;
             return hillRepository.Remove(hill);
         }
     }
