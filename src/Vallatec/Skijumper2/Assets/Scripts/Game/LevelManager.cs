@@ -131,6 +131,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
             {
                 Time.timeScale = 1;
                 GameManager.Instance().PointsService.Clear();
+                // The first selected player starts, whatever index a game before left.
+                PlayerIndex = 0;
                 SetCurrentPlayer();
 
                 // Event
@@ -156,7 +158,6 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
 
                 // Reset current selections
                 LevelIndex = 0;
-                PlayerIndex = 0;
                 m_hillResultsShown = false;
                 m_paused = false;
                 LevelLoad();
