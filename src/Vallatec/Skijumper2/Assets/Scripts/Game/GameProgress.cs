@@ -76,8 +76,10 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
                     Statistics = other.Statistics;
                 }
 
-                HillRecords = other.HillRecords;
-                UnlockedHills = other.UnlockedHills;
+                // The longer record of each player and hill, and the hills unlocked in either.
+                HillRecords = HillRecords.Concat(other.HillRecords).GroupBy(r => new { r.PlayerId, r.HillId })
+                    .Select(g => g.OrderByDescending(r => r.Distance).First()).ToList();
+                UnlockedHills = UnlockedHills.Union(other.UnlockedHills).ToArray();
 
         }
 
