@@ -26,7 +26,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game.Common
 		Slovenia = 705,
 		Swizerland = 756,
 		SouthKorea = 410,
-		Turkey = 762,
+		Turkey = 792,
 		Ukraine = 804,
 		USA = 840
 	}
