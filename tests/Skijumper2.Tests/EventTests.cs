@@ -181,6 +181,21 @@ namespace Skijumper2.Tests
         }
 
         [Fact]
+        public void AnEventStartedAgainMidRoundBeginsWithTheFirstSelectedPlayer()
+        {
+            var manager = FourHillsReady(false);
+            manager.PlayerService.CreateNewPlayer("Liisa");
+            PlayerLoop.Click("FourHillsButton");
+            Jump();
+            PlayerLoop.Click("NextHillButton");
+            PlayerLoop.Run(1);
+            Assert.Equal("Liisa", manager.PlayerService.CurrentPlayer.Name);
+
+            LevelManager.Instance().ReplayEvent();
+            Assert.Equal("Matti", manager.PlayerService.CurrentPlayer.Name);
+        }
+
+        [Fact]
         public void QuitFromHillResultsAndFromTheSummaryReturnsToTheMainMenu()
         {
             FourHillsReady(false);

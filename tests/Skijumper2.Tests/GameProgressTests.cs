@@ -70,13 +70,14 @@ namespace Skijumper2.Tests
         }
 
         [Fact]
-        public void AShorterProgressOnlyBringsAHigherLevelAndItsHills()
+        public void AShorterProgressOnlyBringsAHigherLevelAndItsHillsAndKeepsTheLocalOnes()
         {
             GameProgress other = Copy();
             other.Player.ExperienceLevel = 5;
             other.Statistics.PlayedTime = 10;
             other.Statistics.TotalJumps = 0;
-            other.UnlockedHills = new[] { "Paimio", "Ruka" };
+            other.UnlockedHills = new[] { "Ruka" };
+            other.HillRecords.Clear();
 
             var local = new GameProgress();
             local.Load();
@@ -85,6 +86,7 @@ namespace Skijumper2.Tests
             Assert.Equal(5, local.Player.ExperienceLevel);
             Assert.Equal(600, local.Statistics.PlayedTime);
             Assert.Equal(new[] { "Paimio", "Ruka" }, local.UnlockedHills);
+            Assert.Equal(44, local.HillRecords.Single().Distance);
         }
 
         private GameProgress Copy()

@@ -1,10 +1,14 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text;
+using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Vallatec.Skijumper2.Assets.Scripts.Database;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Entities.Events;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Events;
+using Vallatec.Skijumper2.Assets.Scripts.Security;
 using Vallatec.Skijumper2.Assets.Scripts.Services;
 using Xunit;
 
@@ -25,6 +29,25 @@ namespace Skijumper2.Tests
             Assert.Equal(new[] { "Paimio" }, hills.GetUnlockedHills().Select(h => h.Name));
             Assert.All(hills.GetHills(), h => Assert.Equal(h.Checksum, h.GetHashCode()));
             Assert.Equal(GPGSIds.leaderboard_planica, hills.GetHill("Planica").LeaderBoardId);
+        }
+
+        [Fact]
+        public void AFailedLoadOfThePackagedDatabaseLeavesNoFileThatWouldNeverBeReplaced()
+        {
+            new LocalSkijumperDatabase("Missing.sqlite", new PlainCryptoService(), string.Empty, string.Empty);
+
+            Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Missing.sqlite")));
+        }
+
+        [Fact]
+        public void ADeletedHillIsNoLongerListedNorCountedAsUnlocked()
+        {
+            var hills = new HillService(database);
+            hills.DeleteHill(hills.GetHill("Paimio"));
+
+            Assert.Null(hills.GetHill("Paimio"));
+            Assert.Equal(8, hills.GetHills().Count);
+            Assert.Equal(0, hills.UnlockedHillsCount);
         }
 
         [Fact]
@@ -137,6 +160,23 @@ namespace Skijumper2.Tests
         }
 
         [Fact]
+        public void ARecordSetAfterTheRecordsAreClearedIsStoredOnce()
+        {
+            var players = new PlayersService(database, true);
+            Player anna = players.CreateNewPlayer("Anna");
+            var records = new HillRecordService(database, players);
+            Hill ruka = new HillService(database).GetHill("Ruka");
+            records.IsHillRecord(ruka.Id, anna.Id, Jump(ruka, 120));
+            records.ClearRecords();
+            records.ClearPersonalRecords(anna.Id);
+            records.IsHillRecord(ruka.Id, anna.Id, Jump(ruka, 110));
+
+            var reloaded = new HillRecordService(TestData.OpenDatabase(), players);
+            Assert.Equal(110, reloaded.GetHillRecords().Single().Distance);
+            Assert.Equal(110, reloaded.GetPersonalRecord(ruka.Id, anna.Id).Distance);
+        }
+
+        [Fact]
         public void GeneratesCpuJumpsWithinTheHillAndGivesOpponentsIdsNoPlayerHas()
         {
             var players = new PlayersService(database, true);
@@ -159,6 +199,26 @@ namespace Skijumper2.Tests
                 points.AddJumpPoints(cpu.Id, jump);
             }
             Assert.Equal(25, points.GetHillResults(planica.Id).Count);
+        }
+
+        [Fact]
+        public void UnzipMakesTheFolderOfADirectoryEntryAndReplacesALongerFile()
+        {
+            string folder = Path.Combine(Application.persistentDataPath, "Unzipped");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "a.txt"), "a longer old text");
+            var archive = new MemoryStream();
+            using (var zip = new ZipOutputStream(archive) { IsStreamOwner = false })
+            {
+                zip.PutNextEntry(new ZipEntry("sub/"));
+                zip.PutNextEntry(new ZipEntry("a.txt"));
+                zip.Write(Encoding.UTF8.GetBytes("new"), 0, 3);
+            }
+            archive.Position = 0;
+            new ZipService().Unzip(archive, folder);
+
+            Assert.True(Directory.Exists(Path.Combine(folder, "sub")));
+            Assert.Equal("new", File.ReadAllText(Path.Combine(folder, "a.txt")));
         }
 
         private static JumpPoints Jump(Hill hill, double distance)
