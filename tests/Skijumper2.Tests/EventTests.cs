@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
+using Vallatec.Skijumper2.Assets.Scripts.GameEvents;
 using Vallatec.Skijumper2.Assets.Scripts.Skijumper;
 using Xunit;
 
@@ -204,6 +205,47 @@ namespace Skijumper2.Tests
                 Assert.Equal("MainMenu", PlayerLoop.ActiveScene);
                 Assert.Contains("[button] PlayButton: Play", MenuScene.Screen);
             }
+        }
+
+        // Issue 16: each hill's total follows the player's last round there, with one round or three.
+        [Fact]
+        public void EachHillsTotalFollowsThePlayersLastRoundThere()
+        {
+            TestData.NewDataFolder();
+            MenuScene.Start();
+            MenuScene.CreatePlayer("Matti");
+            var manager = GameManager.Instance();
+            Hill paimio = manager.HillService.GetHill("Paimio"), ruka = manager.HillService.GetHill("Ruka");
+            manager.HillService.UnlockHill(ruka.Id);
+            int matti = manager.PlayerService.CurrentPlayer.Id;
+            manager.PointsService.CurrentEvent = manager.EventService.GetEventResults(GameEvent.FourHills);
+            foreach (var (hill, round) in new[] { (paimio, Round.Round1), (paimio, Round.Round2), (paimio, Round.Round3), (ruka, Round.Round1) })
+            {
+                manager.PointsService.AddJumpPoints(matti, new JumpPoints(hill) { Distance = 40, Round = round });
+            }
+
+            PlayerLoop.LoadScene("PointsSummary");
+            PlayerLoop.RunFrame();
+
+            var rows = PlayerLoop.Show().Where(l => l.StartsWith("[row] Points.")).Select(l => l.Substring(13, l.IndexOf(':') - 13));
+            Assert.Equal(new[] { "Paimio", paimio.Id + " Round1" + matti, paimio.Id + " Round2" + matti, paimio.Id + " Round3" + matti,
+                "Summary_" + matti + "_" + paimio.Id, "Ruka", ruka.Id + " Round1" + matti, "Summary_" + matti + "_" + ruka.Id, "Total_0" }, rows);
+        }
+
+        // Issue 16: the results screen with no current event (the hill screens' own fallback) opens without the
+        // event's title, standings or leaderboard.
+        [Fact]
+        public void HillResultsOpenWithNoCurrentEvent()
+        {
+            TestData.NewDataFolder();
+            MenuScene.Start();
+            MenuScene.CreatePlayer("Matti");
+
+            PlayerLoop.LoadScene("HillResults");
+            PlayerLoop.RunFrame();
+
+            Assert.Empty(PlayerLoop.Errors);
+            Assert.DoesNotContain("EventLeaderboardButton", MenuScene.Screen);
         }
     }
 }

@@ -60,10 +60,6 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI {
             Debug.Log("Create Points Summary");
             Hill prevHill = null;
 
-            // The counter is never reset per player or hill, so a hill total follows every second
-            // round row overall, e.g. after rows 2, 4 and 6.
-            int roundCounter = 1;
-
             if (pointsService.JumpPoints.Count > 0) {
                 for (int k = 0; k < hillService.GetUnlockedHills().Count; k++) {
                     for (int j = 0; j < playerService.GetPlayers().Count; j++) {
@@ -82,11 +78,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI {
                                 }
 
                                 CreateRoundPointsEntry(pair.Key, pointsService.JumpPoints[pair][i]);
-                                if (roundCounter == 2) {
+                                // The hill total follows the player's last round on the hill.
+                                if (i == pointsService.JumpPoints[pair].Count - 1) {
                                     AddSummaryRowForHill(i, j, pair);
-                                    roundCounter = 1;
-                                } else {
-                                    roundCounter++;
                                 }
                             }
                         } catch (Exception ex) {

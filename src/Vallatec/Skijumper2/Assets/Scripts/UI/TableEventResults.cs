@@ -44,7 +44,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                 Debug.LogError("Unable to initialize services");
             }
 
-            if (TitleText != null)
+            if (TitleText != null && pointsService.CurrentEvent != null)
             {
                 TitleText.text = pointsService.CurrentEvent.Name;
             }
@@ -83,7 +83,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                 Debug.Log("First hill no points yet!");
             }
 
-            if (string.IsNullOrEmpty(pointsService.CurrentEvent.LeaderBoardId))
+            if (pointsService.CurrentEvent == null || string.IsNullOrEmpty(pointsService.CurrentEvent.LeaderBoardId))
             {
                 LeaderboardButton.gameObject.SetActive(false);
             }
