@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
@@ -124,6 +125,41 @@ namespace Skijumper2.Tests
             Assert.Equal(GameType.Practice, manager.GameType);
             Assert.Equal("Ruka", LevelManager.Instance().CurrentGameScene);
             Assert.Same(ruka, manager.HillService.CurrentHill);
+        }
+
+        // Issue 16: the Play Games table fetches each leaderboard once when first opened; once every hill's
+        // record is stored, a new table (the menu loaded again) sorts on a header click without a fetch.
+        [Fact]
+        public void PlayGamesRecordsFetchEachBoardOnceAndSortOnceAllAreStored()
+        {
+            GameManager manager = StartMenu();
+            foreach (Hill hill in manager.HillService.GetHills())
+            {
+                Social.ReportScore(4000 + hill.Id * 100, hill.LeaderBoardId, ok => Assert.True(ok));
+            }
+            var table = typeof(Vallatec.Skijumper2.Assets.Scripts.UI.TableHillRecords).Assembly
+                .GetType("Vallatec.Skijumper2.Assets.Scripts.UI.TableGpgHillRecords");
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                Open("HillRecordsButton");
+                Console.SetOut(console);
+                Assert.Single(log.ToString().Split('\n'), l => l.Trim() == "Loading world record for Paimio");
+
+                PlayerLoop.LoadScene("MainMenu");
+                PlayerLoop.RunFrame();
+                Open("HillRecordsButton");
+                PlayerLoop.Click("PlayGamesRecords.Distance");
+                Assert.StartsWith("[row] PlayGamesRecords.9: ", PlayerLoop.Show().First(l => l.StartsWith("[row] PlayGamesRecords.")));
+            }
+            finally
+            {
+                // The fetch state is kept for the whole run; the other tests start without it.
+                Console.SetOut(console);
+                table.GetField("worldrecordsLoaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+            }
         }
     }
 }

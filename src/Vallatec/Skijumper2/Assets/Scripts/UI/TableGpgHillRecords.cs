@@ -41,7 +41,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
 
         void Start()
         {
-            InitializeTable();
+            // OnEnable has already initialized the table on the first activation.
+            if (table == null)
+            {
+                InitializeTable();
+            }
         }
 
         void InitializeTable()
@@ -68,7 +72,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
         }
 
         /// <summary>
-        /// OnEnable runs before Start on first activation, so the table is initialized by both.
+        /// Runs on every activation, the first one included, before Start.
         /// </summary>
         void OnEnable()
         {
@@ -211,9 +215,12 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
             // Local rows are rendered at once. Online results later update or add rows.
             table.StartRenderEngine();
 
+            // Once every online record is stored locally, this instance sorts without a fetch.
+            allowSorting = worldrecordsLoaded;
             if (GameManager.Instance().Authenticated && !worldrecordsLoaded)
             {
                 Debug.Log("Loading GPG world records");
+                worldrecordsLoadedCount = 0;
 
                 queue = new Queue<Hill>(GameManager.Instance().HillService.GetHills());
 
@@ -275,7 +282,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                         // Reverses the scaling applied when scores are reported. Casting first
                         // keeps the fractional metres that integer division would drop.
                         double distance = (double)data.PlayerScore.value / GameConstants.GPGMultiplyer;
-                        var name = users[0].userName;
+                        var name = users.Length > 0 ? users[0].userName : string.Empty;
 
                         Debug.Log("Saving world record locally");
                         GameManager.Instance().HillRecordService.SaveWorldRecord(hill.Id, distance, name, data.PlayerScore.date, 0, Vector3.zero);
@@ -299,8 +306,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                         }
 
                         worldrecordsLoadedCount++;
-                        // Only valid callbacks are counted, so if any hill fails or is skipped,
-                        // worldrecordsLoaded and allowSorting stay false.
+                        // Only valid callbacks of the current fetch are counted, so if any hill fails
+                        // or is skipped, worldrecordsLoaded and allowSorting stay false.
                         if (worldrecordsLoadedCount == hillService.GetHills().Count)
                         {
                             worldrecordsLoaded = true;
