@@ -171,6 +171,23 @@ namespace Skijumper2.Tests
         }
 
         [Fact]
+        public void DeleteAfterAHeaderClickRemovesTheSelectedReplaysRow()
+        {
+            MenuScene.Start();
+            MenuScene.CreatePlayer("Matti");
+            service.SaveReplay("Aaa.rep", Jump());
+            service.SaveReplay("Bbb.rep", Jump());
+            Open("ReplaysButton");
+            PlayerLoop.Click("Replays.1");
+            PlayerLoop.Click("Replays.File");
+            PlayerLoop.Click("ReplayDeleteButton");
+            PlayerLoop.Click("DialogButton2");
+
+            Assert.Equal("Aaa.rep.zip", Assert.Single(service.ReplayFiles).Name);
+            Assert.StartsWith("[row] Replays.1: Aaa.rep.zip", Assert.Single(Rows()));
+        }
+
+        [Fact]
         public void ASavedReplayIsListedZippedAndReadBackAsTheJumpThatWasWritten()
         {
             var written = Jump();

@@ -211,8 +211,12 @@ namespace Vallatec.Skijumper2.Assets.Scripts.States
             foreach (var file in list)
             {
                 // Uids are row positions starting at 1 in the sorted order. They change on every
-                // re-sort, so fileUid is only valid for the current population.
+                // re-sort, so fileUid moves with the selected file to its new row.
                 Datum datum = Datum.Body(counter.ToString(), file);
+                if (SelectedFile != null && file.FullName == SelectedFile.FullName)
+                {
+                    fileUid = datum.Uid;
+                }
 
                 datum.Elements.CreateElement(file.Name);
                 // The cell shows only the short date in the current culture, while sorting uses
@@ -265,10 +269,13 @@ namespace Vallatec.Skijumper2.Assets.Scripts.States
                         {
                             Debug.Log("Confirm delete of " + SelectedFile);
                             // The service deletes by bare file name. The row is then removed by
-                            // the uid captured when it was selected.
+                            // its uid in the current order.
                             GameManager.Instance().ReplayService.DeleteReplay(SelectedFile.Name);
                             table.data.Remove(fileUid);
                             fileUid = String.Empty;
+                            SelectedFile = null;
+                            playButton.gameObject.SetActive(false);
+                            deleteButton.gameObject.SetActive(false);
                         },
                         buttonTitle = LanguageManager.Instance.GetTextValue("Button_Ok")
                     }
