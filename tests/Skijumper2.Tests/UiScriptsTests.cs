@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using Vallatec.Skijumper2.Assets.Scripts.Game;
 using Vallatec.Skijumper2.Assets.Scripts.UI;
 using Xunit;
 
@@ -80,6 +81,35 @@ namespace Skijumper2.Tests
             Assert.Same(off, image.sprite);
 
             Skijumper2.Host.Commands.Execute("click Sound", TextWriter.Null);
+            Assert.Same(on, image.sprite);
+        }
+
+        [Fact]
+        public void APauseMenuStartedMutedShowsTheMuteImageAndItsButtonUnmutes()
+        {
+            TestData.NewDataFolder();
+            GameManager.Instance().Volume = 0;
+            Sprite on = new Sprite(), off = new Sprite();
+            Image image = null;
+            PlayerLoop.Build(() =>
+            {
+                var menu = new GameObject("PauseMenu").AddComponent<PauseMenu>();
+                menu.volumeSlider = new GameObject("VolumeSlider").AddComponent<Slider>();
+                menu.volumeSlider.value = 1;
+                menu.volumeText = new GameObject("VolumeText").AddComponent<Text>();
+                var mute = new GameObject("MuteButton");
+                image = mute.AddComponent<Image>();
+                var toggle = mute.AddComponent<ButtonImage>();
+                toggle.OnImage = on;
+                toggle.OffImage = off;
+                menu.muteButton = mute.GetComponent<Button>();
+            });
+            PlayerLoop.RunFrame();
+            Assert.Empty(PlayerLoop.Errors);
+            Assert.Same(off, image.sprite);
+
+            PlayerLoop.Click("MuteButton");
+            Assert.True(GameManager.Instance().Volume > 0);
             Assert.Same(on, image.sprite);
         }
 

@@ -23,6 +23,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
 
         void Start()
         {
+            buttonImage = muteButton.GetComponent<ButtonImage>();
             // The listener is added before the value is set. A changed value then runs
             // OnVolumeChange, which updates the label and the mute image.
             volumeSlider.onValueChanged.AddListener(OnVolumeChange);
@@ -30,7 +31,6 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
             // The cast truncates, so a volume of 0.456 shows "45 %".
             volumeText.text = string.Format("{0} %", (int)(GameManager.Instance().Volume * 100));
             muteButton.onClick.AddListener(OnMute);
-            buttonImage = muteButton.GetComponent<ButtonImage>();
         }
 
         public void OnVolumeChange(float value)
