@@ -1,7 +1,10 @@
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
+using Vallatec.Skijumper2.Assets.Scripts.Entities.Events;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
+using Vallatec.Skijumper2.Assets.Scripts.Game.Events;
 using Vallatec.Skijumper2.Assets.Scripts.UI;
 using Xunit;
 
@@ -57,6 +60,17 @@ namespace Skijumper2.Tests
             PlayerLoop.Click("RewardButton");
             Assert.Contains("Jackpot! You got 200 coins!", MenuScene.Screen);
             Assert.Equal(200, Coins);
+        }
+
+        [Fact]
+        public void ARewardScreenGoneWithItsSceneNoLongerHearsRewards()
+        {
+            PlayerLoop.Click("AdButton");
+            var button = Object.FindObjectOfType<ButtonReward>().GetComponent<Button>();
+            PlayerLoop.LoadScene("MainMenu");
+
+            EventManager.Instance.Raise(new RewardReceivedEvent(GameManager.Instance().PlayerService.CurrentPlayer.Id, 10));
+            Assert.True(button.interactable);
         }
     }
 }

@@ -81,5 +81,10 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
         {
             button.interactable = false;
         }
+
+        private void OnDestroy()
+        {
+            EventManager.Instance.RemoveListener<RewardReceivedEvent>(OnRewardReceived);
+        }
     }
 }
