@@ -37,6 +37,21 @@ namespace Skijumper2.Tests
         }
 
         [Fact]
+        public void ImageColorRotatorGivesTheImageANewColourWithinThreeSeconds()
+        {
+            Image image = null;
+            PlayerLoop.Build(() =>
+            {
+                image = new GameObject("Logo").AddComponent<Image>();
+                image.color = Color.white;
+                image.gameObject.AddComponent<ImageColorRotator>();
+            });
+
+            PlayerLoop.Run(3.1f);
+            Assert.NotEqual(Color.white, image.color);
+        }
+
+        [Fact]
         public void ClickingATabButtonBringsItsPageToTheFront()
         {
             PlayerLoop.Build(() =>

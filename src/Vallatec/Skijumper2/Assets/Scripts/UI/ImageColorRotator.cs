@@ -29,7 +29,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                 // Hue and saturation are drawn from their full range.
                 Color next = Random.ColorHSV(0f, 1f, 0f, 1f);
                 Color now = gameObject.GetComponent<Image>().color;
-                image.color = Color.Lerp(next, now, LerpT);
+                image.color = Color.Lerp(now, next, LerpT);
 
                 timer = 0;
                 ColorChangeTime = Random.Range(TimeMin, TimeMax);
