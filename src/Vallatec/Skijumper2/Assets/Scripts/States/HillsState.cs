@@ -142,7 +142,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.States
                                                 { "HillName", h.Name },
                                                 { "HillPrice", h.Price },
                                                 { "PlayerLevel", playerService.CurrentPlayer.ExperienceLevel },
-                                                { "HillsUnlocked", hillService.GetHills().Count - hillService.GetUnlockedHills().Count }
+                                                { "HillsUnlocked", hillService.GetUnlockedHills().Count }
                                             });
 
                                             // update button visual state
