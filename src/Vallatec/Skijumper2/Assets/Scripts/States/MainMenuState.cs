@@ -119,7 +119,6 @@ namespace Vallatec.Skijumper2.Assets.Scripts.States
                 GameManager.Instance().LoadFromCloud(CloudLoadCompleted);
                 loadedFromCloud = true;
                 InfoText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("MainMenu_LoadingGameProgress");
-                InfoText.gameObject.SetActive(true);
             }
             else
             {
