@@ -81,6 +81,21 @@ namespace Skijumper2.Tests
             Assert.Equal(1, game.PlayerService.CurrentPlayer.ExperiencePoints);
         }
 
+        // A body part set to sound on landing, but given no clip, still lets the landing be measured.
+        [Fact]
+        public void ALandingIsMeasuredWhenABodyPartSoundsButHasNoClip()
+        {
+            StartPractice();
+            foreach (var part in Object.FindObjectsOfType<SkijumperCollision>())
+            {
+                part.playSoundOnCollision = true;
+            }
+            PlayerLoop.Run(1);
+            Jump(true);
+            Assert.True(SkijumperBehavior.DistanceCalculated);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
         [Fact]
         public void PauseResumeSkipScreenshotAndQuitToTheMainMenu()
         {

@@ -110,7 +110,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                     {
 
                         shake.ShakeCamera();
-                        if (playSoundOnCollision) { landingThumb.Play(); }
+                        if (playSoundOnCollision && collisionClip != null) { landingThumb.Play(); }
                         behavior.IsLanded = true; behavior.IsFlying = false;
                         SkijumperBehavior.DistanceCalculated = true;
 
