@@ -96,6 +96,34 @@ namespace Skijumper2.Tests
             Assert.Empty(PlayerLoop.Errors);
         }
 
+        // Each fall takes the fallen pose, not only the session's first: two runs down the inrun with neither a
+        // swipe nor a landing, the second looked at as it falls, its skis still on.
+        [Fact]
+        public void ASecondFallTakesTheFallenPose()
+        {
+            StartPractice();
+            PlayerLoop.Run(1);
+            PlayerLoop.Tap();
+            for (int frame = 0; frame < 1500 && !SkijumperBehavior.RoundCompleted; frame++)
+            {
+                PlayerLoop.RunFrame();
+            }
+            Assert.True(SkijumperBehavior.HasFallen);
+            PlayerLoop.Click("ContinueButton");
+            PlayerLoop.RunFrame();
+            PlayerLoop.Click("TapToStartButton");
+            PlayerLoop.Run(1);
+            PlayerLoop.Tap();
+            for (int frame = 0; frame < 900 && !SkijumperBehavior.HasFallen; frame++)
+            {
+                PlayerLoop.RunFrame();
+            }
+            PlayerLoop.RunFrame();
+            var jumper = Object.FindObjectOfType<SkijumperPhysicsBehavior>();
+            Assert.False(jumper.LeftSkiLoose || jumper.RightSkiLoose);
+            Assert.Equal(-180, jumper.LeftArm.GetComponent<HingeJoint2D>().limits.min);
+        }
+
         [Fact]
         public void PauseResumeSkipScreenshotAndQuitToTheMainMenu()
         {

@@ -126,6 +126,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
             pointsService = GameManager.Instance().PointsService;
             // These flags are static, so starting any jumper resets them for every instance.
             bothFeetAnglesSet = false;
+            fallenAnglesSet = false;
             TelemarkLandingAngles = false;
 
             InitializeReplayBodyKeys();
