@@ -23,10 +23,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
 
         public void Initialize(Vector3 position)
         {
-            // Initialize is called on the prefab's behavior, not on the new copy, so the spawned
-            // jumper is not initialised here.
-            Instantiate(Skijumper, position, Quaternion.identity);
-            Skijumper.GetComponent<SkijumperBehavior>().Initialize();
+            // Initialize is called on the new copy's behavior, not on the prefab's.
+            Instantiate(Skijumper, position, Quaternion.identity).GetComponent<SkijumperBehavior>().Initialize();
         }
     }
 }
