@@ -176,8 +176,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
             // are left untouched.
             if (GameManager.Instance().GameType != GameType.Replay)
             {
-                LeftSkiRotationDegrees = LeftSki.transform.eulerAngles.z;
-                RightSkiRotationDegrees = RightSki.transform.eulerAngles.z;
+                // Signed, in (-180, 180], so a ski turned clockwise reads negative.
+                LeftSkiRotationDegrees = Mathf.DeltaAngle(0, LeftSki.transform.eulerAngles.z);
+                RightSkiRotationDegrees = Mathf.DeltaAngle(0, RightSki.transform.eulerAngles.z);
 
                 // Speed is taken from the left ski only.
                 CurrentSpeed = GetVelocity(LeftSki);
