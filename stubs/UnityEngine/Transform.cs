@@ -90,6 +90,7 @@ namespace UnityEngine
         }
 
         public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 right => rotation * Vector3.right;
 
         public void Rotate(Vector3 eulers)
         {

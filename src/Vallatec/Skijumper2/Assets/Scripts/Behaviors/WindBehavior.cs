@@ -364,7 +364,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Behaviors
                 this.CurrentWindDirection.x = 0;
                 this.CurrentWindDirection.y = 0;
 
-                transform.localScale = new Vector3(wind.WindData.WindScaleX, wind.WindData.WindScaleY);
+                transform.localScale = new Vector3(wind.WindData.WindScaleX, wind.WindData.WindScaleY, 1);
                 transform.localEulerAngles = new Vector3(0.0f, 0.0f, wind.WindData.LocalEulerZ);
 
                 // Applied at once so that the restored state shows in the same step.

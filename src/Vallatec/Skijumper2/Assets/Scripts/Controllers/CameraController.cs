@@ -38,10 +38,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Controllers
 
         public override void UnsubscribeEvents()
         {
-            // Removes the listener only if autoZoom is still true, matching the subscribe check
-            // above.
-            if (autoZoom)
-                EventManager.Instance.RemoveListener<SkijumperStartEvent>(OnSkijumperStart);
+            // Removes the listener whatever autoZoom is now, since a zoom by hand turns it off
+            // after the listener was added; removing one that was never added does nothing.
+            EventManager.Instance.RemoveListener<SkijumperStartEvent>(OnSkijumperStart);
         }
 
         private void OnSkijumperStart(SkijumperStartEvent e)

@@ -350,8 +350,10 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
             LeftThight.AddTorque(3000);
             RightThight.AddTorque(3000);
 
-            LeftThight.AddForce(LeftThight.transform.forward * 50);
-            RightThight.AddForce(RightThight.transform.forward * 50);
+            // In 2D a body's forward is its local x axis (transform.right); transform.forward is
+            // the z axis, which has no part in the plane.
+            LeftThight.AddForce(LeftThight.transform.right * 50);
+            RightThight.AddForce(RightThight.transform.right * 50);
         }
 
         public void IncreaseFlyAngle(float delta)
