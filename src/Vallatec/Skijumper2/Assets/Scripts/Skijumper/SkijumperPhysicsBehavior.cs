@@ -126,6 +126,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
             pointsService = GameManager.Instance().PointsService;
             // These flags are static, so starting any jumper resets them for every instance.
             bothFeetAnglesSet = false;
+            fallenAnglesSet = false;
             TelemarkLandingAngles = false;
 
             InitializeReplayBodyKeys();
@@ -175,8 +176,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
             // are left untouched.
             if (GameManager.Instance().GameType != GameType.Replay)
             {
-                LeftSkiRotationDegrees = LeftSki.transform.eulerAngles.z;
-                RightSkiRotationDegrees = RightSki.transform.eulerAngles.z;
+                // Signed, in (-180, 180], so a ski turned clockwise reads negative.
+                LeftSkiRotationDegrees = Mathf.DeltaAngle(0, LeftSki.transform.eulerAngles.z);
+                RightSkiRotationDegrees = Mathf.DeltaAngle(0, RightSki.transform.eulerAngles.z);
 
                 // Speed is taken from the left ski only.
                 CurrentSpeed = GetVelocity(LeftSki);
@@ -348,8 +350,10 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
             LeftThight.AddTorque(3000);
             RightThight.AddTorque(3000);
 
-            LeftThight.AddForce(LeftThight.transform.forward * 50);
-            RightThight.AddForce(RightThight.transform.forward * 50);
+            // In 2D a body's forward is its local x axis (transform.right); transform.forward is
+            // the z axis, which has no part in the plane.
+            LeftThight.AddForce(LeftThight.transform.right * 50);
+            RightThight.AddForce(RightThight.transform.right * 50);
         }
 
         public void IncreaseFlyAngle(float delta)
