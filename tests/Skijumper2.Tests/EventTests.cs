@@ -222,7 +222,7 @@ namespace Skijumper2.Tests
             }
         }
 
-        // Issue 16: each hill's total follows the player's last round there, with one round or three.
+        // Each hill's total follows the player's last round there, with one round or three.
         [Fact]
         public void EachHillsTotalFollowsThePlayersLastRoundThere()
         {
@@ -247,7 +247,7 @@ namespace Skijumper2.Tests
                 "Summary_" + matti + "_" + paimio.Id, "Ruka", ruka.Id + " Round1" + matti, "Summary_" + matti + "_" + ruka.Id, "Total_0" }, rows);
         }
 
-        // Issue 16: the results screen with no current event (the hill screens' own fallback) opens without the
+        // The results screen with no current event (the hill screens' own fallback) opens without the
         // event's title, standings or leaderboard.
         [Fact]
         public void HillResultsOpenWithNoCurrentEvent()

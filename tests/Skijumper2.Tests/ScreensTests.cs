@@ -127,7 +127,7 @@ namespace Skijumper2.Tests
             Assert.Same(ruka, manager.HillService.CurrentHill);
         }
 
-        // Issue 16: the Play Games table fetches each leaderboard once when first opened; once every hill's
+        // The Play Games table fetches each leaderboard once when first opened; once every hill's
         // record is stored, a new table (the menu loaded again) sorts on a header click without a fetch.
         [Fact]
         public void PlayGamesRecordsFetchEachBoardOnceAndSortOnceAllAreStored()
