@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine API: Time on simulated time, and Input whose state the host sets through
-// PlayerLoop (keys, touches, and the mouse button and position a touch gives), as on a phone: no mouse, no axes.
+// PlayerLoop (keys, touches, and the mouse button and position a touch gives), as on a phone: no mouse, no axes;
+// with PlayerLoop.Mouse, as on a desktop: a mouse and no touch screen.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -61,9 +62,9 @@ namespace UnityEngine
         internal static Touch[] touchList = new Touch[0];
 
         public static Vector3 mousePosition { get; internal set; }
-        public static bool mousePresent => false;
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled => true;
+        public static bool mousePresent => PlayerLoop.Mouse;
+        public static bool touchSupported => !PlayerLoop.Mouse;
+        public static bool multiTouchEnabled => !PlayerLoop.Mouse;
 
         public static int touchCount => touchList.Length;
         public static Touch[] touches => (Touch[])touchList.Clone();

@@ -16,6 +16,7 @@
 //                              header and rows of each visible table (SLS.Widgets.Table).
 //   Pause(bool), Focus(bool), Quit()   OnApplicationPause/Focus/Quit to every behaviour; Quit saves PlayerPrefs.
 //   Errors, OpenedUrls, QuitRequested, ActiveScene, Offline (the host's --offline, for Play Games)
+//   Mouse                      taps and swipes come from a mouse on a desktop (no touch screen), not a finger; Reset clears it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +33,7 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool QuitRequested { get; internal set; }
         public static bool Offline { get; set; }
+        public static bool Mouse { get; set; }
         public static string ActiveScene { get; private set; } = "";
 
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
@@ -65,6 +67,7 @@ namespace UnityEngine
             pendingScene = null;
             fixedAccumulator = 0;
             lastTapEnd = -1;
+            Mouse = false;
             if (dataDir != null) DataPath = dataDir;
         }
 
@@ -274,7 +277,7 @@ namespace UnityEngine
 
         private static void TouchFrame(Vector2 position, Vector2 delta, TouchPhase phase, int tapCount)
         {
-            Input.touchList = new[] { new Touch { position = position, deltaPosition = delta, phase = phase, tapCount = tapCount } };
+            Input.touchList = Mouse ? new Touch[0] : new[] { new Touch { position = position, deltaPosition = delta, phase = phase, tapCount = tapCount } };
             Input.mousePosition = position;
             Input.mouseHeld[0] = phase != TouchPhase.Ended;
             Input.mouseDown[0] = phase == TouchPhase.Began;
@@ -299,7 +302,8 @@ namespace UnityEngine
             lastTapCount = count;
         }
 
-        // A quick 200-pixel stroke from the screen's centre: dir is up, down, left or right.
+        // A quick 200-pixel stroke from the screen's centre over two frames, then the finger lifts where it stopped:
+        // dir is up, down, left or right.
         public static void Swipe(string dir)
         {
             Vector2 d;
@@ -313,7 +317,9 @@ namespace UnityEngine
             }
             var centre = ScreenSize / 2;
             TouchFrame(centre, Vector2.zero, TouchPhase.Began, 1);
-            TouchFrame(centre + d * 200, d * 200, TouchPhase.Ended, 1);
+            TouchFrame(centre + d * 100, d * 100, TouchPhase.Moved, 1);
+            TouchFrame(centre + d * 200, d * 100, TouchPhase.Moved, 1);
+            TouchFrame(centre + d * 200, Vector2.zero, TouchPhase.Ended, 1);
             Input.touchList = new Touch[0];
         }
 

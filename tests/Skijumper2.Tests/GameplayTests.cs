@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Vallatec.Skijumper2.Assets.Scripts.Behaviors;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
+using Vallatec.Skijumper2.Assets.Scripts.Entities.Skijumper;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Helpers;
 using Vallatec.Skijumper2.Assets.Scripts.GameObjects;
@@ -79,6 +80,26 @@ namespace Skijumper2.Tests
             Assert.Equal(2, statistics.PracticeJumps);
             Assert.Equal(1, statistics.FallenJumps);
             Assert.Equal(1, game.PlayerService.CurrentPlayer.ExperiencePoints);
+        }
+
+        // A swipe up on the inrun, a finger's or the mouse's, takes off where it is made, short of the jump point.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ASwipeUpOnTheInrunTakesOffAtOnce(bool mouse)
+        {
+            StartPractice();
+            PlayerLoop.Mouse = mouse;
+            var jumper = Object.FindObjectOfType<SkijumperPhysicsBehavior>();
+            var edge = Object.FindObjectOfType<HillGameObject>().JumpPoint.transform.position.x - 2;
+            PlayerLoop.Tap();
+            for (int frame = 0; frame < 600 && jumper.Torso.transform.position.x < edge; frame++)
+            {
+                PlayerLoop.RunFrame();
+            }
+            PlayerLoop.Swipe("up");
+            Assert.Equal(SkijumperState.Flying, jumper.behavior.State);
+            Assert.False(SkijumperBehavior.jumpPointPassed);
         }
 
         // A body part set to sound on landing, but given no clip, still lets the landing be measured.

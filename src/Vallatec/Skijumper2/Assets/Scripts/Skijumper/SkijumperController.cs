@@ -136,10 +136,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                     switch (Input.touches[i].phase)
                     {
                         case TouchPhase.Began:
-                        // Moved also resets the start point, so the swipe is measured only from
-                        // the last movement frame to release, not from the first contact.
-                        case TouchPhase.Moved:
+                            // The swipe is measured from the first contact to release, so moves do
+                            // not reset the start point; a new touch clears the tap flag left by the
+                            // previous one.
                             isSwipe = true;
+                            isTap = false;
                             movementStartPos = Input.touches[i].position;
                             movementStartTime = Time.time;
                             swipeDirection = SwipeDirection.None;
@@ -384,11 +385,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                         break;
                     case Entities.Skijumper.SkijumperState.Sliding:
                         if (
-                            Input.GetMouseButton(0)&& EventSystem.current.currentSelectedGameObject == null
+                            Input.GetMouseButtonDown(0)&& EventSystem.current.currentSelectedGameObject == null
                         )
                         {
-                            // The start point moves with the cursor while held, so distance is
-                            // measured from the last held frame to the cursor at release.
+                            // The start point is taken on the press, so distance is measured from
+                            // there to the cursor at release.
                             isSwipe = true;
                             movementStartPos = Input.mousePosition;
                             movementStartTime = Time.time;
@@ -396,8 +397,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
 
                         float deltaTime = (Time.time - movementStartTime);
                         float deltaDistance = Vector3.Distance(Input.mousePosition, movementStartPos);
-                        // Take-off needs a release within maxSwipeTime of the last held frame and
-                        // further than minSwipeDist from it.
+                        // Take-off needs a release within maxSwipeTime of the press and further
+                        // than minSwipeDist from it.
                         if (Input.GetMouseButtonUp(0) && isSwipe == true &&
                             deltaTime < maxSwipeTime && deltaDistance > minSwipeDist)
                         {
