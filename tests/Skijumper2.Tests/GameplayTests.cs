@@ -139,7 +139,7 @@ namespace Skijumper2.Tests
             {
                 PlayerLoop.RunFrame();
             }
-            PlayerLoop.RunFrame();
+            PlayerLoop.Run(0.05f);
             var jumper = Object.FindObjectOfType<SkijumperPhysicsBehavior>();
             Assert.False(jumper.LeftSkiLoose || jumper.RightSkiLoose);
             Assert.Equal(-180, jumper.LeftArm.GetComponent<HingeJoint2D>().limits.min);
@@ -229,12 +229,12 @@ namespace Skijumper2.Tests
             PlayerLoop.Click("TapToStartButton");
         }
 
-        // Down the inrun, a swipe up at the table's edge, a tap to land on both feet a second later (or no
-        // landing at all), and on to the end of the level.
+        // Down the inrun, a swipe up at the table's edge (the torso 5 m short of it, 6.5 s after the start), a tap to
+        // land on both feet a second later (or no landing at all), and on to the end of the level.
         private static void Jump(bool land)
         {
             var jumper = Object.FindObjectOfType<SkijumperPhysicsBehavior>();
-            var edge = Object.FindObjectOfType<HillGameObject>().JumpPoint.transform.position.x - 2;
+            var edge = Object.FindObjectOfType<HillGameObject>().JumpPoint.transform.position.x - 5;
             PlayerLoop.Tap();
             for (int frame = 0; frame < 600 && jumper.Torso.transform.position.x < edge; frame++)
             {

@@ -79,6 +79,15 @@ namespace Skijumper2.Host
             physics.RightBoot = Part("RightBoot", Tags.Boot_Right, 0.23f, 0.5f, 0.3f);
             physics.LeftSki = Part("LeftSki", "Ski", 0.04f, 5, 0.08f, 0.3f);
             physics.RightSki = Part("RightSki", "Ski", 0.04f, 5, 0.08f, 0.3f);
+            // Masses as the prefab's inspector would carry them: the take-off's impulses (38 each on the legs, the skis
+            // and the torso) assume bodies heavier than Unity's default 1.
+            foreach (var (part, mass) in new[] { (physics.Head, 4f), (physics.Torso, 6f), (physics.LeftArm, 2.8f),
+                (physics.RightArm, 2.8f), (physics.LeftThight, 5.6f), (physics.RightThight, 5.6f), (physics.LeftLeg, 4f),
+                (physics.RightLeg, 4f), (physics.LeftBoot, 2.8f), (physics.RightBoot, 2.8f), (physics.LeftSki, 3.2f),
+                (physics.RightSki, 3.2f) })
+            {
+                part.mass = mass;
+            }
             var legs = new[] { (physics.LeftThight, physics.LeftLeg, physics.LeftBoot, physics.LeftSki),
                 (physics.RightThight, physics.RightLeg, physics.RightBoot, physics.RightSki) };
             foreach (var (thigh, leg, boot, ski) in legs)
