@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Vallatec.Skijumper2.Assets.Scripts.Behaviors;
 using Vallatec.Skijumper2.Assets.Scripts.Entities;
+using Vallatec.Skijumper2.Assets.Scripts.Entities.Skijumper;
 using Vallatec.Skijumper2.Assets.Scripts.Game;
 using Vallatec.Skijumper2.Assets.Scripts.Game.Helpers;
 using Vallatec.Skijumper2.Assets.Scripts.GameObjects;
@@ -81,6 +82,26 @@ namespace Skijumper2.Tests
             Assert.Equal(1, game.PlayerService.CurrentPlayer.ExperiencePoints);
         }
 
+        // A swipe up on the inrun, a finger's or the mouse's, takes off where it is made, short of the jump point.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ASwipeUpOnTheInrunTakesOffAtOnce(bool mouse)
+        {
+            StartPractice();
+            PlayerLoop.Mouse = mouse;
+            var jumper = Object.FindObjectOfType<SkijumperPhysicsBehavior>();
+            var edge = Object.FindObjectOfType<HillGameObject>().JumpPoint.transform.position.x - 2;
+            PlayerLoop.Tap();
+            for (int frame = 0; frame < 600 && jumper.Torso.transform.position.x < edge; frame++)
+            {
+                PlayerLoop.RunFrame();
+            }
+            PlayerLoop.Swipe("up");
+            Assert.Equal(SkijumperState.Flying, jumper.behavior.State);
+            Assert.False(SkijumperBehavior.jumpPointPassed);
+        }
+
         // A body part set to sound on landing, but given no clip, still lets the landing be measured.
         [Fact]
         public void ALandingIsMeasuredWhenABodyPartSoundsButHasNoClip()
@@ -118,7 +139,7 @@ namespace Skijumper2.Tests
             {
                 PlayerLoop.RunFrame();
             }
-            PlayerLoop.RunFrame();
+            PlayerLoop.Run(0.05f);
             var jumper = Object.FindObjectOfType<SkijumperPhysicsBehavior>();
             Assert.False(jumper.LeftSkiLoose || jumper.RightSkiLoose);
             Assert.Equal(-180, jumper.LeftArm.GetComponent<HingeJoint2D>().limits.min);
@@ -208,12 +229,12 @@ namespace Skijumper2.Tests
             PlayerLoop.Click("TapToStartButton");
         }
 
-        // Down the inrun, a swipe up at the table's edge, a tap to land on both feet a second later (or no
-        // landing at all), and on to the end of the level.
+        // Down the inrun, a swipe up at the table's edge (the torso 5 m short of it, 6.5 s after the start), a tap to
+        // land on both feet a second later (or no landing at all), and on to the end of the level.
         private static void Jump(bool land)
         {
             var jumper = Object.FindObjectOfType<SkijumperPhysicsBehavior>();
-            var edge = Object.FindObjectOfType<HillGameObject>().JumpPoint.transform.position.x - 2;
+            var edge = Object.FindObjectOfType<HillGameObject>().JumpPoint.transform.position.x - 5;
             PlayerLoop.Tap();
             for (int frame = 0; frame < 600 && jumper.Torso.transform.position.x < edge; frame++)
             {
