@@ -90,13 +90,7 @@ namespace Skijumper2.Tests
         {
             StartPractice();
             PlayerLoop.Mouse = mouse;
-            var jumper = Object.FindObjectOfType<SkijumperPhysicsBehavior>();
-            var edge = Object.FindObjectOfType<HillGameObject>().JumpPoint.transform.position.x - 2;
-            PlayerLoop.Tap();
-            for (int frame = 0; frame < 600 && jumper.Torso.transform.position.x < edge; frame++)
-            {
-                PlayerLoop.RunFrame();
-            }
+            var jumper = SlideToTheEdge();
             PlayerLoop.Swipe("up");
             Assert.Equal(SkijumperState.Flying, jumper.behavior.State);
             Assert.False(SkijumperBehavior.jumpPointPassed);
@@ -229,9 +223,8 @@ namespace Skijumper2.Tests
             PlayerLoop.Click("TapToStartButton");
         }
 
-        // Down the inrun, a swipe up at the table's edge (the torso 5 m short of it, 6.5 s after the start), a tap to
-        // land on both feet a second later (or no landing at all), and on to the end of the level.
-        private static void Jump(bool land)
+        // A tap, then down the inrun to the table's edge: the torso 5 m short of it, 6.5 s after the start.
+        private static SkijumperPhysicsBehavior SlideToTheEdge()
         {
             var jumper = Object.FindObjectOfType<SkijumperPhysicsBehavior>();
             var edge = Object.FindObjectOfType<HillGameObject>().JumpPoint.transform.position.x - 5;
@@ -240,6 +233,14 @@ namespace Skijumper2.Tests
             {
                 PlayerLoop.RunFrame();
             }
+            return jumper;
+        }
+
+        // Down the inrun, a swipe up at the table's edge, a tap to land on both feet a second later (or no landing
+        // at all), and on to the end of the level.
+        private static void Jump(bool land)
+        {
+            SlideToTheEdge();
             PlayerLoop.Swipe("up");
             PlayerLoop.Run(0.5f);
             Assert.EndsWith(" km/h", Text("Speed"));
