@@ -58,18 +58,18 @@ namespace Skijumper2.Tests
 
             var shown = Open("HillRecordsButton");
 
-            Assert.Contains("[row] PersonalRecords.1: Ruka | " + DateTime.Now.ToShortDateString() + " | Matti | 130.50m  | 91.00km/h", shown);
-            Assert.Contains("[row] PersonalRecords.2: Paimio | " + DateTime.Now.ToShortDateString() + " | Matti | 44.00m  | 70.00km/h", shown);
-            Assert.Contains("[row] LocalRecords.1: Ruka | " + DateTime.Now.ToShortDateString() + " | Matti | 130.50m  | 91.00km/h", shown);
-            Assert.Contains("[row] WorldRecords.1: Ruka | " + new DateTime(2024, 3, 1).ToShortDateString() + " | Ahonen | 148.00m  | 93.00km/h", shown);
+            Assert.Contains("[row] PersonalRecords.1: Ruka | " + DateTime.Now.ToShortDateString() + " | Matti | 130.50m  | 91.0km/h", shown);
+            Assert.Contains("[row] PersonalRecords.2: Paimio | " + DateTime.Now.ToShortDateString() + " | Matti | 44.00m  | 70.0km/h", shown);
+            Assert.Contains("[row] LocalRecords.1: Ruka | " + DateTime.Now.ToShortDateString() + " | Matti | 130.50m  | 91.0km/h", shown);
+            Assert.Contains("[row] WorldRecords.1: Ruka | " + new DateTime(2024, 3, 1).ToShortDateString() + " | Ahonen | 148.00m  | 93.0km/h", shown);
             Assert.Contains("[row] PlayGamesRecords." + paimio.Id + ": Paimio | " + Social.localUser.userName + " | 46.50m  | "
                 + DateTime.Now.ToShortDateString(), shown);
 
             // A header click sorts by that column, descending first: the personal rows by distance.
             PlayerLoop.Click("PersonalRecords.Distance");
-            Assert.Contains("[row] PersonalRecords.1: Ruka | " + DateTime.Now.ToShortDateString() + " | Matti | 130.50m  | 91.00km/h", PlayerLoop.Show());
+            Assert.Contains("[row] PersonalRecords.1: Ruka | " + DateTime.Now.ToShortDateString() + " | Matti | 130.50m  | 91.0km/h", PlayerLoop.Show());
             PlayerLoop.Click("PersonalRecords.Distance");
-            Assert.Contains("[row] PersonalRecords.2: Ruka | " + DateTime.Now.ToShortDateString() + " | Matti | 130.50m  | 91.00km/h", PlayerLoop.Show());
+            Assert.Contains("[row] PersonalRecords.2: Ruka | " + DateTime.Now.ToShortDateString() + " | Matti | 130.50m  | 91.0km/h", PlayerLoop.Show());
 
             // A leaderboard row opens that hill's leaderboard.
             var log = new StringWriter();

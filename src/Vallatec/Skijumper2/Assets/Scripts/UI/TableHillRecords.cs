@@ -236,7 +236,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                 datum.Elements.CreateElement(record.Created.ToShortDateString());
                 datum.Elements.CreateElement(record.Name);
                 datum.Elements.CreateElement(record.Distance.ToString("0.00") + "m ");
-                datum.Elements.CreateElement(record.Speed.ToString("0.#.0") + "km/h");
+                datum.Elements.CreateElement(record.Speed.ToString("0.0") + "km/h");
                 index++;
                 table.data.Add(datum);
             }           
