@@ -177,6 +177,23 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
+        private static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+
+        // Takes the shorter way round and normalizes the result.
+        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            var s = Dot(a, b) < 0 ? -1 : 1;
+            return new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t,
+                a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t).Normalized();
+        }
+
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            var dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
+            return dot > 0.999999f ? 0 : (float)Math.Acos(dot) * 2 * Mathf.Rad2Deg;
+        }
+
         public Vector3 eulerAngles
         {
             get
