@@ -79,18 +79,26 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
             if (GameManager.Instance().Authenticated)
             {
                 // When not authenticated, pending steps are kept for a later flush. When
-                // authenticated, they are cleared right after the calls are issued, whatever each
-                // callback reports.
-                foreach (var achievementId in pendingIncrements.Keys)
+                // authenticated, an id's steps are taken off as its call is issued, and a failed
+                // report puts them back for a later flush.
+                foreach (var achievementId in pendingIncrements.Keys.ToList())
                 {
                     // This cast gives null unless the active social platform is PlayGamesPlatform.
                     var platform = (Social.Active as PlayGamesPlatform);
-                    platform.IncrementAchievement(achievementId, pendingIncrements[achievementId], (success)=>
+                    var steps = pendingIncrements[achievementId];
+                    pendingIncrements.Remove(achievementId);
+                    platform.IncrementAchievement(achievementId, steps, (success)=>
                     {
-                        Debug.Log("Increment success");
+                        if (success)
+                        {
+                            Debug.Log("Increment success");
+                        }
+                        else
+                        {
+                            Increment(achievementId, steps);
+                        }
                     });
                 }
-                pendingIncrements.Clear();
             }
         }
         public void ShowAchievements()
