@@ -28,10 +28,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
             if (rotateBack)
             {
                 // Below 0.01 the easing stops and snaps to the exact rotation.
-                if (Vector3.Distance(transform.eulerAngles, defaultRotation.eulerAngles) > 0.01f)
+                if (Quaternion.Angle(transform.rotation, defaultRotation) > 0.01f)
                 {
-                    // Eases a fraction of the remaining angle each frame using unscaled time.
-                    transform.eulerAngles = Vector3.Lerp(transform.rotation.eulerAngles, defaultRotation.eulerAngles, Time.unscaledDeltaTime);
+                    // Eases a fraction of the remaining angle each frame, the shorter way round,
+                    // using unscaled time.
+                    transform.rotation = Quaternion.Lerp(transform.rotation, defaultRotation, Time.unscaledDeltaTime);
                 }
                 else
                 {
