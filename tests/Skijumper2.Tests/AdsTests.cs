@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Skijumper2.Tests
 {
-    // Issue 10: an ad from the Ads screen, the reward it leads to, and the ad's cooldown.
+    // An ad from the Ads screen, the reward it leads to, and the ad's cooldown.
     public class AdsTests
     {
         public AdsTests()

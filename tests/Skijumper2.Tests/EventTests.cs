@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Skijumper2.Tests
 {
-    // Issue 8: Four Hills from the GameMode screen through its hill scenes, the HillResults scene after each
+    // Four Hills from the GameMode screen through its hill scenes, the HillResults scene after each
     // scored round and the PointsSummary scene, as a player clicks them. The first warm-up jump is the player's
     // own; the others, for speed and known scores, end as the jumper ends them (its points, then
     // LevelManager.LevelCompleted).

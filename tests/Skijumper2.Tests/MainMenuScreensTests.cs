@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Skijumper2.Tests
 {
-    // Issue 5: the main menu's own screens, through the host's MainMenu scene.
+    // The main menu's own screens, through the host's MainMenu scene.
     public class MainMenuScreensTests
     {
         public MainMenuScreensTests()

@@ -38,7 +38,7 @@ namespace Skijumper2.Tests
         }
     }
 
-    // Issue 4: the start, sign-in, the new-player dialog, the HUD and quitting.
+    // The start, sign-in, the new-player dialog, the HUD and quitting.
     public class MainMenuTests
     {
         public MainMenuTests()

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Skijumper2.Tests
 {
-    // Issue 9: replays saved after a jump, listed, watched and deleted through the host's scenes, and the replay
+    // Replays saved after a jump, listed, watched and deleted through the host's scenes, and the replay
     // service that GameManager holds: recording, files, playback.
     public class ReplayTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Skijumper2.Tests
 {
-    // First-commit UI scripts running on the engine stand-in.
+    // The game's UI scripts running on the engine stand-in.
     public class UiScriptsTests
     {
         public UiScriptsTests()
