@@ -23,11 +23,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
       {
         SkijumperBehavior.HasArmsTouched = true;
         // The splash is placed at the first contact point.
-        Vector2 vector2 = coll.contacts[0].point;
+        Vector2 contactPoint = coll.contacts[0].point;
         Vector2 normal = coll.contacts[0].normal;
         var rotatedNormal = normal.Rotate(90);
         var rotation = new Quaternion();
-        rotation.x = vector2.x;
+        rotation.x = contactPoint.x;
         rotation.y = rotatedNormal.y;
         Instantiate(SkijumperBehavior.SnowSplash, coll.contacts[0].point, rotation);
       }

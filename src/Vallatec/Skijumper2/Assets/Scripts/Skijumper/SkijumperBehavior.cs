@@ -173,7 +173,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                 {
                     if (GameManager.Instance().GameType != GameType.Replay)
                     {
-                        if (physicsBehavior.Torso.transform.transform.position.x > Hill.EndPoint.transform.position.x)
+                        if (physicsBehavior.Torso.transform.position.x > Hill.EndPoint.transform.position.x)
                         {
                             State = SkijumperState.Completed;
                         }
@@ -193,7 +193,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                         // judgingEnded stops ShowRoundScores from scoring a second time.
                         if (!fallPointPassed)
                         {
-                            if (physicsBehavior.Torso.transform.transform.position.x > Hill.FallPoint.transform.position.x)
+                            if (physicsBehavior.Torso.transform.position.x > Hill.FallPoint.transform.position.x)
                             {
                                 fallPointPassed = true;
 
@@ -220,7 +220,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                     // JumpThreshold shifts the take-off line past the jump point; e.g. jump point
                     // at x=100 with threshold 5 triggers at x>105. Shadows turn off again if the
                     // torso falls back behind it.
-                    if (physicsBehavior.Torso.transform.transform.position.x > Hill.JumpPoint.transform.transform.position.x + JumpThreshold)
+                    if (physicsBehavior.Torso.transform.position.x > Hill.JumpPoint.transform.position.x + JumpThreshold)
                     {
                         if (!drawShadows)
                         {

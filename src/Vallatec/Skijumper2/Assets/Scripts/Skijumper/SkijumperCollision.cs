@@ -82,7 +82,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
             if (coll.gameObject.tag == Tags.Landing)
             {
                 // Impact along the contact normal scaled by mass; compared with DamageLimit below.
-                var velocity = Vector3.Dot(coll.contacts[0].normal, coll.relativeVelocity) * body.mass;
+                var impactForce = Vector3.Dot(coll.contacts[0].normal, coll.relativeVelocity) * body.mass;
 
                 if (!SkijumperBehavior.HasFallen)
                 {
@@ -116,8 +116,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
 
                         landingPoint = coll.contacts[0].point;
                         Vector2 normal = coll.contacts[0].normal;
-                        Vector2 normal2 = normal.Rotate(90.0f);
-                        Instantiate(behavior.SnowSplash, landingPoint, new Quaternion(landingPoint.x, normal2.y, 0, 0));
+                        Vector2 rotatedNormal = normal.Rotate(90.0f);
+                        Instantiate(behavior.SnowSplash, landingPoint, new Quaternion(landingPoint.x, rotatedNormal.y, 0, 0));
                         var distance = DistanceHelper.CalculateEntityDistance(DistanceHelper.CalculateToWorldCoordinates(hillObject.Landing), hillObject.JumpPoint.transform.position, landingPoint, true);
                         // The hill-geometry distance is scaled to reported units before analytics
                         // and display.
@@ -133,7 +133,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                 }
 
                 // Boots are exempt, so a hard ski landing never forces a fall.
-                if (velocity > physics.DamageLimit && body.tag != Tags.Boot_Left && body.tag != Tags.Boot_Right)
+                if (impactForce > physics.DamageLimit && body.tag != Tags.Boot_Left && body.tag != Tags.Boot_Right)
                 {
                     shake.ShakeCamera();
                     behavior.State = SkijumperState.Fallen;

@@ -158,21 +158,21 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                             if (IsSwipe(Input.touches[i]))
                             {
                                 Vector2 swipe = Input.touches[i].position - movementStartPos;
-                                Vector2 n = Vector2.zero;
+                                Vector2 dominantAxis = Vector2.zero;
                                 // The dominant axis wins; for example a move of (80, 30) counts as
                                 // Right. A tie goes to the vertical axis.
                                 if (Mathf.Abs(swipe.x) > Mathf.Abs(swipe.y))
                                 {
-                                    n = Vector2.right * Mathf.Sign(swipe.x);
+                                    dominantAxis = Vector2.right * Mathf.Sign(swipe.x);
                                 }
                                 else
                                 {
-                                    n = Vector2.up * Mathf.Sign(swipe.y);
+                                    dominantAxis = Vector2.up * Mathf.Sign(swipe.y);
                                 }
                                 
-                                if (n.x != 0)
+                                if (dominantAxis.x != 0)
                                 {
-                                    if (n.x > 0)
+                                    if (dominantAxis.x > 0)
                                     {
                                         swipeDirection = SwipeDirection.Right;
                                     }
@@ -182,9 +182,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                                     }
                                 }
 
-                                if (n.y != 0)
+                                if (dominantAxis.y != 0)
                                 {
-                                    if (n.y > 0)
+                                    if (dominantAxis.y > 0)
                                     {
                                         swipeDirection = SwipeDirection.Up;
                                     }

@@ -285,7 +285,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
             jumpLine.SetPosition(0, line);
             jumpLine.SetPosition(1, line + direction * 5);
 
-            float forceMagnitude = 38;
+            float forceMagnitude = GameConstants.JumpForce;
 
             // AddRelativeForce reads the direction in each body's local axes. The same vector
             // therefore pushes in different world directions for bodies at different angles.
@@ -620,19 +620,19 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
             // body's drag is zeroed so none of these forces slow the in-run.
             if (SkijumperBehavior.jumpPointPassed)
             {
-                var multiplayer = 1f;
+                var multiplier = 1f;
 
                 // If the lowest point of either ski is above the head, the jumper is upside down.
                 // The fivefold multiplier then raises ski drag and the extra ski gravity below.
                 if (rightSkiRenderer.bounds.min.y > Head.transform.position.y || 
                     leftSkiRenderer.bounds.min.y > Head.transform.position.y)
                 {
-                    multiplayer = 5f;
+                    multiplier = 5f;
                     Debug.DrawRay(rightSkiRenderer.bounds.min, Head.transform.position, Color.red, 1f);
                 }
                 else
                 {
-                    multiplayer = 1;
+                    multiplier = 1;
                 }
 
 
@@ -645,10 +645,10 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
                 LeftThight.drag = CalculateDrag(LeftThight, CalculateDragCoefficient(LeftSki, 0.04f), 0.1f) * Time.deltaTime;
                 RightThight.drag = CalculateDrag(RightThight, CalculateDragCoefficient(RightSki, 0.04f), 0.1f) * Time.deltaTime;
 
-                RightSki.drag = CalculateDrag(RightSki, CalculateDragCoefficient(RightSki, multiplayer * 1.28f), CalculateDragCoefficient(RightSki, 0.14f)) * Time.deltaTime;
+                RightSki.drag = CalculateDrag(RightSki, CalculateDragCoefficient(RightSki, multiplier * 1.28f), CalculateDragCoefficient(RightSki, 0.14f)) * Time.deltaTime;
                 RightSki.velocity = CalculateDragCausedGravity(RightSki.velocity, RightSki.drag);
 
-                LeftSki.drag = CalculateDrag(LeftSki, CalculateDragCoefficient(LeftSki, multiplayer * 1.28f), CalculateDragCoefficient(LeftSki, 0.14f)) * Time.deltaTime;
+                LeftSki.drag = CalculateDrag(LeftSki, CalculateDragCoefficient(LeftSki, multiplier * 1.28f), CalculateDragCoefficient(LeftSki, 0.14f)) * Time.deltaTime;
                 LeftSki.velocity = CalculateDragCausedGravity(LeftSki.velocity, LeftSki.drag);
 
                 CalculateLift(RightSki);
@@ -656,8 +656,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Skijumper
 
                 // This is an extra downward pull on each ski. It is strongest when the ski stands
                 // at right angles to the horizontal and zero when the ski lies flat.
-                RightSki.AddForce(Physics2D.gravity * CalculateDragCoefficient(RightSki, multiplayer * 3));
-                LeftSki.AddForce(Physics2D.gravity * CalculateDragCoefficient(LeftSki, multiplayer * 3));
+                RightSki.AddForce(Physics2D.gravity * CalculateDragCoefficient(RightSki, multiplier * 3));
+                LeftSki.AddForce(Physics2D.gravity * CalculateDragCoefficient(LeftSki, multiplier * 3));
             }
             else
             {
