@@ -182,8 +182,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
                     BinaryFormatter formatter = new BinaryFormatter();
                     memoryStream.Write(byteArray, 0, byteArray.Length);
                     memoryStream.Seek(0, SeekOrigin.Begin);
-                    GameProgress obj = (GameProgress)formatter.Deserialize(memoryStream);
-                    return obj;
+                    return (GameProgress)formatter.Deserialize(memoryStream);
                 }
             }
             catch (Exception e)

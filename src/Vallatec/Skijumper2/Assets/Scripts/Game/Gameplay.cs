@@ -201,9 +201,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
             {
                 // Replay position in whole seconds, scaled from the frame ratio (TotalTime is in
                 // ms), split into minutes and seconds.
-                double total = (int)((current / srs.TotalFrames) * srs.CurrentReplay.TotalTime / 1000);
-                double currentsec = total % 60;
-                double currentmin = (total - currentsec) / 60;
+                double elapsed = (int)((current / srs.TotalFrames) * srs.CurrentReplay.TotalTime / 1000);
+                double currentsec = elapsed % 60;
+                double currentmin = (elapsed - currentsec) / 60;
                 double totaltime = srs.CurrentReplay.TotalTime / 1000;
                 int totalmin = 0;
                 if (totaltime >= 60)
@@ -779,7 +779,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
         #region Notification helpers
 
         /// <summary>
-        /// Not called in the code shown.
+        /// Not called.
         /// </summary>
         private void ActivateAndHide(GameObject go, float seconds)
         {
@@ -802,11 +802,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game
             StartCoroutine(HideInSeconds(feedbackInstance, notificationTime));
         }
 
-        private IEnumerator HideInSeconds(GameObject a, float seconds)
+        private IEnumerator HideInSeconds(GameObject go, float seconds)
         {
             // Real-time wait, so notifications still go away while the game is paused.
             yield return CoroutineUtil.WaitForRealSeconds(seconds);
-            Destroy(a);
+            Destroy(go);
         }
 
         #endregion Notification helpers

@@ -37,9 +37,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game.Replay
             for (int i = 0; i < replay.Replay.Count; i++)
             {
                 var stepCollection = replay.Replay[i];
-                for (int i1 = 0; i1 < stepCollection.Count; i1++)
+                for (int j = 0; j < stepCollection.Count; j++)
                 {
-                    ReplayStep step = stepCollection[i1];
+                    ReplayStep step = stepCollection[j];
 
                     // Body keys are written as signed 31-bit values.
                     p.WriteSigned(31, step.BodyKey);
@@ -111,9 +111,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Game.Replay
             r.TryRead(out name);
             gameReplay.Name = name;
 
-            uint ttime;
-            r.TryRead(16, out ttime);
-            gameReplay.TotalTime = (int) ttime;
+            uint totalTime;
+            r.TryRead(16, out totalTime);
+            gameReplay.TotalTime = (int) totalTime;
 
             uint collectionCount;
             r.TryRead(16, out collectionCount);
