@@ -136,16 +136,16 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
       reader.TryRead(out value);
       replay.Name = value;
 
-      uint vu;
-      reader.TryRead(16, out vu);
-      replay.TotalTime = (int) vu; //totalTime
+      uint totalTime;
+      reader.TryRead(16, out totalTime);
+      replay.TotalTime = (int) totalTime; //totalTime
 
       uint steps;
       reader.TryRead(16, out steps); //steps
 
       uint bodies;
       reader.TryRead(16, out bodies); //bodies
-      bool negative = false;
+      bool bodyKeyRead = false;
 
       // This rebuilds a steps × bodies grid, with the same body count for every step.
       for (int i = 0; i < steps; i++)
@@ -155,8 +155,8 @@ namespace Vallatec.Skijumper2.Assets.Scripts.Services
         {
           ReplayStep step = new ReplayStep();
           int bodyKey;
-          negative = reader.TryReadSigned(31, out bodyKey);
-          if (negative == true)
+          bodyKeyRead = reader.TryReadSigned(31, out bodyKey);
+          if (bodyKeyRead == true)
             step.BodyKey = bodyKey;
 
           float val; bool neg = false;

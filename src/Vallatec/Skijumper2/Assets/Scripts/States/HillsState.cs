@@ -219,9 +219,9 @@ namespace Vallatec.Skijumper2.Assets.Scripts.States
             // get current unlocked hills and count the ones from the target hills
             List<Hill> unlockedHills = hillService.GetUnlockedHills();
             int unlockedTargetHills = fourHillTargets.Intersect(unlockedHills).Count();
-            int commonHills = fourHillTargets.Count();
+            int targetHillCount = fourHillTargets.Count();
 
-            return (unlockedTargetHills == commonHills);
+            return (unlockedTargetHills == targetHillCount);
         }
 
     }

@@ -47,7 +47,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.States
             table = GetComponentInChildren<Table>();
             table.ResetTable();
 
-            ColumnBuilder fileDateColumn = table.AddTextColumn(LanguageManager.Instance.GetTextValue("Replay_File"));
+            ColumnBuilder fileNameColumn = table.AddTextColumn(LanguageManager.Instance.GetTextValue("Replay_File"));
             ColumnBuilder fileCrreatedColumn =
                 table.AddTextColumn(LanguageManager.Instance.GetTextValue("Replay_FileCreated"));
 

@@ -21,7 +21,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
         /// <summary>
         /// False while the On state is showing; each click flips it.
         /// </summary>
-        private bool condition;
+        private bool isOff;
 
         private void Awake()
         {
@@ -46,7 +46,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
         /// </summary>
         private void OnImageClick()
         {
-            if (condition)
+            if (isOff)
             {
                 if (changeImage)
                 {
@@ -58,7 +58,7 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                     button.GetComponent<Image>().color = OnColor; 
                 }
 
-                condition = false;
+                isOff = false;
             }
             else
             {
@@ -72,10 +72,10 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
                     button.GetComponent<Image>().color = OffColor; 
                 }
 
-                condition = true;
+                isOff = true;
 
                 // With onlyOnce, the first switch to Off is final. Later clicks still flip
-                // condition but no longer change the image or colour.
+                // isOff but no longer change the image or colour.
                 if (onlyOnce)
                 {
                     changeImage = false;

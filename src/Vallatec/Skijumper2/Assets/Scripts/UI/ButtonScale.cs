@@ -25,16 +25,16 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
         {
             if (transform.gameObject.activeSelf)
             {
-                var tru = transform.localScale;
+                var scale = transform.localScale;
                 // Grows by ScaleIncrease per frame while hovered. Because the check comes before
                 // the step, x can end one step above MaxScale. Z is never changed.
                 if (transform.localScale.x <= MaxScale && startScale)
                 {
-                    transform.localScale = tru + new Vector3(ScaleIncrease, ScaleIncrease);
+                    transform.localScale = scale + new Vector3(ScaleIncrease, ScaleIncrease);
                 }
                 else if (transform.localScale.x > originalScale.x && !startScale)
                 {
-                    transform.localScale = tru + new Vector3(-ScaleIncrease, -ScaleIncrease);
+                    transform.localScale = scale + new Vector3(-ScaleIncrease, -ScaleIncrease);
                 }
             }
         }

@@ -20,16 +20,16 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI
         // Update is called once per frame
         private void Update()
         {
-            var tru = transform.localScale;
+            var scale = transform.localScale;
             // Steps once per frame while hovered. Since the check precedes the step, x can
             // overshoot MaxScale by one step.
             if (transform.localScale.x <= MaxScale && startScale)
             {
-                transform.localScale = tru + new Vector3(ScaleIncrease, ScaleIncrease);
+                transform.localScale = scale + new Vector3(ScaleIncrease, ScaleIncrease);
             }
             else if (transform.localScale.x > originalScale.x && !startScale)
             {
-                transform.localScale = tru + new Vector3(-ScaleIncrease, -ScaleIncrease);
+                transform.localScale = scale + new Vector3(-ScaleIncrease, -ScaleIncrease);
             }
         }
 

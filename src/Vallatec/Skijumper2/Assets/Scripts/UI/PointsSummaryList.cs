@@ -184,11 +184,11 @@ namespace Vallatec.Skijumper2.Assets.Scripts.UI {
 
 
         /// <summary>
-        /// k is the jump index within the pair's list; the key is rebuilt from that jump's hill.
+        /// jumpIndex indexes the jump in the pair's list; the key is rebuilt from that jump's hill.
         /// Label, eight blanks and value make ten cells.
         /// </summary>
-        private void AddSummaryRowForHill(int k, int j, KeyValuePair<int, int> pair) {
-            var key = new KeyValuePair<int, int>(playerService.GetPlayers()[j].Id, pointsService.JumpPoints[pair][k].Hill.Id);
+        private void AddSummaryRowForHill(int jumpIndex, int playerIndex, KeyValuePair<int, int> pair) {
+            var key = new KeyValuePair<int, int>(playerService.GetPlayers()[playerIndex].Id, pointsService.JumpPoints[pair][jumpIndex].Hill.Id);
             Datum datum = Datum.Body("Summary_" + key.Key + "_" + key.Value);
             datum.Elements.CreateElement(LanguageManager.Instance.GetTextValue("Points_Total"));
             datum.Elements.AddRangeElements(string.Empty, 8);
