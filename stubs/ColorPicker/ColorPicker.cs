@@ -1,5 +1,5 @@
-// Stand-in for the HSV colour picker asset's ColorPicker component (global namespace, beside the first
-// commit's ColorValues): it holds the current colour and raises onValueChanged when it changes.
+// Stand-in for the HSV colour picker asset's ColorPicker component (global namespace, beside the
+// asset's ColorValues): it holds the current colour and raises onValueChanged when it changes.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
